@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; CharacterInputController only toggles its enabled flag.
+/// </summary>
+public class CharacterMotor : MonoBehaviour
+{
+    public CharacterMotor(){}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class EagleEye : Spell
+{
+
+    EnemyAwarenessManager awarenessManager;
+    public void Execute(int _power, Team _team, bool _isEndStep, bool _isStartStep)
+    {
+
+        if (awarenessManager == null) awarenessManager = ServiceLocator.simulation.enemyAwarenessManager;
+
+        // The effect is on for every step except the end step, when it is cleared.
+        awarenessManager.SetEffectToTeamAIs(_team, !_isEndStep, SpellType.EagleEye, _power);
+
+    }
+
+    public SpellType GetSpellType()
+    {
+        return SpellType.EagleEye;
+    }
+}

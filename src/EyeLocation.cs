@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EyeLocation : MonoBehaviour {
+
+    public OutlineSystem outlineSystem;
+
+}
