@@ -30,6 +30,8 @@ public class Chunk
 	public static readonly Vector3i SIZE = new Vector3i( X_SIZE, Y_SIZE, Z_SIZE );
 
 	public const int ARRAY_SIZE = 1 << (X_BITS + Y_BITS + Z_BITS);
+	public const int NUM_BLOCKS = ARRAY_SIZE;
+	public const int CHUNK_DIMENSION = Y_SIZE;
 
 	public readonly ChunkPosition position;
 	public readonly int index;

@@ -95,7 +95,7 @@ public static class ChunkLightBuilder
 		{
 			if ( bt.type == BlockTopologyType.Vertex || bt.type == BlockTopologyType.Model )
 			{
-				Color32 light = GetColorWithoutLight( map.GetBlock( bt.pos ).IsAlpha() );
+				Color32 light = GetColorWithoutLight( map.GetBlock( WorldPosition.ToWorldPosition( chunk.position, bt.pos ) ).IsAlpha() );
 
 				for ( int i = 0; i < bt.vertexCount; i++ )
 					colors[index++] = light;

@@ -105,7 +105,7 @@ public class Cluster
         PathPrepResult prepResult = SearchFromStartNode(clusterManager);
 
         // The goal pass runs only when the start pass finished or had no start to search from.
-        if (prepResult == PathPrepResult.NotApplicable || prepResult == PathPrepResult.Complete)
+        if (prepResult == PathPrepResult.NotApplicable || prepResult == PathPrepResult.ReadyForSearch || prepResult == PathPrepResult.Complete)
         {
             if (insertedGoalNode.IsValid())
             {

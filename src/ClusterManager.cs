@@ -327,21 +327,21 @@ public class ClusterManager
 		// Create a dictionary of ledges to examine, key=origin value=LedgeGraph result containing destination
 		for (int i = 0; i < originBorderCoords.count; i++) {
 			LedgeGraph g = ledgeFinder.GetLedgeGraphForLedgeAt (isOriginSide: true, 
-			                                                   packedCoordinate: originBorderCoords.buffer [i], 
-			                                                   assumedAcrossOffsetX: acrossBorderOffsetX, 
-			                                                   assumedAcrossOffsetZ: acrossBorderOffsetZ, 
-			                                                   assumedNeighbourOffsetX: downBorderOffsetX, 
-			                                                   assumedNeighbourOffsetZ: downBorderOffsetZ);
+			                                                   ledgeCoord: originBorderCoords.buffer [i], 
+			                                                   acrossBorderOffsetX: acrossBorderOffsetX, 
+			                                                   acrossBorderOffsetZ: acrossBorderOffsetZ, 
+			                                                   downBorderOffsetX: downBorderOffsetX, 
+			                                                   downBorderOffsetZ: downBorderOffsetZ);
 			ledgeGraphsMap.Add (originBorderCoords.buffer [i], g);
 		}
 
 		for (int i = 0; i < destinationBorderCoords.count; i++) {
 			LedgeGraph g = ledgeFinder.GetLedgeGraphForLedgeAt (isOriginSide: false, 
-			                                                   packedCoordinate: destinationBorderCoords.buffer [i], 
-			                                                   assumedAcrossOffsetX: acrossBorderOffsetX, 
-			                                                   assumedAcrossOffsetZ: acrossBorderOffsetZ, 
-			                                                   assumedNeighbourOffsetX: downBorderOffsetX, 
-			                                                   assumedNeighbourOffsetZ: downBorderOffsetZ);
+			                                                   ledgeCoord: destinationBorderCoords.buffer [i], 
+			                                                   acrossBorderOffsetX: acrossBorderOffsetX, 
+			                                                   acrossBorderOffsetZ: acrossBorderOffsetZ, 
+			                                                   downBorderOffsetX: downBorderOffsetX, 
+			                                                   downBorderOffsetZ: downBorderOffsetZ);
 			ledgeGraphsMap.Add (destinationBorderCoords.buffer [i], g);
 		}
 	}
@@ -783,7 +783,7 @@ public class ClusterManager
 			// The extra index n is the goal slot; it links to the goal location only when that
 			// column was filled for this search.
 			for (int i = 0; i < cluster.NumberOfBorderNodes+1 /* +1 for the goal node */; i++) {
-				if (i == nodeIndex) {
+				if (i == nodeIndex && nodeIndex < cluster.NumberOfBorderNodes) {
 					// The node's own index leads across the border to its outside voxel at the
 					// crossing cost.
 					cost = cluster.borderNodes [nodeIndex].crossingCost;

@@ -104,6 +104,6 @@ public class DailyQuestsPopUp : MonoBehaviour
         ServiceLocator.chestOpeningUIManager.SwitchScreen(true, chest, true);
 
         // A new quest starts only after the reward chest is built.
-        ServiceLocator.questManager.StartNewQuest();
+        ServiceLocator.questManager.StartNewQuest(false);
     }
 }

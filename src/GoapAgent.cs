@@ -548,7 +548,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
 
     private void UpdateAgentInHUD()
     {		
-        Team myTeam = isMine? Team.Ally: Team.Opponent;
+        Team myTeam = isMine? Team.Local: Team.Remote;
 
         if (ServiceLocator.hudModel != null)
         {

@@ -23,7 +23,7 @@ public class HudButton : MonoBehaviour, IPointerDownHandler
         {
             if (sound != null)
             {
-                PlayerModel localPlayer = ServiceLocator.simulation.GetLocalPlayer();
+                PlayerBehaviour localPlayer = ServiceLocator.simulation.GetLocalPlayer();
                 // Mirrors the blocked state so the button's own sound stays silent when
                 // PlayerUseSpell plays the denial sound instead.
                 sound.disableSounds = localPlayer.stats.areSpellsBlocked;

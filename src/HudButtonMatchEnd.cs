@@ -113,7 +113,7 @@ public class HudButtonMatchEnd : HudMatchEndComponent, IPointerDownHandler, AdSt
 		// Only Win screens react. Videos that did not finish give nothing.
 		if (typeOfScreen != screen.Win)
 			return;
-        if (result == VideoResult.Finished) {
+        if (result == VideoResult.ADFINISHED) {
 			//x2 rewards
 			GiveSameReward();
             ServiceLocator.AnalyticsDispatcher.DispatchAnalytics("watchedDoubleRewardAd");          

@@ -305,7 +305,7 @@ public class LedgeFinder
             // needs no test. A range of 1 or less tests nothing and returns true.
             for (int i = 1; i < heightsToTestAboveLocation; ++i)
             {
-                Block block = map.GetBlock(x, location.y + i, z);
+                DataBlock block = map.GetBlock(x, location.y + i, z);
                 if (block.IsSolid()) return false;
             }
             return true;

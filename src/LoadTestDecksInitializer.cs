@@ -10,7 +10,7 @@ public class LoadTestDecksInitializer : UscxInitializer
     {
         // The gameplay output must be refreshed after replacing the database, or it keeps the
         // previous cards.
-        ServiceLocator.cardDatabase = new CardDatabase(defaultFolder: "TestDeck");
+        ServiceLocator.cardDatabase = new CardDatabase(resourceName: "TestDeck");
         controller.editorReferences.gameplayOutput.UpdateCardDataBaseFromServiceLocator();
     }
 }

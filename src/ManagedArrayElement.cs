@@ -1,5 +1,13 @@
 using System;
 
+/// <summary>
+/// An element of a ManagedArray; structs implement it, so it is an interface.
+/// </summary>
+public interface ManagedArrayElement<T>
+{
+    bool ManagedArrayEquals(T other);
+}
+
 // ReSharper disable once InconsistentNaming
 [System.Serializable]
 public class ClusterManagedArray : ManagedArray<Cluster>

@@ -55,7 +55,7 @@ public class MapBaker : MonoBehaviour
             MapObject mapToLoad;
             if (mapList.GetMapAndClusterData(mapIndex, out mapToLoad))
             {
-                map = MapLoader.ImportFromObject(mapToLoad, palette.blockSet, unknownBlockId, createClusterData: true);
+                map = MapLoader.ImportFromObject(mapToLoad, palette.blockSet, unknownBlockId, light: true);
                 if (map != null && map.model != null)
                 {
                     success += 1;

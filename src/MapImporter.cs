@@ -18,7 +18,8 @@ public static class MapImporter
     public static bool ReadMap(BinaryReader reader, Map map, bool remapValues = false)
     {
         //ensure the version is the same
-        bool sameVersion = reader.ReadInt32() == VERSION;
+        int version = reader.ReadInt32();
+        bool sameVersion = version == VERSION;
         if (sameVersion)
         {
             int chunkSX = reader.ReadInt32();
@@ -37,12 +38,12 @@ public static class MapImporter
             }
             else
             {
-                Debug.LogErrorFormat("Please reimport the map!! [ WRONG CHUNKS[{0}] SIZE ]", !sameSize);
+                Debug.LogErrorFormat("Please reimport the map!! [ WRONG CHUNKS[{0},{1},{2}] SIZE ]", chunkSX, chunkSY, chunkSZ);
             }
         }
         else
         {
-            Debug.LogErrorFormat("Please reimport the map!! [ WRONG CHUNKS VERSION[{0}] ]", !sameVersion);
+            Debug.LogErrorFormat("Please reimport the map!! [ WRONG CHUNKS VERSION[{0}] ]", version);
         }
         return false;
     }

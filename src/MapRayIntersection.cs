@@ -9,7 +9,7 @@ public static class MapRayIntersection
 	/**
 	 * Raycasts the map (dda algorithm)
 	 */
-	public static DataBlock Raycast(MapModel map, Ray ray, float distance, out Vector3i pos, out Vector3i prevPos, bool pickFluid)
+	public static DataBlock Raycast(MapModel map, Ray ray, float distance, out Vector3i pos, out Vector3i prevPos, bool pickFluid = false)
 	{
 		// This overload always counts non-solid blocks as hits.
 		return Raycast(map, ray, ref distance, out pos, out prevPos, pickFluid, true);

@@ -99,7 +99,7 @@ public class PathFinderMultiTester : MonoBehaviour
 		}
 	}
 
-	public Results DoSearch( int nodesToSearch )
+	public Results DoSearch( int nodesToSearch = int.MaxValue )
 	{
 		// Single-level searches advance by the per-update budget and may take several frames
 		// before reporting.

@@ -34,7 +34,7 @@ public class RewardedCard : MonoBehaviour
 
         // Non-common cards get a glow that animates from the rarity colour to the same colour at
         // half alpha; common cards hide it.
-        if (card.rarity != CardRarity.Common)
+        if (card.rarity != CardRarity.Normal)
         {
             Color c = ServiceLocator.cardDatabase.GetRarityColor(card.rarity, card.type);
             rarityAnimation.startColor = c;

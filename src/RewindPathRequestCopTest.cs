@@ -51,7 +51,7 @@ public class RewindPathRequestCopTest : UscxInitializer, Steppable, Snapshotable
                 int randomAgent = Random.Range(0, agentCount);
                 if (pathRequestCop.IsItMyTurnToCalculateAPath(randomAgent))
                 {
-                    permittedAgent = i;
+                    permittedAgent = randomAgent;
                 }
             }
         }

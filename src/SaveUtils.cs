@@ -5,7 +5,7 @@ using System.Diagnostics;
 
 public static class SaveUtils
 {
-    private static readonly string _7zPath = @"C:\Program Files\7-Zip\7z.exe";
+    private static readonly string _7zPath = Environment.GetEnvironmentVariable("SEVEN_ZIP_PATH") ?? @"C:\Program Files\7-Zip\7z.exe";
     private static readonly string savesPath = Application.dataPath + "/Saves/";
 
     public static string[] GetSaves()

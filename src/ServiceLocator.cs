@@ -130,7 +130,7 @@ public class ServiceLocator
             {
                 // Create here because it needs no data, nor the scene beign ready
                 // Can be placed in its own method later if needed
-                dataSet.bulletGraphicPool = new MockBulletGraphicsPool();
+                dataSet.bulletGraphicPool = new MockBulletGraphicsPool(null, null);
             }
             return dataSet.bulletGraphicPool;
         }

@@ -1,5 +1,12 @@
 using System;
 
+/// <summary>
+/// Base of every saved state; each Snapshotable restores from its own subclass.
+/// </summary>
+public abstract class Snapshot
+{
+}
+
 public class NullSnapshot : Snapshot
 {
 }

@@ -149,7 +149,7 @@ public class Turret : Spell
         Vector3 bulletForward;
         Quaternion bulletRotation;
         PrepBullet (_objectivePosition, out bulletPosition, out bulletForward, out bulletRotation);
-        bool isEnemyBullet = oppositeTeam == (int)Team.OtherPlayer;
+        bool isEnemyBullet = oppositeTeam == (int)Team.Remote;
         ServiceLocator.bulletPool.CreateBullet(bulletPosition, bulletRotation, bulletForward, bulletSpeed, isEnemyBullet, damage, EnemyType.Player, BulletGraphicType.RangeStandard);
         
         turretObj.CallParticleEffect (bulletRotation);

@@ -217,7 +217,7 @@ public class TutorialControlExtendedUpdater : UscxUpdater
             }
             if (checkForPlayerDeath)
             {
-                GoapAgent localPlayer = ServiceLocator.simulation.GetLocalPlayer();
+                PlayerBehaviour localPlayer = ServiceLocator.simulation.GetLocalPlayer();
                 // The local player's death ends the match as a loss through the same
                 // WIN_OR_LOSE_MATCH action.
                 if (!localPlayer.isAlive)
@@ -448,7 +448,7 @@ public class TutorialControlExtendedUpdater : UscxUpdater
                     // gameplay flag is cleared either way.
                     if(!PlayerPrefs.HasKey("Skipped") || (PlayerPrefs.HasKey("Skipped") && PlayerPrefs.GetInt("Skipped") != 1))
                     {
-                        GoapAgent localPlayer = ServiceLocator.simulation.GetLocalPlayer();
+                        PlayerBehaviour localPlayer = ServiceLocator.simulation.GetLocalPlayer();
 
                         if (localPlayer.isAlive)
                         {

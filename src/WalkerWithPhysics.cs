@@ -255,13 +255,13 @@ public class WalkerWithPhysics : Steppable, ProvidesChecksumDiagnostics, Snapsho
                     // Compute the vector towards the target.
                     Quaternion worldFacingRotation = mapWalker.rotationFromHeading();
                     
-                    Vector3 forward = worldFacingRotation * Vector3.forward;
+                    Vector3 facingForward = worldFacingRotation * Vector3.forward;
                     Vector3 right = worldFacingRotation * Vector3.right;
 
                     // Projects the horizontal offset onto the facing axes. After normalizing, any
                     // direction moves at full input. A target straight to the right gives (0, 1),
                     // a pure strafe.
-                    float scaleForward = Vector3.Dot(v, forward);
+                    float scaleForward = Vector3.Dot(v, facingForward);
                     float scaleRight = Vector3.Dot(v, right);
 
                     Vector2 mapFacingRelativeMovement = new Vector2(scaleForward, scaleRight).normalized;

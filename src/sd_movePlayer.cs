@@ -57,9 +57,9 @@ public class sd_movePlayer
 
         player = new PlayerBehaviour(mapWalker, inputProvider);
 
-        // The player joins the local team with useAI set, so the simulation drives it from
+        // The player joins the local team; the simulation drives it from
         // inputProvider rather than live controls.
-        sim.AddPlayer(player, Team.Local, useAI: true);
+        sim.AddPlayer(player, Team.Local, addToEnemyAwareness: true);
     }
 
     [Given(@"^I am on a (.+) field$")]

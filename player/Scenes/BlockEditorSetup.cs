@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Player
+{
+    // "Block Editor" (debug scene): the shipped "Battle Arena" with lights, a Builder (block editing along its camera's
+    // centre ray, in Photon's offline mode, which this serverless scene plays in) whose "Camera" child flies with
+    // EditorLikeCameraMovement (axis "Horizontal"/"Vertical" move it).
+    public static class BlockEditorSetup
+    {
+        public static void Build()
+        {
+            PhotonNetwork.offlineMode = true;
+            BlockPalette palette = Resources.Load<BlockPalette>("Battle Block Palette");
+            MapLoader.ImportFromObject(Resources.Load<MapObject>("Battle Arena"), palette.blockSet, 1, true);
+
+            GameObject cursor = new GameObject("Cursor");
+            cursor.SetActive(false);
+
+            GameObject editor = new GameObject("Builder");
+            editor.transform.position = new Vector3(8f, 4f, 3f);
+            Builder builder = editor.AddComponent<Builder>();
+            builder.cursor = cursor;
+            builder.monitorCursor = true;
+
+            GameObject camera = new GameObject("Camera");
+            camera.transform.SetParent(editor.transform, false);
+            camera.transform.eulerAngles = new Vector3(30f, 0f, 0f);
+            camera.AddComponent<Camera>();
+            camera.AddComponent<EditorLikeCameraMovement>();
+        }
+    }
+}

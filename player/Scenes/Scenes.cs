@@ -1,0 +1,49 @@
+using UnityEngine;
+
+namespace Player
+{
+    // The project settings and the scene list, as Unity's build settings hold them.
+    public static class Scenes
+    {
+        public static readonly string[] buildOrder =
+        {
+            "SplashScreen", "Login", "MainMenu", "Game", "GameTutorial_1", "GameTutorial_2", "GameTutorial_3",
+            "Win", "Lose", "Tie", "Map Generator"
+        };
+
+        // Debug and test scenes, not in the build list.
+        public static readonly string[] testScenes = { "LoginMock", "Map Menu", "Map Picker", "Block Editor", "Map Baker" };
+
+        // Settings, the placeholder hook and every scene setup (build list first, then debug/test scenes).
+        public static void RegisterAll()
+        {
+            Time.fixedDeltaTime = 0.05f;
+            EngineHost.frameTime = 1f / 30f;
+            EngineHost.onSceneObjectsBuilt = Placeholders.Fill;
+
+            EngineHost.RegisterScene("SplashScreen", SplashScreenSetup.Build);
+            EngineHost.RegisterScene("Login", LoginSetup.Build);
+            EngineHost.RegisterScene("MainMenu", MainMenuSetup.Build);
+            for (int i = 3; i < buildOrder.Length; i++)
+            {
+                EngineHost.RegisterScene(buildOrder[i], Empty);
+            }
+
+            EngineHost.RegisterScene("LoginMock", LoginMockSetup.Build);
+            EngineHost.RegisterScene("Map Menu", MapMenuSetup.Build);
+            EngineHost.RegisterScene("Map Picker", MapPickerSetup.Build);
+            EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);
+            EngineHost.RegisterScene("Map Baker", MapBakerSetup.Build);
+        }
+
+        public static bool IsRegistered(string name)
+        {
+            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0;
+        }
+
+        // Scenes whose content comes with a later issue.
+        static void Empty()
+        {
+        }
+    }
+}

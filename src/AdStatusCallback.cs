@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives the outcome of a rewarded video shown by AdvertisingManager.
+/// </summary>
+public interface AdStatusCallback
+{
+    void onVideoAdWatched(VideoResult result);
+}

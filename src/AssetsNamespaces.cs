@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Initializers
+{
+}
+
+namespace Assets.Scripts.Architecture.ServiceLocators
+{
+}

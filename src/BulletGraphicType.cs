@@ -1,0 +1,7 @@
+/// <summary>
+/// Which pooled graphic a bullet shows.
+/// </summary>
+public enum BulletGraphicType
+{
+    RangeStandard = 0
+}

@@ -1,0 +1,6 @@
+public enum CurrencyAnimationType
+{
+    Coins,
+    Ether,
+    Medals
+}

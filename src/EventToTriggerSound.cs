@@ -1,0 +1,5 @@
+public enum EventToTriggerSound
+{
+    OnEnable,
+    OnClick
+}

@@ -1,0 +1,11 @@
+public enum GameScreen
+{
+    Unknown,
+    MainMenu,
+    Inventory,
+    AiPlacement,
+    Gameplay,
+    Win,
+    Lose,
+    Tie
+}

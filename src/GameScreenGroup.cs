@@ -1,0 +1,6 @@
+public enum GameScreenGroup
+{
+    SplashScreens,
+    MenuScreens,
+    GamePlayScreens
+}

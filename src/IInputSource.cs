@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives a player's input for a simulation step.
+/// </summary>
+public interface IInputSource
+{
+    PlayerInput GetInput(int step);
+}

@@ -1,0 +1,7 @@
+public interface IScreenGroup
+{
+    void GoBack();
+    GameScreen WhichScreenAmIOn();
+    GameScreenGroup WhichScreenGroupAmIOn();
+    void InvokeTransition(ScreenTransitionEvent transition);
+}

@@ -1,0 +1,6 @@
+public enum LoginMessages
+{
+    LoggedIn,
+    CantConnect,
+    Disconnected
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// What a unit following a path should do next.
+/// </summary>
+public enum PathTrackerResult
+{
+    Impossible,
+    Arrived,
+    NewCoordinate,
+    Searching,
+    ExistingCoordinate,
+    Stopped
+}

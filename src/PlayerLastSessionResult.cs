@@ -1,0 +1,5 @@
+public enum PlayerLastSessionResult
+{
+    Win,
+    Lose
+}

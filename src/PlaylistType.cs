@@ -1,0 +1,9 @@
+public enum PlaylistType
+{
+    MainMenu,
+    ChestOpening,
+    Gameplay,
+    Win,
+    Lose,
+    Tie
+}

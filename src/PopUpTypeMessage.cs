@@ -1,0 +1,7 @@
+public enum PopUpTypeMessage
+{
+    PlayerDisconnected,
+    GameDesync,
+    Disconnected,
+    Forfeit
+}

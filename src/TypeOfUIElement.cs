@@ -1,0 +1,12 @@
+public enum TypeOfUIElement
+{
+    Text,
+    Button,
+    HudMainMenuComponent,
+    UIBehaviour,
+    Image,
+    ImageGrayed,
+    TouchButton,
+    GoToBattleButton,
+    UIParticleRenderer
+}

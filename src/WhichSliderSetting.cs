@@ -1,0 +1,7 @@
+// The names are the PlayerPrefs keys of the settings.
+public enum WhichSliderSetting
+{
+    SFXVolume,
+    MusicVolume,
+    AimSensitivity
+}

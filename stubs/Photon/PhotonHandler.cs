@@ -1,0 +1,17 @@
+// Stand-in for PUN classic's PhotonHandler: the hidden object whose Update services the in-process server and drives the serialize tick.
+using UnityEngine;
+
+public class PhotonHandler : MonoBehaviour
+{
+    float nextSerializeTime;
+
+    void Update()
+    {
+        bool tick = Time.realtimeSinceStartup >= nextSerializeTime;
+        if (tick)
+        {
+            nextSerializeTime = Time.realtimeSinceStartup + 1f / PhotonNetwork.sendRateOnSerialize;
+        }
+        PhotonNetwork.Service(tick);
+    }
+}

@@ -1,0 +1,86 @@
+// Stand-in for UnityEngine.Events' UnityEvent and UnityAction (headless): runtime listeners, called in order on Invoke.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized]
+        private List<Delegate> m_Calls;
+
+        private List<Delegate> Calls
+        {
+            get { return m_Calls ?? (m_Calls = new List<Delegate>()); }
+        }
+
+        protected void AddCall(Delegate call)
+        {
+            Calls.Add(call);
+        }
+
+        protected void RemoveCall(Delegate call)
+        {
+            Calls.RemoveAll(c => c.Equals(call));
+        }
+
+        protected Delegate[] PrepareInvoke()
+        {
+            return Calls.ToArray();
+        }
+
+        public void RemoveAllListeners()
+        {
+            Calls.Clear();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call)
+        {
+            AddCall(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            RemoveCall(call);
+        }
+
+        public void Invoke()
+        {
+            foreach (Delegate call in PrepareInvoke())
+            {
+                ((UnityAction)call)();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call)
+        {
+            AddCall(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            RemoveCall(call);
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate call in PrepareInvoke())
+            {
+                ((UnityAction<T0>)call)(arg0);
+            }
+        }
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for UnityEngine.UI's Dropdown (headless): options, value (fires onValueChanged on change) and the caption text.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Dropdown : Selectable
+    {
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField]
+            private string m_Text;
+
+            public OptionData(string text)
+            {
+                m_Text = text;
+            }
+
+            public string text
+            {
+                get { return m_Text; }
+                set { m_Text = value; }
+            }
+        }
+
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        [SerializeField]
+        private Text m_CaptionText;
+        [SerializeField]
+        private int m_Value;
+        [SerializeField]
+        private List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField]
+        private DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+        public Text captionText
+        {
+            get { return m_CaptionText; }
+            set { m_CaptionText = value; RefreshShownValue(); }
+        }
+
+        public List<OptionData> options
+        {
+            get { return m_Options; }
+            set { m_Options = value; RefreshShownValue(); }
+        }
+
+        public int value
+        {
+            get { return m_Value; }
+            set
+            {
+                if (value == m_Value || m_Options.Count == 0)
+                {
+                    return;
+                }
+                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                RefreshShownValue();
+                m_OnValueChanged.Invoke(m_Value);
+            }
+        }
+
+        public DropdownEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        public void AddOptions(List<string> options)
+        {
+            foreach (string option in options)
+            {
+                m_Options.Add(new OptionData(option));
+            }
+            RefreshShownValue();
+        }
+
+        public void ClearOptions()
+        {
+            m_Options.Clear();
+            m_Value = 0;
+            RefreshShownValue();
+        }
+
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText != null)
+            {
+                m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text : string.Empty;
+            }
+        }
+    }
+}

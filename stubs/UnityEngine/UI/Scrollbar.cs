@@ -1,0 +1,15 @@
+// Stand-in for UnityEngine.UI's Scrollbar (headless): holds its value (0..1).
+namespace UnityEngine.UI
+{
+    public class Scrollbar : Selectable
+    {
+        [SerializeField]
+        private float m_Value;
+
+        public float value
+        {
+            get { return m_Value; }
+            set { m_Value = Mathf.Clamp01(value); }
+        }
+    }
+}
