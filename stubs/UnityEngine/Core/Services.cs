@@ -349,7 +349,9 @@ namespace UnityEngine
                     JsonSerializerSettings settings = new JsonSerializerSettings
                     {
                         ContractResolver = new UnityContractResolver(),
-                        ObjectCreationHandling = ObjectCreationHandling.Replace
+                        ObjectCreationHandling = ObjectCreationHandling.Replace,
+                        TypeNameHandling = TypeNameHandling.Auto,
+                        SerializationBinder = new UnityObjectConverter.ClassNameBinder()
                     };
                     settings.Converters.Add(new UnityObjectConverter());
                     serializer = JsonSerializer.Create(settings);
@@ -458,6 +460,15 @@ namespace UnityEngine
                 if (result is ScriptableObject)
                     ScriptableObject.Awaken((ScriptableObject)result);
                 return result;
+            }
+
+            // "$type" on an inline plain [Serializable] object (a Block of a BlockSet) names its class.
+            internal class ClassNameBinder : DefaultSerializationBinder
+            {
+                public override Type BindToType(string assemblyName, string typeName)
+                {
+                    return FindType(typeName) ?? base.BindToType(assemblyName, typeName);
+                }
             }
 
             static Type FindType(string name)
