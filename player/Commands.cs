@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 
 namespace Player
 {
@@ -111,6 +112,7 @@ namespace Player
             Toggle toggle = target.GetComponent<Toggle>();
             Dropdown dropdown = target.GetComponent<Dropdown>();
             TMP_Dropdown tmpDropdown = target.GetComponent<TMP_Dropdown>();
+            UI_Knob knob = target.GetComponent<UI_Knob>();
             if (slider != null)
             {
                 slider.value = ParseFloat(value);
@@ -127,16 +129,27 @@ namespace Player
             {
                 tmpDropdown.value = int.Parse(value, CultureInfo.InvariantCulture);
             }
+            else if (knob != null)
+            {
+                // Turning a knob sets its value and reports it, as a drag does.
+                knob.knobValue = ParseFloat(value);
+                knob.OnValueChanged.Invoke(knob.knobValue);
+            }
             else
             {
-                Console.WriteLine("No slider, toggle or dropdown on " + name);
+                Console.WriteLine("No slider, toggle, dropdown or knob on " + name);
             }
         }
 
-        // A named game button (CF2/Input) pressed for one frame; key names (Escape...) press the key too.
+        // A named game button (CF2/Input) pressed for one frame; key names (Escape...) press the key too,
+        // and "Mouse0".."Mouse2" the mouse button.
         static void PressButton(string name)
         {
             Input.PressButton(name);
+            if (name.StartsWith("Mouse") && name.Length == 6 && char.IsDigit(name[5]))
+            {
+                Input.PressMouseButton(name[5] - '0');
+            }
             KeyCode key;
             if (Enum.TryParse(name, false, out key) && !char.IsDigit(name[0]))
             {

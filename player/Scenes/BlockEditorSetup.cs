@@ -10,6 +10,8 @@ namespace Player
         public static void Build()
         {
             PhotonNetwork.offlineMode = true;
+            // The pointer is locked and hidden while editing, as a desktop build does.
+            ControlFreak2.CFCursor.visible = false;
             BlockPalette palette = Resources.Load<BlockPalette>("Battle Block Palette");
             MapLoader.ImportFromObject(Resources.Load<MapObject>("Battle Arena"), palette.blockSet, 1, true);
 

@@ -80,4 +80,27 @@ public class MapToolTests
         Assert.Equal("Map 8", knob.GetComponent<Text>().text);
         Assert.Equal(8, PlayerPrefs.GetInt("Dev-Map", 1));
     }
+
+    [Fact]
+    public void Job6_BlockEditorDeletesTheBlockUnderItsCursorAndTheCameraFlies()
+    {
+        MapKit.Reset();
+        EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);
+        EngineHost.LoadFirstScene("Block Editor");
+        EngineHost.RunFrames(2);
+        Builder builder = UnityEngine.Object.FindObjectOfType<Builder>();
+        Vector3 aimed = builder.cursorPosition;
+        Assert.False(ServiceLocator.mapModel.GetBlock((int)aimed.x, (int)aimed.y, (int)aimed.z).IsEmpty());
+
+        Input.PressMouseButton(0);
+        EngineHost.RunFrames(1);
+        Assert.True(ServiceLocator.mapModel.GetBlock((int)aimed.x, (int)aimed.y, (int)aimed.z).IsEmpty());
+
+        Transform camera = UnityEngine.Object.FindObjectOfType<EditorLikeCameraMovement>().transform;
+        Vector3 before = camera.position;
+        Input.SetAxis("Horizontal", 1f);
+        EngineHost.RunFrames(5);
+        Input.SetAxis("Horizontal", 0f);
+        Assert.True(camera.position.x > before.x);
+    }
 }
