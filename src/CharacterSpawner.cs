@@ -324,8 +324,9 @@ public class CharacterSpawner : MonoBehaviour
 
         playerBehaviour.isBotPlayer = true;
 
-		// The bot is registered both as a player and as an AI agent.
-		ServiceLocator.simulation.AddPlayer(playerBehaviour, team);
+		// The bot is registered both as a player and as an AI agent; only the agent is a character
+		// the others see and hit.
+		ServiceLocator.simulation.AddPlayer(playerBehaviour, team, false);
 		ServiceLocator.simulation.AddAI(false, agent);
 
 

@@ -28,6 +28,8 @@ namespace Player
             {
                 EngineHost.RegisterScene(buildOrder[i], Empty);
             }
+            GameSetup.RegisterPrefabs();
+            EngineHost.RegisterScene("Game", GameSetup.Build);
 
             EngineHost.RegisterScene("LoginMock", LoginMockSetup.Build);
             EngineHost.RegisterScene("Map Menu", MapMenuSetup.Build);
