@@ -74,6 +74,16 @@ namespace Player
 
         static void Click(string name)
         {
+            string[] point = name.Split(',');
+            float x, y;
+            if (point.Length == 2 && float.TryParse(point[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                && float.TryParse(point[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+            {
+                // A touch on the screen at that point, over no UI: what the game reads from Input.
+                Input.SetMousePosition(new Vector3(x, y, 0f));
+                Input.PressMouseButton(0);
+                return;
+            }
             GameObject target = Find(name);
             if (target == null)
             {
@@ -86,6 +96,8 @@ namespace Player
             {
                 Console.WriteLine("Nothing took the click on " + name + " (not hit, or no enabled handler)");
             }
+            // A touch is also the first mouse button for the game's Input reads.
+            Input.PressMouseButton(0);
         }
 
         static void Type(string name, string text)

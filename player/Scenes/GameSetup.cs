@@ -178,6 +178,7 @@ namespace Player
                 pointer.AddComponent<RectTransform>();
                 ui.pointers[i] = pointer.AddComponent<CharacterPointer>();
                 ui.pointers[i].characterImage = pointer.AddComponent<Image>();
+                Child(pointer, "Label").AddComponent<Text>().text = i == 0 ? "Hero" : "Unit " + i;
                 pointer.SetActive(false);
             }
             ui.highlightOfSelectableUnit = Child(placement, "Highlight").AddComponent<RectTransform>();
