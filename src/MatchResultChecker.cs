@@ -53,8 +53,8 @@ public class MatchResultChecker
 
     public void ForceGameEnd(int step, MatchEndState _endState)
     {
-        // StillInGame becomes RemoteWins and RemoteWins becomes LocalWins. Any other value is
-        // kept.
+        // The opponent's result is from its side: StillInGame and its LocalWins become RemoteWins,
+        // its RemoteWins becomes LocalWins, and a Tie is kept.
         if (_endState == MatchEndState.StillInGame)
         {
             _endState = MatchEndState.RemoteWins;
@@ -62,6 +62,10 @@ public class MatchResultChecker
         else if (_endState == MatchEndState.RemoteWins)
         {
             _endState = MatchEndState.LocalWins;
+        }
+        else if (_endState == MatchEndState.LocalWins)
+        {
+            _endState = MatchEndState.RemoteWins;
         }
 
         currentMatchResult = _endState;

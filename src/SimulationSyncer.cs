@@ -220,6 +220,8 @@ public class SimulationSyncer
             return;
 
         clientGame.SendGameOverMessage();
+        // This side's result stands: the opponent's game-over message only confirms it.
+        clientGame.hasSendLastMsg = true;
         clientGame.sim.EndGame();
     }
 }

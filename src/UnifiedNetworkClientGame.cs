@@ -187,10 +187,11 @@ public class UnifiedNetworkClientGame
     /// </summary>
     public void FinishGame(GameIsOverMessage msgOver)
     {
-        SendGameOverMessage();
-
+        // The flags come first: the answer to this message must not start another FinishGame here.
         hasSendLastMsg = true;
         hasGameOverMessage = true;
+
+        SendGameOverMessage();
 
         allMsgShouldBeReliable = true;
 

@@ -24,6 +24,19 @@ public static class PhotonNetwork
     static int nextViewId = 1;
     static PhotonHandler handler;
 
+    /// <summary>
+    /// Host side: a fresh server and a disconnected client (each test starts from it).
+    /// </summary>
+    public static void Reset()
+    {
+        serverRooms.Clear();
+        pending.Clear();
+        views.Clear();
+        state = ClientState.PeerCreated;
+        currentRoom = null;
+        localPlayer.ID = -1;
+    }
+
     public static bool connected
     {
         get { return state != ClientState.PeerCreated && state != ClientState.Disconnected; }
