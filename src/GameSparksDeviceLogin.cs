@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// Logs this device in to GameSparks (a new player is named "Rookie"), sets GameSparksPlayerData.playerID and loads the
-/// account (currencies) into the save system. The login panel lets the player choose a name. Lives on "GameSparksService"
-/// with GameSparksErrorManager and GameSparksMessageManager.
+/// account (currencies) and the saved cards, decks and hero into the save system. A player still called "Rookie" gets the
+/// login panel to choose a name; any other goes on to the platoon panel. Lives on "GameSparksService" with
+/// GameSparksErrorManager and GameSparksMessageManager.
 /// </summary>
 public class GameSparksDeviceLogin : MonoBehaviour
 {
@@ -19,6 +20,9 @@ public class GameSparksDeviceLogin : MonoBehaviour
     {
         if (!ServiceLocator.HasSessionManager())
             new GameObject("SessionManager").AddComponent<SessionManager>();
+        GameSparksInitialConfig();
+        GetComponent<GameSparksMessageManager>().GameSparksInitialConfig();
+        GetComponent<GameSparksErrorManager>().GameSparksInitialConfig();
         if (!alreadyLoggedIn)
             new DeviceAuthenticationRequest().SetDisplayName(defaultPlayerName).Send(OnAuthenticated);
     }
@@ -33,6 +37,19 @@ public class GameSparksDeviceLogin : MonoBehaviour
         GameSparksPlayerData.playerID = response.UserId;
         alreadyLoggedIn = true;
         ServiceLocator.SaveSystem.GetPlayerDataFromServer();
+        PlayerPrefsXGameSparksSaveData.GetSavedCards();
+        PlayerPrefsXGameSparksSaveData.GetSavedDecks();
+        PlayerPrefsXGameSparksSaveData.GetSelectedCharacter();
+        if (response.DisplayName == defaultPlayerName)
+            ShowLoginPanel();
+        else
+            ShowPlatoonPanel();
+    }
+
+    private void ShowPlatoonPanel()
+    {
+        loginPanel.gameObject.SetActive(false);
+        loginPanel.platoonPanel.SetActive(true);
     }
 
     /// <summary>
@@ -72,7 +89,7 @@ public class GameSparksDeviceLogin : MonoBehaviour
                 return;
             }
             ServiceLocator.SaveSystem.SetPlayerName(playerName);
-            loginPanel.gameObject.SetActive(false);
+            ShowPlatoonPanel();
         });
     }
 }

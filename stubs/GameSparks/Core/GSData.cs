@@ -45,7 +45,7 @@ namespace GameSparks.Core
             return value as string;
         }
 
-        internal GSData GetGSData(string name)
+        public GSData GetGSData(string name)
         {
             object value;
             data.TryGetValue(name, out value);

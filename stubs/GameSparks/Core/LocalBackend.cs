@@ -1,8 +1,11 @@
 // Stand-in for the GameSparks service itself: an in-process backend that keeps players (device login, display name, currencies,
-// saved cards/decks/hero, cloud timers) in GameSparks.json in the working folder and answers the requests and event keys the game sends.
+// saved cards/decks/hero, cloud timers, platoons and their team chat, feedback) in GameSparks.json in the working folder and answers
+// the requests and event keys the game sends. The file is read again for every request, so two runs (two devices) share one backend;
+// messages for a player (team chat, join-team) wait in the file until that player's run picks them up.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 
@@ -16,7 +19,6 @@ namespace GameSparks.Core
         static JObject state;
         static string currentPlayerId;
         static long startClock;
-        static long lastClock;
         static readonly List<Action> pending = new List<Action>();
         static Runner runner;
         static int requestCount;
@@ -25,6 +27,7 @@ namespace GameSparks.Core
         public static void Reset()
         {
             state = null;
+            startClock = 0;
             currentPlayerId = null;
             pending.Clear();
         }
@@ -36,12 +39,11 @@ namespace GameSparks.Core
                 if (state == null)
                 {
                     state = File.Exists(FileName) ? JObject.Parse(File.ReadAllText(FileName)) : new JObject();
-                    if (state["players"] == null)
-                        state["players"] = new JObject();
-                    if (state["devices"] == null)
-                        state["devices"] = new JObject();
-                    startClock = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-                    lastClock = 0;
+                    foreach (string table in new[] { "players", "devices", "platoons" })
+                        if (state[table] == null)
+                            state[table] = new JObject();
+                    if (startClock == 0)
+                        startClock = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
                 }
                 return state;
             }
@@ -55,12 +57,8 @@ namespace GameSparks.Core
         /// <summary>Server time in seconds: the wall clock when the state was loaded, advanced by the engine's clock.</summary>
         static long Now()
         {
-            if (state == null)
-                state = State;
-            long now = startClock + (long)Time.realtimeSinceStartup;
-            if (now < lastClock)
-                now = lastClock;
-            lastClock = now;
+            long now = Math.Max(startClock + (long)Time.realtimeSinceStartup, (long?)State["clock"] ?? 0);
+            State["clock"] = now;
             return now;
         }
 
@@ -83,12 +81,43 @@ namespace GameSparks.Core
                 pending.Clear();
                 foreach (Action answer in answers)
                     answer();
+                if (Time.frameCount % 10 == 0)
+                    DeliverMessages();
             }
+        }
+
+        /// <summary>Hands the logged-in player's waiting messages to the handler registered for their class.</summary>
+        static void DeliverMessages()
+        {
+            if (currentPlayerId == null || !File.Exists(FileName))
+                return;
+            state = null;
+            JArray messages = CurrentPlayer()["messages"] as JArray;
+            if (messages == null || messages.Count == 0)
+                return;
+            CurrentPlayer()["messages"] = new JArray();
+            Save();
+            foreach (JObject message in messages)
+            {
+                Func<GSData, GSMessage> handler;
+                IDictionary<string, object> data = (IDictionary<string, object>)GSJson.From(message.ToString());
+                if (GSMessage.handlers.TryGetValue((string)message["@class"], out handler))
+                    handler(new GSData(data)).NotifyListeners();
+            }
+        }
+
+        static void Send(string playerId, JObject message)
+        {
+            JObject player = (JObject)State["players"][playerId];
+            JArray messages = player["messages"] as JArray ?? new JArray();
+            messages.Add(message);
+            player["messages"] = messages;
         }
 
         internal static IDictionary<string, object> Handle(IDictionary<string, object> request)
         {
             string type = request["@class"] as string;
+            state = null;
             Dictionary<string, object> response = new Dictionary<string, object>();
             response["@class"] = type.Replace("Request", "Response");
             response["requestId"] = (++requestCount).ToString();
@@ -123,6 +152,10 @@ namespace GameSparks.Core
                     break;
                 case ".LogEventRequest":
                     error = LogEvent(player, request, scriptData);
+                    break;
+                case ".SendTeamChatMessageRequest":
+                case ".ListTeamChatRequest":
+                    error = TeamChat(player, type, request, response);
                     break;
                 default:
                     error = "UNKNOWN_REQUEST";
@@ -248,9 +281,213 @@ namespace GameSparks.Core
                     feedback.Add(Attribute(request, "feedbackMessage"));
                     data["feedback"] = feedback;
                     return null;
+                case "REGISTER_PLATOON":
+                case "GET_PLATOON_LIST":
+                case "PLATOON_WAITING_AREA":
+                case "GET_PLATOON_WAITING_AREA":
+                case "REMOVE_FROM_WAITING_AREA":
+                case "ACCEPT_PLATOON_REQUEST":
+                case "REMOVE_MEMBER":
+                case "REMOVE_PLATOON_BY_NAME":
+                case "TEAM_LIST":
+                case "TEAM_OWNER_LEAVES":
+                    return PlatoonEvent(player, key, request, scriptData);
                 default:
                     return "INVALID";
             }
+        }
+
+        /// <summary>The platoon the player owns or belongs to, or null.</summary>
+        static JObject PlatoonOf(string playerId)
+        {
+            foreach (JProperty p in ((JObject)State["platoons"]).Properties())
+                foreach (JToken member in (JArray)p.Value["members"])
+                    if ((string)member == playerId)
+                        return (JObject)p.Value;
+            return null;
+        }
+
+        static Dictionary<string, object> Summary(JObject platoon)
+        {
+            return new Dictionary<string, object>
+            {
+                { "platoonID", (string)platoon["platoonID"] }, { "platoonName", (string)platoon["platoonName"] },
+                { "platoonType", (string)platoon["platoonType"] }, { "platoonDescription", (string)platoon["platoonDescription"] },
+                { "platoonRequiredTrophies", (long)platoon["platoonRequiredTrophies"] }, { "owner", (string)platoon["owner"] },
+                { "membersCount", (long)((JArray)platoon["members"]).Count }
+            };
+        }
+
+        static JToken WaitingEntry(JObject platoon, string memberId)
+        {
+            foreach (JToken entry in (JArray)platoon["waiting"])
+                if ((string)entry["memberID"] == memberId)
+                    return entry;
+            return null;
+        }
+
+        /// <summary>Platoons (teams with an owner, members and, for closed ones, a waiting area) by the generated event classes.</summary>
+        static string PlatoonEvent(JObject player, string key, IDictionary<string, object> request, Dictionary<string, object> scriptData)
+        {
+            string me = (string)player["userId"];
+            JObject platoons = (JObject)State["platoons"];
+            string platoonId = Attribute(request, key == "REMOVE_MEMBER" ? "teamId" : "platoonID");
+            JObject platoon = string.IsNullOrEmpty(platoonId) ? null : platoons[platoonId] as JObject;
+            string memberId = Attribute(request, key == "REMOVE_MEMBER" ? "playerToRemoveId" : "memberID");
+            switch (key)
+            {
+                case "REGISTER_PLATOON":
+                {
+                    string type = Attribute(request, "platoonType");
+                    if (string.IsNullOrEmpty(platoonId) || string.IsNullOrEmpty(type))
+                        return "REQUIRED";
+                    if (type != "open" && type != "closed")
+                        return "INVALID";
+                    if (platoon != null)
+                        return "NOT_UNIQUE";
+                    JObject current = PlatoonOf(me);
+                    if (current != null)
+                        return (string)current["owner"] == me ? "MAX_OWNED_REACHED" : "MAX_TEAMS_REACHED";
+                    platoons[platoonId] = new JObject
+                    {
+                        { "platoonID", platoonId }, { "platoonName", Attribute(request, "platoonName") ?? platoonId }, { "platoonType", type },
+                        { "platoonDescription", Attribute(request, "platoonDescription") ?? "" },
+                        { "platoonRequiredTrophies", Number(request, "platoonRequiredTrophies") }, { "owner", me },
+                        { "members", new JArray(me) }, { "waiting", new JArray() }, { "chat", new JArray() }
+                    };
+                    return null;
+                }
+                case "GET_PLATOON_LIST":
+                {
+                    List<object> list = new List<object>();
+                    foreach (JProperty p in platoons.Properties())
+                        if (list.Count < Number(request, "platoonsToRetrieve"))
+                            list.Add(Summary((JObject)p.Value));
+                    scriptData["platoons"] = list;
+                    return null;
+                }
+                case "TEAM_LIST":
+                {
+                    JObject mine = PlatoonOf(me);
+                    if (mine == null)
+                        return null;
+                    Dictionary<string, object> team = Summary(mine);
+                    List<object> members = new List<object>();
+                    foreach (JToken id in (JArray)mine["members"])
+                        members.Add(new Dictionary<string, object> { { "id", (string)id }, { "displayName", (string)State["players"][(string)id]["displayName"] } });
+                    team["members"] = members;
+                    scriptData["team"] = team;
+                    return null;
+                }
+            }
+            if (platoon == null)
+                return string.IsNullOrEmpty(platoonId) ? "REQUIRED" : "INVALID";
+            bool owner = (string)platoon["owner"] == me;
+            JArray platoonMembers = (JArray)platoon["members"];
+            switch (key)
+            {
+                case "PLATOON_WAITING_AREA":
+                    if (PlatoonOf(memberId) != null)
+                        return "MAX_TEAMS_REACHED";
+                    if (WaitingEntry(platoon, memberId) != null)
+                        return "CLAN_REQUEST";
+                    ((JArray)platoon["waiting"]).Add(new JObject
+                    {
+                        { "memberID", memberId }, { "memberName", Attribute(request, "memberName") }, { "memberTrophies", Number(request, "memberTrophies") }
+                    });
+                    return null;
+                case "GET_PLATOON_WAITING_AREA":
+                {
+                    if (!owner)
+                        return "NOT_OWNER";
+                    List<object> waiting = new List<object>();
+                    foreach (JToken entry in (JArray)platoon["waiting"])
+                        waiting.Add(GSJson.From(entry.ToString()));
+                    scriptData["waitingArea"] = waiting;
+                    return null;
+                }
+                case "REMOVE_FROM_WAITING_AREA":
+                    if (!owner && memberId != me)
+                        return "NOT_OWNER";
+                    JToken declined = WaitingEntry(platoon, memberId);
+                    if (declined != null)
+                        declined.Remove();
+                    return null;
+                case "ACCEPT_PLATOON_REQUEST":
+                {
+                    // An open platoon takes whoever joins; a closed one takes only those its owner accepts from the waiting area.
+                    JToken request0 = WaitingEntry(platoon, memberId);
+                    if ((string)platoon["platoonType"] == "closed" && (!owner || request0 == null))
+                        return owner ? "NOT_MEMBER" : "NOT_OWNER";
+                    if (memberId == null || State["players"][memberId] == null)
+                        return "REQUIRED";
+                    if (PlatoonOf(memberId) != null)
+                        return "MAX_TEAMS_REACHED";
+                    if (request0 != null)
+                        request0.Remove();
+                    platoonMembers.Add(memberId);
+                    Send(memberId, new JObject { { "@class", ".ScriptMessage_JoinTeamMessage" }, { "data", new JObject { { "platoonID", platoonId } } } });
+                    return null;
+                }
+                case "REMOVE_MEMBER":
+                    // The owner removes a member; a member removes only himself (leaves).
+                    if (!owner && memberId != me)
+                        return "NOT_OWNER";
+                    if (memberId == (string)platoon["owner"] || !platoonMembers.Any(m => (string)m == memberId))
+                        return "NOT_MEMBER";
+                    platoonMembers.First(m => (string)m == memberId).Remove();
+                    return null;
+                case "TEAM_OWNER_LEAVES":
+                    if (!owner)
+                        return "NOT_OWNER";
+                    platoonMembers.First(m => (string)m == me).Remove();
+                    if (platoonMembers.Count == 0)
+                        platoon.Parent.Remove();
+                    else
+                        platoon["owner"] = platoonMembers[0];
+                    return null;
+                case "REMOVE_PLATOON_BY_NAME":
+                    if (!owner)
+                        return "NOT_OWNER";
+                    platoon.Parent.Remove();
+                    return null;
+            }
+            return "INVALID";
+        }
+
+        /// <summary>The chat of the player's platoon: a sent message reaches every member as a TeamChatMessage.</summary>
+        static string TeamChat(JObject player, string type, IDictionary<string, object> request, Dictionary<string, object> response)
+        {
+            string me = (string)player["userId"];
+            JObject platoon = ((JObject)State["platoons"])[Attribute(request, "teamId") ?? ""] as JObject;
+            if (platoon == null)
+                return "INVALID";
+            JArray members = (JArray)platoon["members"];
+            if (!members.Any(m => (string)m == me))
+                return "NOT_MEMBER";
+            JArray chat = (JArray)platoon["chat"];
+            if (type == ".ListTeamChatRequest")
+            {
+                List<object> newestFirst = new List<object>();
+                for (int i = chat.Count - 1; i >= 0 && newestFirst.Count < Number(request, "entryCount"); i--)
+                    newestFirst.Add(GSJson.From(chat[i].ToString()));
+                response["chatMessages"] = newestFirst;
+                return null;
+            }
+            JObject entry = new JObject
+            {
+                { "id", (long)chat.Count }, { "fromId", me }, { "who", (string)player["displayName"] },
+                { "message", Attribute(request, "message") }, { "when", Now() }
+            };
+            chat.Add(entry);
+            foreach (JToken member in members)
+            {
+                JObject message = (JObject)entry.DeepClone();
+                message["@class"] = ".TeamChatMessage";
+                message["teamId"] = (string)platoon["platoonID"];
+                Send((string)member, message);
+            }
+            return null;
         }
 
         static List<object> Stored(JObject data, string name)

@@ -130,16 +130,26 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
+        // The setting DEVICE_ID names the device, so runs with other ids on one backend file are other players.
         public static string deviceUniqueIdentifier
         {
-            get { return "headless-device-0000000000000001"; }
+            get { return System.Environment.GetEnvironmentVariable("DEVICE_ID") ?? "headless-device-0000000000000001"; }
         }
     }
 
     public static class PlayerPrefs
     {
-        const string FileName = "PlayerPrefs.json";
         static Dictionary<string, object> values;
+
+        // Each device keeps its own prefs: PlayerPrefs.json, or PlayerPrefs.DEVICE_ID.json with the DEVICE_ID setting.
+        static string FileName
+        {
+            get
+            {
+                string device = System.Environment.GetEnvironmentVariable("DEVICE_ID");
+                return device == null ? "PlayerPrefs.json" : "PlayerPrefs." + device + ".json";
+            }
+        }
 
         static Dictionary<string, object> Values
         {
