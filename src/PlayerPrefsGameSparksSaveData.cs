@@ -82,39 +82,39 @@ public class PlayerPrefsGameSparksSaveData : ISaveData
             medalsResource = Convert.ToInt32(resources["medals"]);
 
 
-            if (ZPlayerPrefs.HasKey("coinsTransaction"))
+            if (PlayerPrefs.HasKey("coinsTransaction"))
             {
                 string[] coinsTransaction = PlayerPrefsX.GetStringArray("coinsTransaction");
                 if (coinResource != int.Parse(coinsTransaction[0]) + int.Parse(coinsTransaction[1]))
                 {
-                    SaveCoinsGained(ZPlayerPrefs.GetInt("coinsTransaction"));
+                    SaveCoinsGained(int.Parse(coinsTransaction[0]));
                 }
             }
 
-            if (ZPlayerPrefs.HasKey("etherCubeTransaction"))
+            if (PlayerPrefs.HasKey("etherCubeTransaction"))
             {
                 string[] etherBlocks = PlayerPrefsX.GetStringArray("etherCubeTransaction");
                 if (etherBlocksResource != int.Parse(etherBlocks[0]) + int.Parse(etherBlocks[1]))
                 {
-                    SaveEtherBlocksGained(ZPlayerPrefs.GetInt("etherCubeTransaction"));
+                    SaveEtherBlocksGained(int.Parse(etherBlocks[0]));
                 }
             }
 
-            if (ZPlayerPrefs.HasKey("medalsTransaction"))
+            if (PlayerPrefs.HasKey("medalsTransaction"))
             {
                 string[] medals = PlayerPrefsX.GetStringArray("medalsTransaction");
                 if (medalsResource != int.Parse(medals[0]) + int.Parse(medals[1]))
                 {
-                    SaveMedals(ZPlayerPrefs.GetInt("medalsTransaction"));
+                    SaveMedals(int.Parse(medals[0]));
                 }
             }
 
-            if (ZPlayerPrefs.HasKey("playerScoreTransaction"))
+            if (PlayerPrefs.HasKey("playerScoreTransaction"))
             {
                 string[] playerCumulativeScore = PlayerPrefsX.GetStringArray("playerScoreTransaction");
                 if (playerCumulativeScoreResource != int.Parse(playerCumulativeScore[0]) + int.Parse(playerCumulativeScore[1]))
                 {
-                    SetCumulativeScore(ZPlayerPrefs.GetInt("playerScoreTransaction"));
+                    SetCumulativeScore(int.Parse(playerCumulativeScore[0]));
                 }
             }
             ServiceLocator.sessionManager.InitSession();
@@ -371,7 +371,7 @@ public class PlayerPrefsGameSparksSaveData : ISaveData
     {
         if (!response.HasErrors)
         {
-            ZPlayerPrefs.DeleteKey("coinsTransaction");
+            PlayerPrefsX.DeleteKey("coinsTransaction");
             Debug.Log("Resource added SaveCoinsResponse");
         }
         else
@@ -410,7 +410,7 @@ public class PlayerPrefsGameSparksSaveData : ISaveData
     {
         if (!obj.HasErrors)
         {
-            ZPlayerPrefs.DeleteKey("medalsTransaction");
+            PlayerPrefsX.DeleteKey("medalsTransaction");
             Debug.Log("Resource added medals");
         }
         else
@@ -445,7 +445,7 @@ public class PlayerPrefsGameSparksSaveData : ISaveData
     {
         if (!obj.HasErrors)
         {
-            ZPlayerPrefs.DeleteKey("playerScoreTransaction");
+            PlayerPrefsX.DeleteKey("playerScoreTransaction");
             Debug.Log("Resource added SaveScoreResponse");
         }
         else
