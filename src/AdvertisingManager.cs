@@ -9,7 +9,6 @@ public class AdvertisingManager : MonoBehaviour
     void Awake()
     {
         ServiceLocator.adManager = this;
-        DontDestroyOnLoad(gameObject);
     }
 
     public bool isVideoReady()

@@ -265,9 +265,7 @@ public class HudMainMenuOutputV2 : HudMainMenuComponent
                     if (medalsToReward > 0)
                     {
                         yield return new WaitForSeconds(secondsToWaitForNextAnimation);
-                        // The medal amount is written into the coin label of the prefab; no
-                        // separate medal label is used here.
-                        currenciesPrefab.coinText.text = "+" + medalsToReward.ToString();
+                        currenciesPrefab.medalText.text = "+" + medalsToReward.ToString();
                         target = model.playerMedals;
                         afterMatchCurrencyParameters.UpdateValues(model.playerMedals - medalsToReward, target, medals, 2.0f, currenciesPrefab.medalCurrencyAnimation, CurrencyAnimationType.Medals);
                         StartCoroutine("CountTo", afterMatchCurrencyParameters);

@@ -47,9 +47,7 @@ public class HudMatchEndWinOutput : HudMatchEndComponent {
     {
         // Sets a static flag read by the main menu.
         MainMenuWatchLoseAd.mustShowRateUsPopUp = true;
-        // Unlike the lose screen it is not negated, so the same per-level amount is added as a
-        // gain.
-        etherCount = goldPerArenaData.EtherToLosePerArena(ServiceLocator.SaveSystem.GetPlayerLevel());
+        etherCount = goldPerArenaData.EtherToWinPerArena(ServiceLocator.SaveSystem.GetPlayerLevel());
 
         // Saved before analytics so the reported total includes the gain.
         ServiceLocator.SaveSystem.SaveEtherBlocksGained(etherCount);

@@ -54,7 +54,7 @@ public class HudMatchEndWinOutputV2 : HudMatchEndComponent
         // The rate-us popup is requested only once the tutorial is complete.
         MainMenuWatchLoseAd.mustShowRateUsPopUp = ServiceLocator.SaveSystem.IsTutorialCompleted();
         // Ether is saved and reported here at once; the count-up below is only display.
-        etherCount = goldPerArenaData.EtherToLosePerArena(ServiceLocator.SaveSystem.GetPlayerLevel());
+        etherCount = goldPerArenaData.EtherToWinPerArena(ServiceLocator.SaveSystem.GetPlayerLevel());
         ServiceLocator.SaveSystem.SaveEtherBlocksGained(etherCount);
         ServiceLocator.AnalyticsDispatcher.DispatchAnalytics("EtherBlocksAmount", "etherBlockAmount", ServiceLocator.SaveSystem.GetEtherBlocks());
         ServiceLocator.AnalyticsDispatcher.DispatchAnalytics("MatchResult", "result", "Win");

@@ -28,6 +28,9 @@ namespace Player
             {
                 EngineHost.RegisterScene(buildOrder[i], Empty);
             }
+            EngineHost.RegisterScene("Win", MatchEndSetup.BuildWin);
+            EngineHost.RegisterScene("Lose", MatchEndSetup.BuildLose);
+            EngineHost.RegisterScene("Tie", MatchEndSetup.BuildTie);
 
             EngineHost.RegisterScene("LoginMock", LoginMockSetup.Build);
             EngineHost.RegisterScene("Map Menu", MapMenuSetup.Build);

@@ -1,0 +1,119 @@
+using GameSparks.Api.Requests;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The result screens: rewards through SaveSystem to the backend, the chest, the quest, the ad, Continue.
+public class MatchEndTests
+{
+    // A logged-in player at this level with the tutorial done, empty chest slots and a fresh daily quest; then the scene.
+    static QuestManager Play(string scene, int level)
+    {
+        StartTests.Play("SplashScreen");
+        ServiceLocator.ResetAllServiceLocatorReferences();
+        ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
+        PlayerPrefs.SetInt("tutorialCompleted", 1);
+        ServiceLocator.SaveSystem.SetPlayerLevel(level);
+        for (int i = 0; i < 4; i++)
+        {
+            ServiceLocator.chestManager.SetChestSlotData(i, -1, -1, false);
+        }
+        new DeviceAuthenticationRequest().Send(null);
+        SessionManager.OnSessionValidated = null;
+        QuestManager quest = new GameObject("QuestManager").AddComponent<QuestManager>();
+        SessionManager.OnSessionValidated(true);
+        SceneManager.LoadScene(scene);
+        EngineHost.Frame();
+        return quest;
+    }
+
+    static long Backend(string currency)
+    {
+        long amount = -1;
+        new AccountDetailsRequest().Send(r => amount = (long)r.Currencies.BaseData[currency]);
+        EngineHost.Frame();
+        return amount;
+    }
+
+    static string Shown(string name)
+    {
+        return Commands.Find(name).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void WinPaysTheWinTablesPutsAChestInAFreeSlotCountsTheQuestAndContinuesToTheMenu()
+    {
+        QuestManager quest = Play("Win", 1);
+        long coins = Backend("coin");
+        EngineHost.RunSeconds(4f);
+        Assert.Equal(20, ServiceLocator.SaveSystem.GetCoins());
+        Assert.Equal(10, ServiceLocator.SaveSystem.GetEtherBlocks());
+        Assert.Equal(coins, Backend("coin") - 20);
+        Assert.Equal("+20", Shown("Coins"));
+        Assert.Equal("+10 Ether Blocks", Shown("Ether"));
+        Assert.Equal((int)ChestRarity.Tier_1, ServiceLocator.chestManager.CurrentSlotsTiers[0]);
+        Assert.Equal("Iron Chest", Shown("ChestName"));
+        Assert.Equal(1, quest.GetCurrentQuestProgress());
+        Commands.Run("click ContinueButton");
+        EngineHost.RunFrames(2);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void LoseTakesTheEtherPenaltyAndATieSavesNothingBothCountingAsPlayed()
+    {
+        QuestManager quest = Play("Lose", 1);
+        ServiceLocator.SaveSystem.SaveEtherBlocksGained(12);
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(7, ServiceLocator.SaveSystem.GetEtherBlocks());
+        Assert.Equal("-5 Ether Blocks", Shown("Ether"));
+        Commands.Run("click ContinueButton");
+        Assert.Equal(1, quest.GetCurrentQuestProgress());
+
+        quest = Play("Tie", 1);
+        EngineHost.RunSeconds(3f);
+        Assert.Equal(0, ServiceLocator.SaveSystem.GetCoins());
+        Assert.Equal(0, ServiceLocator.SaveSystem.GetEtherBlocks());
+        Assert.Equal(0, ServiceLocator.chestManager.GetFreeChestSlot());
+        Commands.Run("click ContinueButton");
+        EngineHost.RunFrames(2);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void WatchingTheAdOnAWinSavesTheRewardAgainAndCountsTheLabelsToTheDouble()
+    {
+        Play("Win", 1);
+        long coins = Backend("coin");
+        EngineHost.RunSeconds(4f);
+        Commands.Run("click AdButton");
+        EngineHost.RunSeconds(2f);
+        Assert.Equal(40, ServiceLocator.SaveSystem.GetCoins());
+        Assert.Equal(20, ServiceLocator.SaveSystem.GetEtherBlocks());
+        Assert.Equal(coins, Backend("coin") - 40);
+        Assert.Equal("+40", Shown("Coins"));
+        Assert.Equal("+20 Ether Blocks", Shown("Ether"));
+        Assert.Null(Commands.Find("AdButton"));
+    }
+
+    [Fact]
+    public void RewardsFollowTheArenaOfThePlayerLevelAndNoChestComesWhenEverySlotIsFull()
+    {
+        Play("Win", 7);
+        for (int i = 0; i < 4; i++)
+        {
+            ServiceLocator.chestManager.SetChestSlotData(i, (int)ChestRarity.Tier_2, 1, false);
+        }
+        EngineHost.RunSeconds(4f);
+        Assert.Equal(30, ServiceLocator.SaveSystem.GetCoins());
+        Assert.Equal(15, ServiceLocator.SaveSystem.GetEtherBlocks());
+        Assert.Equal("No chest earned", Shown("ChestName"));
+        Assert.Equal(new[] { 3, 3, 3, 3 }, ServiceLocator.chestManager.CurrentSlotsTiers);
+
+        PlayerLeveling table = Resources.Load<PlayerLeveling>("Player Leveling");
+        Assert.Equal(new[] { 20, 10, 5 }, new[] { table.GoldPerArena(5), table.EtherToWinPerArena(5), table.EtherToLosePerArena(5) });
+        Assert.Equal(new[] { 40, 20, 10 }, new[] { table.GoldPerArena(11), table.EtherToWinPerArena(11), table.EtherToLosePerArena(11) });
+    }
+}
