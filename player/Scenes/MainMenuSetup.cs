@@ -5,6 +5,7 @@ namespace Player
     {
         public static void Build()
         {
+            MainMenuV2Setup.Build();
         }
     }
 }
