@@ -14,6 +14,7 @@ namespace Player
         {
             GameObject canvas = new GameObject("Canvas");
             BuildBackend(canvas);
+            MainMenuV2Setup.Build();
         }
 
         public static void BuildBackend(GameObject canvas)
