@@ -474,8 +474,9 @@ public class ServiceLocator
     public static TutorialManager tutorialManager {
         get
         {
-            // Reading this getter creates a mock, after which NeedsRealTutorialManager returns
-            // false. Check first, then call CreateRealTutorialManager.
+            // Reading this getter creates a mock while there is no manager; the mock still counts
+            // as needing the real one (NeedsRealTutorialManager), so reading it early does not keep
+            // the menu or a tutorial scene from creating the real manager.
             if(dataSet.tutorialManager == null)
             {
                 Debug.Log("Creating MockTutorialManager");
@@ -492,7 +493,7 @@ public class ServiceLocator
     
     public static bool NeedsRealTutorialManager()
     {
-        return dataSet.tutorialManager == null;
+        return dataSet.tutorialManager == null || dataSet.tutorialManager is MockTutorialManager;
     }
 
     public static void CreateRealTutorialManager()

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Skip button of the tutorial (shown to the A/B test group with ABTest_SkipTutorial.flag): added
-/// beside the real TutorialManager, it makes the "SkipTutorialCanvas" button (the prefab of that
-/// name in Resources, or a plain button) and hands it to the manager as skipButton. Pressing it
+/// beside the real TutorialManager, it makes the "SkipTutorialCanvas" button from the prefab of that
+/// name in Resources and hands it to the manager as skipButton. Pressing it
 /// marks the tutorial as finished and skipped ("Skipped" = 1 keeps the tutorial updater from
 /// showing the results) and leaves a running tutorial match for the menu.
 /// </summary>
@@ -16,18 +16,8 @@ public class SkipTutorial : MonoBehaviour
     {
         tutorialManager = GetComponent<TutorialManager>();
 
-        GameObject skipButton;
-        GameObject prefab = Resources.Load<GameObject>("SkipTutorialCanvas");
-        if (prefab != null)
-        {
-            skipButton = Instantiate(prefab);
-            skipButton.name = "SkipTutorialCanvas";
-        }
-        else
-        {
-            skipButton = new GameObject("SkipTutorialCanvas");
-            skipButton.AddComponent<Button>();
-        }
+        GameObject skipButton = Instantiate(Resources.Load<GameObject>("SkipTutorialCanvas"));
+        skipButton.name = "SkipTutorialCanvas";
         DontDestroyOnLoad(skipButton);
         skipButton.GetComponentInChildren<Button>().onClick.AddListener(Skip);
         tutorialManager.skipButton = skipButton;

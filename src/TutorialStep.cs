@@ -1,7 +1,10 @@
 /// <summary>
-/// One step of the tutorial: it is completed when actionToComplete is reported. sceneIndex is the
-/// tutorial scene (index in LookingForMatchPanel.tutorialSceneNames) the step is played in, or -1
-/// for a menu step.
+/// One step of the tutorial, as listed in Resources "TutorialSteps": it is completed when
+/// actionToComplete is reported. sceneIndex is the tutorial scene (index in
+/// LookingForMatchPanel.tutorialSceneNames) the step is played in, or -1 for a menu step. The
+/// other fields are what the step allows: aiming, moving, attacking, casting spells and dying in a
+/// tutorial match, whether the player's own units only idle, and the ids of the UI elements
+/// (TutorialUIElement.elementID) that are usable.
 /// </summary>
 [System.Serializable]
 public class TutorialStep
@@ -9,11 +12,11 @@ public class TutorialStep
     public string name;
     public TutorialActions actionToComplete;
     public int sceneIndex = -1;
-
-    public TutorialStep(string _name, TutorialActions _actionToComplete, int _sceneIndex)
-    {
-        name = _name;
-        actionToComplete = _actionToComplete;
-        sceneIndex = _sceneIndex;
-    }
+    public bool allowAim;
+    public bool allowMove;
+    public bool allowAttack;
+    public bool allowSpells;
+    public bool allowDying;
+    public bool friendlyAIsOnlyIdle;
+    public string[] allowedButtons = new string[0];
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.JsonUtility: JSON of an object's serialized fields (public or [SerializeField], not [NonSerialized]), as Unity writes it.
+// Stand-in for UnityEngine.JsonUtility: JSON of an object's serialized fields (public or [SerializeField], not [NonSerialized]), as Unity writes and overwrites it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -54,6 +54,11 @@ namespace UnityEngine
             }
             settings.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
             return JsonConvert.SerializeObject(obj, settings);
+        }
+
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            JsonConvert.PopulateObject(json, objectToOverwrite, settings);
         }
     }
 }

@@ -328,6 +328,21 @@ namespace UnityEngine
                     ScriptableObject.Awaken((ScriptableObject)o);
                 return (Object)o;
             }
+            if (File.Exists(file + ".json") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                GameObject prefab;
+                EngineHost.wakeSuspended++;
+                try
+                {
+                    prefab = BuildPrefab(JObject.Parse(File.ReadAllText(file + ".json")), null);
+                }
+                finally
+                {
+                    EngineHost.wakeSuspended--;
+                }
+                EngineHost.RegisterResource(path, prefab);
+                return type == typeof(GameObject) ? prefab : prefab.FindComponent(type);
+            }
             if (!type.IsAbstract && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)
                 && (File.Exists(file + ".png") || type.Name == "Sprite" || type.Name == "Texture2D"))
             {
@@ -336,6 +351,25 @@ namespace UnityEngine
                 return placeholder;
             }
             return null;
+        }
+
+        // A prefab as JSON: {"name", "components": [{"$type": class, serialized fields...}], "children": [same]}.
+        static GameObject BuildPrefab(JObject data, Transform parent)
+        {
+            GameObject go = new GameObject((string)data["name"]);
+            if (parent != null)
+                go.transform.SetParent(parent, false);
+            foreach (JObject fields in data["components"] ?? new JArray())
+            {
+                Type type = UnityObjectConverter.FindType((string)fields["$type"]);
+                fields.Remove("$type");
+                Component component = go.FindComponent(type) ?? go.AddComponent(type);
+                using (JsonReader reader = fields.CreateReader())
+                    Serializer.Populate(reader, component);
+            }
+            foreach (JObject child in data["children"] ?? new JArray())
+                BuildPrefab(child, go.transform);
+            return go;
         }
 
         static JsonSerializer serializer;
@@ -471,7 +505,7 @@ namespace UnityEngine
                 }
             }
 
-            static Type FindType(string name)
+            internal static Type FindType(string name)
             {
                 foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                     foreach (Type t in a.GetTypes())
