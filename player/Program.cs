@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -10,6 +11,10 @@ namespace Player
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "--tests")
+            {
+                return IntegrationTests.RunAll(new List<string>(args).GetRange(1, args.Length - 1));
+            }
             string firstScene = "SplashScreen";
             TextReader input = Console.In;
             bool echo = Console.IsInputRedirected;
@@ -27,7 +32,7 @@ namespace Player
                 else
                 {
                     Console.Error.WriteLine("Neither a script file nor a scene: " + arg);
-                    Console.Error.WriteLine("Scenes: " + string.Join(", ", Scenes.buildOrder) + ", " + string.Join(", ", Scenes.testScenes));
+                    Console.Error.WriteLine("Scenes: " + string.Join(", ", Scenes.buildOrder) + ", " + string.Join(", ", Scenes.testScenes) + ", " + string.Join(", ", TestScenes.Names()));
                     return 2;
                 }
             }

@@ -34,11 +34,12 @@ namespace Player
             EngineHost.RegisterScene("Map Picker", MapPickerSetup.Build);
             EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);
             EngineHost.RegisterScene("Map Baker", MapBakerSetup.Build);
+            TestScenes.Register();
         }
 
         public static bool IsRegistered(string name)
         {
-            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0;
+            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0 || TestScenes.Names().Contains(name);
         }
 
         // Scenes whose content comes with a later issue.

@@ -19,6 +19,8 @@ namespace UnityEngine
         public static float frameTime = 1f / 30f;
         public static bool quitRequested;
         public static Action<GameObject> onSceneObjectsBuilt;
+        // Told of each exception a script throws (logged, as Unity logs it); a test runner fails the running test on it.
+        public static Action<Exception> onException;
 
         internal class InvokeTimer
         {
@@ -210,6 +212,7 @@ namespace UnityEngine
             PlayerPrefs.ClearCache();
             SceneManager.ClearHandlers();
             onSceneObjectsBuilt = null;
+            onException = null;
             activeScene = null;
             building = null;
             wakeSuspended = 0;

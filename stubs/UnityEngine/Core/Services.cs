@@ -55,6 +55,8 @@ namespace UnityEngine
         internal static void LogException(Exception exception)
         {
             Console.WriteLine("[Error] " + exception);
+            if (EngineHost.onException != null)
+                EngineHost.onException(exception);
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)

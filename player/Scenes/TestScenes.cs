@@ -1,0 +1,52 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityTest;
+
+namespace Player
+{
+    // The integration-test scenes of the first commit's UnityTest components, by name, in the order the runner plays them
+    // (`dotnet run --project player -- --tests [NAME...]`); each also opens as a scene, as Play on it would.
+    public static class TestScenes
+    {
+        static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>
+        {
+            Scene("WillFindLowLevelPathTest", PathTestScenes.LowLevelPath),
+            Scene("WillFindMultiLevelPath", PathTestScenes.MultiLevelPath),
+            Scene("WontFindPathToUnreachableNodesTest", PathTestScenes.UnreachableNodes),
+            Scene("EnclosedAreaShouldFindNoPathAtAnyLevel", PathTestScenes.EnclosedArea),
+            Scene("MultiLevelTimeStressTest", PathTestScenes.StressTest),
+            Scene("RecalculatingPathsAtAnyLevelShouldYieldTheSameResults", PathTestScenes.Recalculating),
+            Scene("BorderLocatorIntegrationTest", PathTestScenes.BorderLocator),
+            Scene("NeighbouringLedgeTestSetup", PathTestScenes.NeighbouringLedges),
+            Scene("MapFromHeightsTest", PathTestScenes.MapFromHeights),
+        };
+
+        static KeyValuePair<string, Action> Scene(string name, Action build)
+        {
+            return new KeyValuePair<string, Action>(name, build);
+        }
+
+        public static List<string> Names()
+        {
+            return scenes.ConvertAll(s => s.Key);
+        }
+
+        public static void Register()
+        {
+            foreach (KeyValuePair<string, Action> scene in scenes)
+            {
+                EngineHost.RegisterScene(scene.Key, scene.Value);
+            }
+        }
+
+        // The test's object: the runner's TestComponent (its timeout) and the test component, whose inspector values the
+        // caller sets before the scene wakes.
+        public static T Test<T>(float timeout) where T : MonoBehaviour
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.AddComponent<TestComponent>().timeout = timeout;
+            return go.AddComponent<T>();
+        }
+    }
+}
