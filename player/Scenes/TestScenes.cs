@@ -20,6 +20,8 @@ namespace Player
             Scene("BorderLocatorIntegrationTest", PathTestScenes.BorderLocator),
             Scene("NeighbouringLedgeTestSetup", PathTestScenes.NeighbouringLedges),
             Scene("MapFromHeightsTest", PathTestScenes.MapFromHeights),
+            Scene("RequestedSceneShouldLoad", SceneTestScenes.RequestedSceneShouldLoad),
+            Scene("ScenesShouldLoadInOrder", SceneTestScenes.ScenesShouldLoadInOrder),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)
