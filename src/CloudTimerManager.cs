@@ -72,12 +72,11 @@ public static class CloudTimerManager
     {
         GSData scriptData = response.ScriptData;
 
-        // ScriptData is converted through JSON into a plain dictionary. remainingSeconds must
-        // arrive as numeric text, because int.Parse throws on a null or non-numeric value.
+        // ScriptData is converted through JSON into a plain dictionary; remainingSeconds is a number there.
         var jsonToGSData = GSJson.From(scriptData.JSON) as IDictionary<string, object>;
 
         string timerIDReceived = jsonToGSData["timerID"] as string;
-        int remainingSecondsReceived = int.Parse(jsonToGSData["remainingSeconds"] as string);
+        int remainingSecondsReceived = Convert.ToInt32(jsonToGSData["remainingSeconds"]);
 
         Debug.Log(response.RequestId + " TimerID: " + timerIDReceived + " remainingSeconds: " + remainingSecondsReceived);
     }

@@ -45,6 +45,7 @@ public class SessionManager : MonoBehaviour
             if (!timer.Value.finished && timer.Value.endTime <= Time.realtimeSinceStartup)
             {
                 timer.Value.finished = true;
+                Debug.Log("Timer " + timer.Key + " finished");
                 if (OnTimerFinished != null)
                     OnTimerFinished(timer.Key);
             }
@@ -100,6 +101,7 @@ public class SessionManager : MonoBehaviour
         string id = response.ScriptData.GetString("timerID");
         int remaining = response.ScriptData.GetInt("remainingSeconds").Value;
         SetTimer(id, remaining);
+        Debug.Log("Timer " + id + " validated: " + remaining + " s left");
         if (OnTimerValidated != null)
             OnTimerValidated(new Timer { id = id, secondsRemaining = remaining });
     }

@@ -12,7 +12,7 @@ namespace Player
         };
 
         // Debug and test scenes, not in the build list.
-        public static readonly string[] testScenes = { "LoginMock", "Map Menu", "Map Picker", "Block Editor", "Map Baker" };
+        public static readonly string[] testScenes = { "LoginMock", "Map Menu", "Map Picker", "Block Editor", "Map Baker", "CloudTimerTest" };
 
         // Settings, the placeholder hook and every scene setup (build list first, then debug/test scenes).
         public static void RegisterAll()
@@ -34,6 +34,7 @@ namespace Player
             EngineHost.RegisterScene("Map Picker", MapPickerSetup.Build);
             EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);
             EngineHost.RegisterScene("Map Baker", MapBakerSetup.Build);
+            EngineHost.RegisterScene("CloudTimerTest", CloudTimerTestSetup.Build);
         }
 
         public static bool IsRegistered(string name)

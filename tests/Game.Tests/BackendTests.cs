@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using GameSparks.Core;
 using Player;
@@ -96,5 +97,67 @@ public class BackendTests
         Assert.False(PlayerPrefs.HasKey("coinsTransaction"));
         StartDevice("device-a", false);
         Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
+    }
+
+    [Fact]
+    public void TheSessionStartsItsTimersOnTheBackendsClockAndReportsThemFinished()
+    {
+        StartDevice("device-a", true);
+        List<string> finished = new List<string>();
+        Action<string> onFinished = finished.Add;
+        SessionManager.OnTimerFinished += onFinished;
+        try
+        {
+            SessionManager session = ServiceLocator.sessionManager;
+            Assert.Equal(3600, session.GetTimerRemainingSeconds("free", -1));
+            Assert.Equal(session.GetShopDurationInSeconds(), session.GetTimerRemainingSeconds("shop", -1));
+            Assert.True(session.GetTimerRemainingSeconds("quest", -1) > 0);
+            session.ResetTimerWithNewDuration("chestSlot", 3, true);
+            EngineHost.RunSeconds(1.5f);
+            Assert.Equal(2, session.GetTimerRemainingSeconds("chestSlot", -1));
+            EngineHost.RunSeconds(2f);
+            Assert.Equal(new[] { "chestSlot" }, finished);
+        }
+        finally
+        {
+            SessionManager.OnTimerFinished -= onFinished;
+        }
+    }
+
+    // A timer that ran out while the game was closed comes back from the backend as finished at the next login.
+    [Fact]
+    public void ATimerThatRanOutIsValidatedAsFinishedAtTheNextLogin()
+    {
+        StartDevice("device-a", true);
+        ServiceLocator.sessionManager.ResetTimerWithNewDuration("free", 2, true);
+        EngineHost.RunSeconds(3f);
+        List<Timer> validated = new List<Timer>();
+        Action<Timer> onValidated = validated.Add;
+        SessionManager.OnTimerValidated += onValidated;
+        try
+        {
+            StartDevice("device-a", false);
+            Timer free = validated.Find(timer => timer.id == "free");
+            Assert.True(free.secondsRemaining <= 0);
+            Assert.Equal(TimeSpan.Zero, ServiceLocator.sessionManager.GetTimerRemainingTime("free"));
+        }
+        finally
+        {
+            SessionManager.OnTimerValidated -= onValidated;
+        }
+    }
+
+    [Fact]
+    public void CloudTimerTestStartsItsFixedTimerFromTheBackendAndCountsItDown()
+    {
+        StartDevice("device-a", true);
+        EngineHost.LoadFirstScene("CloudTimerTest");
+        Play("click StartFixedTimerButton", "frames 2");
+        Assert.Equal("10", TextOf("FixedLengthTimer"));
+        Assert.Null(Commands.Find("StartFixedTimerButton"));
+        EngineHost.RunSeconds(1.01f);
+        Assert.Equal("9", TextOf("FixedLengthTimer"));
+        EngineHost.RunSeconds(9f);
+        Assert.Equal("10", TextOf("FixedLengthTimer"));
     }
 }

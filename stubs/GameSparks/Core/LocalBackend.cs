@@ -91,10 +91,10 @@ namespace GameSparks.Core
         {
             if (currentPlayerId == null || !File.Exists(FileName))
                 return;
+            // The server's clock goes on while this run plays, whether or not it sends anything.
             state = null;
-            JArray messages = CurrentPlayer()["messages"] as JArray;
-            if (messages == null || messages.Count == 0)
-                return;
+            Now();
+            JArray messages = CurrentPlayer()["messages"] as JArray ?? new JArray();
             CurrentPlayer()["messages"] = new JArray();
             Save();
             foreach (JObject message in messages)
@@ -524,9 +524,13 @@ namespace GameSparks.Core
                     timer = new JObject { { "start", now } };
                     timers[timerId] = timer;
                 }
-                timer["length"] = Number(request, "timerLength");
+                // From now, or (a fixed-length timer) its next period: the start moves on by whole lengths while it has run out.
+                long length = Number(request, "timerLength");
+                timer["length"] = length;
                 if (Attribute(request, "shouldResetLastPoint") == "true")
                     timer["start"] = now;
+                else if (length > 0 && (long)timer["start"] + length <= now)
+                    timer["start"] = (long)timer["start"] + ((now - (long)timer["start"]) / length) * length;
             }
             else if (timer == null)
                 return "TIMER_NOT_FOUND";
