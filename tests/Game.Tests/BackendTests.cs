@@ -160,4 +160,16 @@ public class BackendTests
         EngineHost.RunSeconds(9f);
         Assert.Equal("10", TextOf("FixedLengthTimer"));
     }
+
+    [Fact]
+    public void FeedbackIsSentToTheBackendAndAnEmptyOneGetsItsPrompt()
+    {
+        StartDevice("device-a", true);
+        Play("click SendFeedbackButton", "frames 2");
+        Assert.Equal("Please type a message", TextOf("FeedbackError"));
+        Play("type FeedbackInput \"Great game\"", "click SendFeedbackButton", "frames 2");
+        Assert.Equal("Thank you for your feedback!", TextOf("FeedbackSent"));
+        Assert.Null(Commands.Find("FeedbackInput"));
+        Assert.Contains("Great game", File.ReadAllText("GameSparks.json"));
+    }
 }
