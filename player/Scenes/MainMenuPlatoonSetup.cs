@@ -49,7 +49,7 @@ namespace Player
                 cell.closedIcon.SetActive(false);
                 GameObject join = MainMenuSetup.Button(row, "JoinButton", "Join", cell.JoinATeam);
                 cell.joinButton = join.GetComponent<Button>();
-                cell.joinText = join.GetComponentInChildren<Text>();
+                cell.joinText = join.GetComponentsInChildren<Text>(true)[0];
                 row.SetActive(false);
                 platoons.platoonCells[i] = cell;
             }

@@ -50,7 +50,7 @@ namespace Player
             data.loginInput = Input(panel, "LoginInput");
             data.errorString = Label(panel, "LoginError", "");
             data.loginButton = Button(panel, "LoginButton", "OK", data.UpdateUserName);
-            data.loginText = data.loginButton.GetComponentInChildren<Text>();
+            data.loginText = data.loginButton.GetComponentsInChildren<Text>(true)[0];
             data.gameSparkConfig = login;
             data.platoonPanel = platoonPanel;
             // The menu's HUD slot: an inactive stand-by until the V2 menu sets its own HudMainMenuOutputV2 here.

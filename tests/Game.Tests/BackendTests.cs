@@ -15,15 +15,15 @@ public class BackendTests
     {
         Environment.SetEnvironmentVariable("DEVICE_ID", device);
         if (fresh)
-            File.Delete("GameSparks.json");
+            foreach (string file in Directory.GetFiles(".", "*.json"))
+                if (file.Contains("GameSparks") || file.Contains("PlayerPrefs"))
+                    File.Delete(file);
         LocalBackend.Reset();
         GameSparksDeviceLogin.alreadyLoggedIn = false;
         GameSparksPlayerData.playerID = null;
         ServiceLocator.SaveSystem = null;
         ServiceLocator.ResetAllServiceLocatorReferences();
         EngineHost.Reset();
-        if (fresh)
-            PlayerPrefs.DeleteAll();
         Scenes.RegisterAll();
         BackendData.Register();
         EngineHost.LoadFirstScene("MainMenu");

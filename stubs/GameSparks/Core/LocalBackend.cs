@@ -79,8 +79,18 @@ namespace GameSparks.Core
             {
                 Action[] answers = pending.ToArray();
                 pending.Clear();
+                // Each answer is its own callback, as the service dispatches them: one that throws does not drop the others.
                 foreach (Action answer in answers)
-                    answer();
+                {
+                    try
+                    {
+                        answer();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
                 if (Time.frameCount % 10 == 0)
                     DeliverMessages();
             }
@@ -201,6 +211,8 @@ namespace GameSparks.Core
             }
             currentPlayerId = (string)devices[deviceId];
             JObject player = (JObject)players[currentPlayerId];
+            // Messages reach players while they are connected; what was sent before this login is read from its source.
+            player["messages"] = new JArray();
             if (player["lastLoginTime"] != null)
                 player["previousLoginTime"] = player["lastLoginTime"];
             player["lastLoginTime"] = Now();
