@@ -20,6 +20,11 @@ namespace Player
             Time.fixedDeltaTime = 0.05f;
             EngineHost.frameTime = 1f / 30f;
             EngineHost.onSceneObjectsBuilt = Placeholders.Fill;
+            // The setting OFFLINE_PROFILE=1 keeps the player's profile in this device's prefs (PlayerPrefsSaveData), not on the backend.
+            if (System.Environment.GetEnvironmentVariable("OFFLINE_PROFILE") == "1")
+            {
+                ServiceLocator.SaveSystem = new PlayerPrefsSaveData();
+            }
 
             EngineHost.RegisterScene("SplashScreen", SplashScreenSetup.Build);
             EngineHost.RegisterScene("Login", LoginSetup.Build);

@@ -172,4 +172,33 @@ public class BackendTests
         Assert.Null(Commands.Find("FeedbackInput"));
         Assert.Contains("Great game", File.ReadAllText("GameSparks.json"));
     }
+
+    [Fact]
+    public void TheOfflineProfileKeepsTheSameDataInThePrefsForTheNextStart()
+    {
+        Environment.SetEnvironmentVariable("OFFLINE_PROFILE", "1");
+        try
+        {
+            StartDevice("device-a", true);
+            Assert.IsType<PlayerPrefsSaveData>(ServiceLocator.SaveSystem);
+            Play("type LoginInput Carol", "click LoginButton", "frames 3");
+            ISaveData save = ServiceLocator.SaveSystem;
+            save.SaveCoinsGained(100);
+            save.SaveCoinsGained(-150);
+            save.SaveCoinsGained(40);
+            save.SaveMedals(7);
+            save.SavePlayerCards(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, new[] { 8, 10, 5, 12, 17, 20, 21, 22 }, new[] { 8, 10, 5, 12, 4, 20, 21, 22 });
+            save.SaveSelectedCharacter(1);
+
+            StartDevice("device-a", false);
+            save = ServiceLocator.SaveSystem;
+            Assert.Equal("Carol", save.GetPlayerName());
+            Assert.Equal(new[] { 40, 7 }, new[] { save.GetCoins(), save.GetMedals() });
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, ServiceLocator.cardDatabase.PlayerCardIndices);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("OFFLINE_PROFILE", null);
+        }
+    }
 }
