@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using GameSparks.Core;
 using Player;
@@ -14,15 +15,15 @@ public class BackendTests
     {
         Environment.SetEnvironmentVariable("DEVICE_ID", device);
         if (fresh)
-            File.Delete("GameSparks.json");
+            foreach (string file in Directory.GetFiles(".", "*.json"))
+                if (file.Contains("GameSparks") || file.Contains("PlayerPrefs"))
+                    File.Delete(file);
         LocalBackend.Reset();
         GameSparksDeviceLogin.alreadyLoggedIn = false;
         GameSparksPlayerData.playerID = null;
         ServiceLocator.SaveSystem = null;
         ServiceLocator.ResetAllServiceLocatorReferences();
         EngineHost.Reset();
-        if (fresh)
-            PlayerPrefs.DeleteAll();
         Scenes.RegisterAll();
         BackendData.Register();
         EngineHost.LoadFirstScene("MainMenu");
@@ -96,5 +97,108 @@ public class BackendTests
         Assert.False(PlayerPrefs.HasKey("coinsTransaction"));
         StartDevice("device-a", false);
         Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
+    }
+
+    [Fact]
+    public void TheSessionStartsItsTimersOnTheBackendsClockAndReportsThemFinished()
+    {
+        StartDevice("device-a", true);
+        List<string> finished = new List<string>();
+        Action<string> onFinished = finished.Add;
+        SessionManager.OnTimerFinished += onFinished;
+        try
+        {
+            SessionManager session = ServiceLocator.sessionManager;
+            Assert.Equal(3600, session.GetTimerRemainingSeconds("free", -1));
+            Assert.Equal(session.GetShopDurationInSeconds(), session.GetTimerRemainingSeconds("shop", -1));
+            Assert.True(session.GetTimerRemainingSeconds("quest", -1) > 0);
+            session.ResetTimerWithNewDuration("chestSlot", 3, true);
+            EngineHost.RunSeconds(1.5f);
+            Assert.Equal(2, session.GetTimerRemainingSeconds("chestSlot", -1));
+            EngineHost.RunSeconds(2f);
+            Assert.Equal(new[] { "chestSlot" }, finished);
+        }
+        finally
+        {
+            SessionManager.OnTimerFinished -= onFinished;
+        }
+    }
+
+    // A timer that ran out while the game was closed comes back from the backend as finished at the next login.
+    [Fact]
+    public void ATimerThatRanOutIsValidatedAsFinishedAtTheNextLogin()
+    {
+        StartDevice("device-a", true);
+        ServiceLocator.sessionManager.ResetTimerWithNewDuration("free", 2, true);
+        EngineHost.RunSeconds(3f);
+        List<Timer> validated = new List<Timer>();
+        Action<Timer> onValidated = validated.Add;
+        SessionManager.OnTimerValidated += onValidated;
+        try
+        {
+            StartDevice("device-a", false);
+            Timer free = validated.Find(timer => timer.id == "free");
+            Assert.True(free.secondsRemaining <= 0);
+            Assert.Equal(TimeSpan.Zero, ServiceLocator.sessionManager.GetTimerRemainingTime("free"));
+        }
+        finally
+        {
+            SessionManager.OnTimerValidated -= onValidated;
+        }
+    }
+
+    [Fact]
+    public void CloudTimerTestStartsItsFixedTimerFromTheBackendAndCountsItDown()
+    {
+        StartDevice("device-a", true);
+        EngineHost.LoadFirstScene("CloudTimerTest");
+        Play("click StartFixedTimerButton", "frames 2");
+        Assert.Equal("10", TextOf("FixedLengthTimer"));
+        Assert.Null(Commands.Find("StartFixedTimerButton"));
+        EngineHost.RunSeconds(1.01f);
+        Assert.Equal("9", TextOf("FixedLengthTimer"));
+        EngineHost.RunSeconds(9f);
+        Assert.Equal("10", TextOf("FixedLengthTimer"));
+    }
+
+    [Fact]
+    public void FeedbackIsSentToTheBackendAndAnEmptyOneGetsItsPrompt()
+    {
+        StartDevice("device-a", true);
+        Play("click SendFeedbackButton", "frames 2");
+        Assert.Equal("Please type a message", TextOf("FeedbackError"));
+        Play("type FeedbackInput \"Great game\"", "click SendFeedbackButton", "frames 2");
+        Assert.Equal("Thank you for your feedback!", TextOf("FeedbackSent"));
+        Assert.Null(Commands.Find("FeedbackInput"));
+        Assert.Contains("Great game", File.ReadAllText("GameSparks.json"));
+    }
+
+    [Fact]
+    public void TheOfflineProfileKeepsTheSameDataInThePrefsForTheNextStart()
+    {
+        Environment.SetEnvironmentVariable("OFFLINE_PROFILE", "1");
+        try
+        {
+            StartDevice("device-a", true);
+            Assert.IsType<PlayerPrefsSaveData>(ServiceLocator.SaveSystem);
+            Play("type LoginInput Carol", "click LoginButton", "frames 3");
+            ISaveData save = ServiceLocator.SaveSystem;
+            save.SaveCoinsGained(100);
+            save.SaveCoinsGained(-150);
+            save.SaveCoinsGained(40);
+            save.SaveMedals(7);
+            save.SavePlayerCards(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, new[] { 8, 10, 5, 12, 17, 20, 21, 22 }, new[] { 8, 10, 5, 12, 4, 20, 21, 22 });
+            save.SaveSelectedCharacter(1);
+
+            StartDevice("device-a", false);
+            save = ServiceLocator.SaveSystem;
+            Assert.Equal("Carol", save.GetPlayerName());
+            Assert.Equal(new[] { 40, 7 }, new[] { save.GetCoins(), save.GetMedals() });
+            Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, ServiceLocator.cardDatabase.PlayerCardIndices);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("OFFLINE_PROFILE", null);
+        }
     }
 }
