@@ -25,7 +25,7 @@ namespace Player
             output.chestRarity = Label(rewards, "ChestName", "").GetComponent<Text>();
             output.playerUserName = Name(canvas, "PlayerName");
             output.enemyUserName = Name(canvas, "EnemyName");
-            output.goldPerArenaData = Resources.Load<PlayerLeveling>("Player Leveling");
+            output.goldPerArenaData = Resources.Load<PlayerLeveling>("PlayerLeveling");
             output.countCoinsWaitInSeconds = 1f;
             output.countEtherWaitInSeconds = 1.5f;
             output.duration = 1f;
@@ -58,7 +58,7 @@ namespace Player
             output.ether = Label(penalty, "Ether", "0 Ether Blocks").GetComponent<Text>();
             output.playerUserName = Name(canvas, "PlayerName");
             output.enemyUserName = Name(canvas, "EnemyName");
-            output.goldPerArenaData = Resources.Load<PlayerLeveling>("Player Leveling");
+            output.goldPerArenaData = Resources.Load<PlayerLeveling>("PlayerLeveling");
             output.activateEtherPenalty = 1f;
             output.duration = 1f;
 

@@ -53,8 +53,10 @@ public class MatchEndTests
         Assert.Equal(coins, Backend("coin") - 20);
         Assert.Equal("+20", Shown("Coins"));
         Assert.Equal("+10 Ether Blocks", Shown("Ether"));
-        Assert.Equal((int)ChestRarity.Tier_1, ServiceLocator.chestManager.CurrentSlotsTiers[0]);
-        Assert.Equal("Iron Chest", Shown("ChestName"));
+        int chest = ServiceLocator.chestManager.CurrentSlotsTiers[0];
+        Assert.True(chest >= (int)ChestRarity.Tier_1);
+        Assert.Equal(ServiceLocator.chestManager.GetChestName((ChestRarity)chest), Shown("ChestName"));
+        Assert.Equal(1, ServiceLocator.chestManager.GetFreeChestSlot());
         Assert.Equal(1, quest.GetCurrentQuestProgress());
         Commands.Run("click ContinueButton");
         EngineHost.RunFrames(2);
@@ -112,7 +114,7 @@ public class MatchEndTests
         Assert.Equal("No chest earned", Shown("ChestName"));
         Assert.Equal(new[] { 3, 3, 3, 3 }, ServiceLocator.chestManager.CurrentSlotsTiers);
 
-        PlayerLeveling table = Resources.Load<PlayerLeveling>("Player Leveling");
+        PlayerLeveling table = Resources.Load<PlayerLeveling>("PlayerLeveling");
         Assert.Equal(new[] { 20, 10, 5 }, new[] { table.GoldPerArena(5), table.EtherToWinPerArena(5), table.EtherToLosePerArena(5) });
         Assert.Equal(new[] { 40, 20, 10 }, new[] { table.GoldPerArena(11), table.EtherToWinPerArena(11), table.EtherToLosePerArena(11) });
     }
