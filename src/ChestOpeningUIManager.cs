@@ -303,6 +303,7 @@ public class ChestOpeningUIManager : MonoBehaviour {
         remainingCards.text = string.Empty;
         ServiceLocator.audioManager.PlaySound(summaryShowingSoundName, transform);
         animationController.SetTrigger("ShowSummary");
+        summaryGO.SetActive(true);
         title.text = summaryTitle;
       }
     }

@@ -51,7 +51,8 @@ public class ChestPopUp : MonoBehaviour
             gameObject.SetActive(true);
 
             // Refreshes once a second, starting at once; CancelInvoke in the hide branch is the
-            // only thing that stops it.
+            // only thing that stops it. Showing it again replaces the running one.
+            CancelInvoke("UpdateCostAndTime");
             InvokeRepeating("UpdateCostAndTime", 0, 1.0f);
         }
         else

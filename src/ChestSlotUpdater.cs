@@ -144,7 +144,8 @@ public class ChestSlotUpdater : MonoBehaviour
                         chestLevel.gameObject.SetActive(false);
 
                         // Repeats each second while this slot is unlocking; the waiting and empty
-                        // branches and OnDisable cancel it.
+                        // branches and OnDisable cancel it. A refresh replaces the running one.
+                        CancelInvoke("UpdateTimerAndCost");
                         InvokeRepeating("UpdateTimerAndCost", 0, 1.0f);
                     }
                     else

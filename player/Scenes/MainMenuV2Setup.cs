@@ -219,6 +219,8 @@ namespace Player
             close.onClick.AddListener(() => hud.ActivateNewInfoPanel(false));
             popUp.gameObject.SetActive(false);
             hud.cardPopUp = popUp;
+            hud.aiUseBTN = popUp.useButton;
+            hud.aiUpgradeBTN = popUp.upgradeButton;
 
             // The older info panel, still refreshed by an upgrade.
             hud.infoPanel = Child(page, "Info Panel");
@@ -410,6 +412,7 @@ namespace Player
                 chest.summaryCards[i] = Card(chest.summaryGO, "Card " + (i + 1));
             }
             chest.summaryGO.SetActive(false);
+            chest.objectsToShutDownAtStart = new[] { chest.summaryGO };
             chest.animationController = screen.AddComponent<Animator>();
             chest.nextRewardSign = Label(screen, "Tap For Next", "Tap").gameObject;
             chest.closeInstructions = Label(screen, "Tap To Close", "Tap to close").gameObject;

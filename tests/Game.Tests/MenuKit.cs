@@ -38,6 +38,11 @@ static class MenuKit
         });
         EngineHost.LoadFirstScene("MainMenu");
         EngineHost.RunFrames(10);
+        if (!HudMainMenuOutputV2.serverDataReady)
+        {
+            ServiceLocator.sessionManager.InitSession();
+            EngineHost.RunFrames(5);
+        }
         hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
         ServiceLocator.SaveSystem.SaveCoinsGained(coins);
         ServiceLocator.SaveSystem.SaveMedals(medals);
@@ -50,6 +55,21 @@ static class MenuKit
         Assert(Commands.Find(name) != null, "nothing active named " + name);
         UnityEngine.EventSystems.EventSystem.SimulateClick(Commands.Find(name));
         EngineHost.RunFrames(2);
+    }
+
+    // Long waits (chest and quest timers) in one-second frames and steps.
+    public static void Wait(float seconds)
+    {
+        EngineHost.frameTime = Time.fixedDeltaTime = 1f;
+        EngineHost.RunSeconds(seconds);
+        EngineHost.frameTime = 1f / 30f;
+        Time.fixedDeltaTime = 0.05f;
+        EngineHost.RunFrames(2);
+    }
+
+    public static bool Shown(string name)
+    {
+        return Commands.Find(name) != null;
     }
 
     public static string Text(string name)
@@ -114,7 +134,7 @@ static class MenuKit
         return heroes;
     }
 
-    // One band for every level: chests cycle Tier_1, Tier_2; tier 1 unlocks in 10 minutes (a medal per 5), the free chest every hour.
+    // One band for every level: chests cycle Tier_1, Tier_2; tier 1 unlocks in 10 minutes (a medal per 5), the free chest every 2 minutes.
     static AllArenasChestRewardsData Chests()
     {
         AllArenasChestRewardsData data = ScriptableObject.CreateInstance<AllArenasChestRewardsData>();
@@ -130,7 +150,7 @@ static class MenuKit
         band.Tier3ChestRewardsData = Rewards(90, 5, 6);
         band.Tier4ChestRewardsData = Rewards(120, 8, 8);
         data.chestsRewardsPerArena = new[] { band };
-        data.freeChestDuration.hoursOfDuration = 1;
+        data.freeChestDuration.minutesOfDuration = 2;
         data.tier1ChestDuration.minutesOfDuration = 10;
         data.tier2ChestDuration.minutesOfDuration = 30;
         data.tier1SecondsPerMedal = 300;

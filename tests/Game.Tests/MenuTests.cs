@@ -81,4 +81,77 @@ public class MenuTests
         Assert.Equal(95, ServiceLocator.SaveSystem.GetCoins());
         Assert.Equal("95", MenuKit.Text("Coins"));
     }
+
+    [Fact]
+    public void Job6_WonChestUnlocksOnItsTimerOrNowForMedalsAndTheOpeningScreenCreditsItOneTapAtATime()
+    {
+        MenuKit.Play(medals: 20);
+        ChestManager chests = ServiceLocator.chestManager;
+        chests.SetChestSlotData(chests.GetFreeChestSlot(), (int)chests.GetNextChestRarity(1), 1, false);
+        chests.SetChestSlotData(chests.GetFreeChestSlot(), (int)chests.GetNextChestRarity(1), 1, false);
+        MenuKit.Click("Shop Page");
+        MenuKit.Click("Main Page");
+        Assert.Equal("Level 1", MenuKit.Text("Chest Slot 1/Chest Level"));
+        MenuKit.Click("Chest Slot 1");
+        Assert.Equal("Iron Chest", MenuKit.Text("Chest PopUp/Chest Name"));
+        MenuKit.Click("Start Unlocking");
+        Assert.Equal(0, chests.ActiveSlotIndex);
+        MenuKit.Wait(601);
+        Assert.True(MenuKit.Shown("Chest Slot 1/Ready"));
+        MenuKit.Click("Chest Slot 1");
+        Assert.Equal("x 30", MenuKit.Text("First Resource/Amount"));
+        Assert.Equal("3", MenuKit.Text("Chest Opening Canvas/Remaining"));
+        MenuKit.Click("Chest Tap");
+        Assert.Equal("x 1", MenuKit.Text("Next Resource/Amount"));
+        for (int tap = 0; tap < 3; tap++)
+            MenuKit.Click("Chest Tap");
+        Assert.True(MenuKit.Shown("Chest Opening Canvas/Summary"));
+        MenuKit.Click("Chest Tap");
+        Assert.False(MenuKit.Shown("Chest Opening Canvas"));
+        Assert.Equal(30, ServiceLocator.SaveSystem.GetCoins());
+        Assert.Equal(21, ServiceLocator.SaveSystem.GetMedals());
+        Assert.True(MenuKit.Shown("Chest Slot 1/Empty"));
+
+        MenuKit.Click("Chest Slot 2");
+        MenuKit.Click("Start Unlocking");
+        MenuKit.Wait(10);
+        MenuKit.Click("Chest Slot 2");
+        Assert.Equal("3", MenuKit.Text("Chest PopUp/Open Chest/Cost"));
+        MenuKit.Click("Open Now");
+        Assert.Equal("Claim your rewards", MenuKit.Text("Chest Opening Canvas/Title"));
+        Assert.Equal(21 - 3 + 3, ServiceLocator.SaveSystem.GetMedals());
+        Assert.Equal(90, ServiceLocator.SaveSystem.GetCoins());
+        while (MenuKit.Shown("Chest Tap"))
+            MenuKit.Click("Chest Tap");
+
+        Assert.Equal("Open!", MenuKit.Text("Free Chest/Timer"));
+        MenuKit.Click("Free Chest");
+        Assert.Equal("x 10", MenuKit.Text("First Resource/Amount"));
+        Assert.Equal(100, ServiceLocator.SaveSystem.GetCoins());
+        while (MenuKit.Shown("Chest Tap"))
+            MenuKit.Click("Chest Tap");
+        MenuKit.Click("Free Chest");
+        Assert.True(MenuKit.Shown("Free Chest Not Ready"));
+    }
+
+    [Fact]
+    public void Job7_DailyQuestShowsItsProgressCompletesAfterItsMatchesAndItsChestIsClaimed()
+    {
+        MenuKit.Play();
+        MenuKit.Click("Daily Quest");
+        Assert.Equal("Play 5 matches.", MenuKit.Text("Daily Quest PopUp/Quest Info/Quest"));
+        Assert.Equal("0/5", MenuKit.Text("Daily Quest PopUp/Quest Info/Progress"));
+        MenuKit.Click("Close Quest");
+        for (int match = 0; match < 5; match++)
+            ServiceLocator.questManager.ReportPlayerMatch(false);
+        MenuKit.Wait(1);
+        Assert.Equal("Open", MenuKit.Text("Quest Chest/Timer"));
+        MenuKit.Click("Daily Quest");
+        Assert.Equal("5/5", MenuKit.Text("Daily Quest PopUp/Quest Info/Progress"));
+        MenuKit.Click("Claim Quest Chest");
+        Assert.Equal("x 20", MenuKit.Text("First Resource/Amount"));
+        Assert.Equal(20, ServiceLocator.SaveSystem.GetCoins());
+        Assert.False(ServiceLocator.questManager.IsQuestAvailable());
+        Assert.False(ServiceLocator.questManager.IsCurrentQuestComplete());
+    }
 }
