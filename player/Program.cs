@@ -15,6 +15,10 @@ namespace Player
             {
                 return IntegrationTests.RunAll(new List<string>(args).GetRange(1, args.Length - 1));
             }
+            if (args.Length > 0 && args[0] == "--features")
+            {
+                return Features.RunAll();
+            }
             string firstScene = "SplashScreen";
             TextReader input = Console.In;
             bool echo = Console.IsInputRedirected;
