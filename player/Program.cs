@@ -36,7 +36,7 @@ namespace Player
                 else
                 {
                     Console.Error.WriteLine("Neither a script file nor a scene: " + arg);
-                    Console.Error.WriteLine("Scenes: " + string.Join(", ", Scenes.buildOrder) + ", " + string.Join(", ", Scenes.testScenes) + ", " + string.Join(", ", TestScenes.Names()));
+                    Console.Error.WriteLine("Scenes: " + string.Join(", ", Scenes.buildOrder) + ", " + string.Join(", ", Scenes.testScenes) + ", " + string.Join(", ", TestScenes.Names()) + ", " + string.Join(", ", TestScenes.DebugNames()));
                     return 2;
                 }
             }

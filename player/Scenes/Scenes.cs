@@ -39,7 +39,7 @@ namespace Player
 
         public static bool IsRegistered(string name)
         {
-            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0 || TestScenes.Names().Contains(name);
+            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0 || TestScenes.Names().Contains(name) || TestScenes.DebugNames().Contains(name);
         }
 
         // Scenes whose content comes with a later issue.

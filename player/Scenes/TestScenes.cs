@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityTest;
 
@@ -22,6 +23,13 @@ namespace Player
             Scene("MapFromHeightsTest", PathTestScenes.MapFromHeights),
             Scene("RequestedSceneShouldLoad", SceneTestScenes.RequestedSceneShouldLoad),
             Scene("ScenesShouldLoadInOrder", SceneTestScenes.ScenesShouldLoadInOrder),
+            Scene("it_ConnectToAnEmptyRoom", NetworkTestScenes.ConnectToAnEmptyRoom),
+        };
+
+        // Debug scenes of the first commit's test and developer tools: opened by name, not run by --tests.
+        static readonly List<KeyValuePair<string, Action>> debugScenes = new List<KeyValuePair<string, Action>>
+        {
+            Scene("TestSceneConnection", NetworkTestScenes.TestSceneConnection),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)
@@ -34,9 +42,14 @@ namespace Player
             return scenes.ConvertAll(s => s.Key);
         }
 
+        public static List<string> DebugNames()
+        {
+            return debugScenes.ConvertAll(s => s.Key);
+        }
+
         public static void Register()
         {
-            foreach (KeyValuePair<string, Action> scene in scenes)
+            foreach (KeyValuePair<string, Action> scene in scenes.Concat(debugScenes))
             {
                 EngineHost.RegisterScene(scene.Key, scene.Value);
             }
