@@ -28,6 +28,11 @@ namespace Player
             {
                 EngineHost.RegisterScene(buildOrder[i], Empty);
             }
+            GameSetup.RegisterPrefabs();
+            EngineHost.RegisterScene("Game", GameSetup.Build);
+            EngineHost.RegisterScene("Win", MatchEndSetup.BuildWin);
+            EngineHost.RegisterScene("Lose", MatchEndSetup.BuildLose);
+            EngineHost.RegisterScene("Tie", MatchEndSetup.BuildTie);
 
             EngineHost.RegisterScene("LoginMock", LoginMockSetup.Build);
             EngineHost.RegisterScene("Map Menu", MapMenuSetup.Build);
