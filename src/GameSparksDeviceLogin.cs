@@ -16,10 +16,15 @@ public class GameSparksDeviceLogin : MonoBehaviour
 
     public LoginPanelData loginPanel;
 
-    void Start()
+    // The session manager exists before the menu's timer displays enable and read it.
+    void Awake()
     {
         if (!ServiceLocator.HasSessionManager())
             new GameObject("SessionManager").AddComponent<SessionManager>();
+    }
+
+    void Start()
+    {
         GameSparksInitialConfig();
         GetComponent<GameSparksMessageManager>().GameSparksInitialConfig();
         GetComponent<GameSparksErrorManager>().GameSparksInitialConfig();
