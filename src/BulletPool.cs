@@ -7,6 +7,8 @@ using UnityEngine;
 public class BulletPoolSnapshot : Snapshot
 {
     public Snapshot[] bullets;
+    // The pool's free queue, as indices: the next bullet fired after a restore is the one fired at first.
+    public int[] inactiveOrder;
 }
 
 /// <summary>
@@ -141,6 +143,12 @@ public class BulletPool : Steppable
         {
             snap.bullets[i] = bullets[i].CreateSnapshot();
         }
+        snap.inactiveOrder = new int[inactiveBullets.Count];
+        int n = 0;
+        foreach (Bullet bullet in inactiveBullets)
+        {
+            snap.inactiveOrder[n++] = bullets.IndexOf(bullet);
+        }
         return snap;
     }
 
@@ -151,6 +159,10 @@ public class BulletPool : Steppable
     {
         BulletPoolSnapshot snap = (BulletPoolSnapshot)snapshot;
         inactiveBullets.Clear();
+        foreach (int i in snap.inactiveOrder)
+        {
+            inactiveBullets.Enqueue(bullets[i]);
+        }
         for (int i = 0; i < bullets.Count; i++)
         {
             Bullet bullet = bullets[i];
@@ -173,7 +185,10 @@ public class BulletPool : Steppable
                     ServiceLocator.bulletGraphicPool.Unspawn(bullet.bulletBody.bulletGraphic);
                     bullet.bulletBody.bulletGraphic = null;
                 }
-                inactiveBullets.Enqueue(bullet);
+                if (!inactiveBullets.Contains(bullet))
+                {
+                    inactiveBullets.Enqueue(bullet);
+                }
             }
         }
     }

@@ -21,13 +21,8 @@ namespace Player
             test.status = new GameObject("Status").AddComponent<Text>();
         }
 
-        // The prefab the match finder instantiates over Photon once in a room (a Resources prefab in the game).
         static void Manager()
         {
-            GameObject connector = new GameObject("PhotonConnection");
-            connector.AddComponent<PhotonView>();
-            connector.AddComponent<PhotonConnection>();
-            EngineHost.RegisterResource("PhotonConnection", connector);
             GameObject manager = new GameObject("ConnectionManager");
             manager.AddComponent<PhotonObject>();
             manager.AddComponent<ConnectionManager>().mapsPerLevel = Resources.Load<MapsPerLevels>("MapsPerLevel");

@@ -15,6 +15,11 @@ namespace Player
             Test<ScenesShouldLoadInOrder>(20f).scenesToLoad = new[] { "SplashScreen", "Login", "MainMenu" };
         }
 
+        public static void ShouldChangeFromGameToWinScreen()
+        {
+            Test<ShouldChangeFromGameToWinLoseTieScreen>(20f).desiredResult = ShouldChangeFromGameToWinLoseTieScreen.DesiredResult.Win;
+        }
+
         static T Test<T>(float timeout) where T : UnityEngine.MonoBehaviour
         {
             T test = TestScenes.Test<T>(timeout);

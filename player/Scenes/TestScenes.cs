@@ -23,6 +23,9 @@ namespace Player
             Scene("MapFromHeightsTest", PathTestScenes.MapFromHeights),
             Scene("RequestedSceneShouldLoad", SceneTestScenes.RequestedSceneShouldLoad),
             Scene("ScenesShouldLoadInOrder", SceneTestScenes.ScenesShouldLoadInOrder),
+            Scene("ShouldChangeFromGameToWinLoseTieScreen", SceneTestScenes.ShouldChangeFromGameToWinScreen),
+            Scene("RewindingIntegrationTestUpdate", SimulationTestScenes.Rewinding),
+            Scene("MapBuilderFixedUpdater", SimulationTestScenes.MapBuilder),
             Scene("it_ConnectToAnEmptyRoom", NetworkTestScenes.ConnectToAnEmptyRoom),
         };
 
