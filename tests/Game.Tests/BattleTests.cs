@@ -58,6 +58,7 @@ public class BattleTests
     public void Job1_BattleButtonLoadsGameShowsTheStatusAndTheBotJoinsAfterItsWaitCancelGoesBack()
     {
         Play("MainMenu");
+        ServiceLocator.SaveSystem.SetTutorialAsCompleted();
         Commands.Run("click BTN_GoToBattle");
         EngineHost.RunSeconds(1.5f);
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
@@ -72,6 +73,7 @@ public class BattleTests
         Assert.NotEqual("", Commands.Find("remotePlayerName").GetComponent<UnityEngine.UI.Text>().text);
 
         Play("MainMenu");
+        ServiceLocator.SaveSystem.SetTutorialAsCompleted();
         Commands.Run("click BTN_GoToBattle");
         EngineHost.RunSeconds(1.5f);
         Commands.Run("click Cancel");
