@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Player;
 using TMPro;
@@ -172,5 +173,115 @@ public class BattleTests
         Assert.Equal(MatchEndState.Tie, Client.matchResultChecker.GetMatchResult());
         Assert.Equal("Tie", additive);
         Assert.Equal(80, ServiceLocator.simulation.currentStep - 1);
+    }
+
+    [Fact]
+    public void Rules_DamageIsScaledForTheTargetLessItsArmourAndAtLeastOne()
+    {
+        PlayMatch();
+        PlayerBehaviour hero = ServiceLocator.simulation.GetLocalPlayer();
+        hero.stats.armour = 2;
+        int hp = hero.stats.hp;
+        hero.TakeDamage(new StrStats(10, 100, 100, 100, 50, 8, "test"));   // 10 at 50 % against heroes, less 2
+        Assert.Equal(hp - 3, hero.stats.hp);
+        hero.TakeDamage(new StrStats(1, 100, 100, 100, 100, 8, "test"));
+        Assert.Equal(hp - 4, hero.stats.hp);
+        hero.stats.hasShield = true;
+        hero.TakeDamage(new StrStats(50, 100, 100, 100, 100, 8, "test"));
+        Assert.Equal(hp - 4, hero.stats.hp);
+
+        GoapAgent unit = Object.FindObjectsOfType<GoapAgent>().First(a => a.botPlayer == null);
+        unit.stats.armour = 1;
+        hp = unit.stats.hp;
+        unit.TakeDamage(new StrStats(4, 150, 150, 150, 100, 8, "test"));     // 4 at 150 % against any unit type, less 1
+        Assert.Equal(hp - 5, unit.stats.hp);
+    }
+
+    [Fact]
+    public void Rules_TheFirstDeathDecidesADeathAtTheMatchLengthIsATieAndTheOpponentsResultIsMirrored()
+    {
+        PlayMatch();
+        int length = ServiceLocator.simulation.GetMatchLengthInSteps();
+        MatchResultChecker first = new MatchResultChecker(Client);
+        first.UpdateMatchState(0, false, true, 30, false);
+        Assert.Equal(MatchEndState.RemoteWins, first.GetMatchResult());
+        first.UpdateMatchState(0, false, false, 40, false);
+        Assert.Equal(MatchEndState.RemoteWins, first.GetMatchResult());
+
+        MatchResultChecker together = new MatchResultChecker(Client);
+        together.UpdateMatchState(0, false, false, 30, false);
+        Assert.Equal(MatchEndState.StillInGame, together.GetMatchResult());
+
+        MatchResultChecker atTheEnd = new MatchResultChecker(Client);
+        atTheEnd.UpdateMatchState(0, true, true, length - 1, false);
+        Assert.Equal(MatchEndState.StillInGame, atTheEnd.GetMatchResult());
+        atTheEnd.UpdateMatchState(0, true, false, length, false);
+        Assert.Equal(MatchEndState.Tie, atTheEnd.GetMatchResult());
+
+        MatchResultChecker told = new MatchResultChecker(Client);
+        told.ForceGameEnd(100, MatchEndState.LocalWins);
+        Assert.Equal(MatchEndState.RemoteWins, told.GetMatchResult());
+        told.ForceGameEnd(100, MatchEndState.RemoteWins);
+        Assert.Equal(MatchEndState.LocalWins, told.GetMatchResult());
+        told.ForceGameEnd(100, MatchEndState.Tie);
+        Assert.Equal(MatchEndState.Tie, told.GetMatchResult());
+    }
+
+    [Fact]
+    public void Rules_ARewindToASnapshotReplaysToTheSameChecksums()
+    {
+        PlayMatch();
+        EngineHost.RunSeconds(6f);
+        Simulation sim = ServiceLocator.simulation;
+        int step = sim.currentStep;
+        int checksum = sim.CreateChecksum();
+        string units = sim.GetFormattedChecksumsOfAllSimulatedItems();
+        sim.snapshotManager.RewindAndReturnToCurrentStep(step, step - 50, sim.timePerStep);
+        Assert.Equal(step, sim.currentStep);
+        Assert.Equal(units, sim.GetFormattedChecksumsOfAllSimulatedItems());
+        Assert.Equal(checksum, sim.CreateChecksum());
+    }
+
+    [Fact]
+    public void Rules_AUnitPicksItsCheapestAction()
+    {
+        PlayMatch();
+        GoapAgent unit = Object.FindObjectsOfType<GoapAgent>().First(a => a.isMine);
+        unit.stats.actions = new List<GoapAttributes>
+        {
+            new GoapAttributes { type = Action_Types.Wander, baseCost = 600 },
+            new GoapAttributes { type = Action_Types.Idle, baseCost = 50 }
+        };
+        unit.ReInitializePossibleActions();
+        EngineHost.RunFrames(2);
+        Assert.Equal(Action_Types.Idle, unit.actionInExecution);
+
+        unit.stats.actions[1].baseCost = 800;
+        unit.ReInitializePossibleActions();
+        EngineHost.RunFrames(2);
+        Assert.Equal(Action_Types.Wander, unit.actionInExecution);
+    }
+
+    [Fact]
+    public void Rules_EnemiesAreInRangeUpToItsEdgeAndAlliesOnlyInsideIt()
+    {
+        AiWorldState world = new AiWorldState();
+        AiEnemyAwarenessSensor sensor = new AiEnemyAwarenessSensor(world, 30, 10, 3);
+        sensor.PerceiveEnemy(new EnemyPerceptionDetails(0, true, 10f, EnemyType.RangeAi, 7, true));
+        sensor.PerceiveAlly(new EnemyPerceptionDetails(0, true, 10f, EnemyType.MeleeAi, 1, false));
+        sensor.Sensate();
+        sensor.SensateAllies();
+        Assert.True(world[AiWorldStateProperties.AnyEnemyInViewingRange]);
+        Assert.True(world[AiWorldStateProperties.AnyEnemyInAttackingRange]);
+        Assert.False(world[AiWorldStateProperties.AnyEnemyInCloseRange]);
+        Assert.True(world[AiWorldStateProperties.AnyAllyInViewingRange]);
+        Assert.False(world[AiWorldStateProperties.AnyAllyInAttackingRange]);
+
+        sensor.PerceiveEnemy(new EnemyPerceptionDetails(0, true, 31f, EnemyType.RangeAi, 7, true));
+        sensor.Sensate();
+        Assert.False(world[AiWorldStateProperties.AnyEnemyInViewingRange]);
+        sensor.PerceiveEnemy(new EnemyPerceptionDetails(0, false, 2f, EnemyType.RangeAi, 7, true));
+        sensor.Sensate();
+        Assert.False(world[AiWorldStateProperties.AnyEnemyInCloseRange]);
     }
 }
