@@ -323,6 +323,7 @@ public class CharacterSpawner : MonoBehaviour
         agent.botPlayer = botPlayer;
 
         playerBehaviour.isBotPlayer = true;
+        playerBehaviour.team = team;
 
 		// The bot is registered both as a player and as an AI agent; only the agent is a character
 		// the others see and hit.
