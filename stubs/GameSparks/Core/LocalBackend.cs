@@ -51,7 +51,8 @@ namespace GameSparks.Core
 
         static void Save()
         {
-            File.WriteAllText(FileName, State.ToString());
+            File.WriteAllText(FileName + ".tmp", State.ToString());
+            File.Move(FileName + ".tmp", FileName, true);
         }
 
         /// <summary>Server time in seconds: the wall clock when the state was loaded, advanced by the engine's clock.</summary>
@@ -101,12 +102,9 @@ namespace GameSparks.Core
         {
             if (currentPlayerId == null || !File.Exists(FileName))
                 return;
-            // The server's clock goes on while this run plays, whether or not it sends anything.
-            state = null;
-            Now();
-            JArray messages = CurrentPlayer()["messages"] as JArray ?? new JArray();
-            CurrentPlayer()["messages"] = new JArray();
-            Save();
+            JArray messages;
+            using (Lock())
+                messages = TakeMessages();
             foreach (JObject message in messages)
             {
                 Func<GSData, GSMessage> handler;
@@ -114,6 +112,17 @@ namespace GameSparks.Core
                 if (GSMessage.handlers.TryGetValue((string)message["@class"], out handler))
                     handler(new GSData(data)).NotifyListeners();
             }
+        }
+
+        // The server's clock goes on while this run plays, whether or not it sends anything.
+        static JArray TakeMessages()
+        {
+            state = null;
+            Now();
+            JArray messages = CurrentPlayer()["messages"] as JArray ?? new JArray();
+            CurrentPlayer()["messages"] = new JArray();
+            Save();
+            return messages;
         }
 
         static void Send(string playerId, JObject message)
@@ -124,7 +133,29 @@ namespace GameSparks.Core
             player["messages"] = messages;
         }
 
+        // Two runs share the file: each reads, changes and writes it while holding the lock file.
+        static FileStream Lock()
+        {
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(FileName + ".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    System.Threading.Thread.Sleep(5);
+                }
+            }
+        }
+
         internal static IDictionary<string, object> Handle(IDictionary<string, object> request)
+        {
+            using (Lock())
+                return Answer(request);
+        }
+
+        static IDictionary<string, object> Answer(IDictionary<string, object> request)
         {
             string type = request["@class"] as string;
             state = null;
