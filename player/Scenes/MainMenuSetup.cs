@@ -14,6 +14,10 @@ namespace Player
         {
             GameObject canvas = new GameObject("Canvas");
             BuildBackend(canvas);
+            MainMenuV2Setup.Build();
+            MainMenuBattleSetup.Build();
+            // The name panel enables the V2 menu's deck once a name is chosen.
+            Object.FindObjectOfType<LoginPanelData>().hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
         }
 
         public static void BuildBackend(GameObject canvas)
@@ -53,10 +57,6 @@ namespace Player
             data.loginText = data.loginButton.GetComponentsInChildren<Text>(true)[0];
             data.gameSparkConfig = login;
             data.platoonPanel = platoonPanel;
-            // The menu's HUD slot: an inactive stand-by until the V2 menu sets its own HudMainMenuOutputV2 here.
-            GameObject hud = Child(canvas, "MainMenuHud");
-            hud.SetActive(false);
-            data.hud = hud.AddComponent<HudMainMenuOutputV2>();
             data.TutorialCompleted = Child(panel, "TutorialCompleted");
             data.TutorialCompleted.SetActive(false);
             data.loginTitle.gameObject.SetActive(false);

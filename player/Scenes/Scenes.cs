@@ -33,18 +33,24 @@ namespace Player
             {
                 EngineHost.RegisterScene(buildOrder[i], Empty);
             }
+            GameSetup.RegisterPrefabs();
+            EngineHost.RegisterScene("Game", GameSetup.Build);
+            EngineHost.RegisterScene("Win", MatchEndSetup.BuildWin);
+            EngineHost.RegisterScene("Lose", MatchEndSetup.BuildLose);
+            EngineHost.RegisterScene("Tie", MatchEndSetup.BuildTie);
 
             EngineHost.RegisterScene("LoginMock", LoginMockSetup.Build);
             EngineHost.RegisterScene("Map Menu", MapMenuSetup.Build);
             EngineHost.RegisterScene("Map Picker", MapPickerSetup.Build);
             EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);
             EngineHost.RegisterScene("Map Baker", MapBakerSetup.Build);
+            TestScenes.Register();
             EngineHost.RegisterScene("CloudTimerTest", CloudTimerTestSetup.Build);
         }
 
         public static bool IsRegistered(string name)
         {
-            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0;
+            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0 || TestScenes.Names().Contains(name) || TestScenes.DebugNames().Contains(name);
         }
 
         // Scenes whose content comes with a later issue.

@@ -25,7 +25,6 @@ public class BackendTests
         ServiceLocator.ResetAllServiceLocatorReferences();
         EngineHost.Reset();
         Scenes.RegisterAll();
-        BackendData.Register();
         EngineHost.LoadFirstScene("MainMenu");
         EngineHost.RunFrames(6);
     }
@@ -109,7 +108,7 @@ public class BackendTests
         try
         {
             SessionManager session = ServiceLocator.sessionManager;
-            Assert.Equal(3600, session.GetTimerRemainingSeconds("free", -1));
+            Assert.Equal(ServiceLocator.chestManager.GetChestBaseDuration(ChestRarity.Free), session.GetTimerRemainingSeconds("free", -1));
             Assert.Equal(session.GetShopDurationInSeconds(), session.GetTimerRemainingSeconds("shop", -1));
             Assert.True(session.GetTimerRemainingSeconds("quest", -1) > 0);
             session.ResetTimerWithNewDuration("chestSlot", 3, true);
