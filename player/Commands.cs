@@ -212,6 +212,11 @@ namespace Player
             {
                 s.Append(" [fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + "]");
             }
+            if (image != null && image.enabled && Tinted(image.color))
+            {
+                // A tint as drawn (each channel clamped to 0..1): a spell in cooldown, a dead unit's card.
+                s.Append(" [tint " + Channel(image.color.r) + " " + Channel(image.color.g) + " " + Channel(image.color.b) + "]");
+            }
             Text text = go.GetComponent<Text>();
             if (text != null && text.enabled)
             {
@@ -223,6 +228,16 @@ namespace Player
                 s.Append(" \"" + tmp.text + "\"");
             }
             return s.ToString();
+        }
+
+        static bool Tinted(Color color)
+        {
+            return Mathf.Clamp01(color.r) < 1f || Mathf.Clamp01(color.g) < 1f || Mathf.Clamp01(color.b) < 1f;
+        }
+
+        static string Channel(float value)
+        {
+            return Mathf.Clamp01(value).ToString("0.##", CultureInfo.InvariantCulture);
         }
 
         static bool HasPointerHandler(GameObject go)

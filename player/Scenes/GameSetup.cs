@@ -127,6 +127,7 @@ namespace Player
         // H8 hangs the gameplay HUD's content here (HudOutput's bars, faces, spell buttons, clock).
         static void HangHud(GameObject gameplayHud)
         {
+            GameHudSetup.Build(gameplayHud);
         }
 
         static CharacterSpawner Spawner(GameObject group, HudOutput output)

@@ -29,6 +29,7 @@ namespace Player
                 EngineHost.RegisterScene(buildOrder[i], Empty);
             }
             GameSetup.RegisterPrefabs();
+            GameHudSetup.RegisterSpellObjects();
             EngineHost.RegisterScene("Game", GameSetup.Build);
             EngineHost.RegisterScene("Win", MatchEndSetup.BuildWin);
             EngineHost.RegisterScene("Lose", MatchEndSetup.BuildLose);
