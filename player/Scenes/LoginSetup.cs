@@ -13,6 +13,7 @@ namespace Player
             HudLoginImplementationInspector model = login.AddComponent<HudLoginImplementationInspector>();
             model._updatesText = "Checking for updates...";
             BuildUi();
+            MainMenuV2Setup.FirstScreenAnalytics<NewUserLoadingAnalytic>(false);
         }
 
         // The login canvas: loading bar, updates text, error panel (inactive) and login button.

@@ -74,11 +74,22 @@ namespace Player
                 new EnsureSceneHasService.Entry { serviceName = "AudioManager", prefabs = new[] { Prefab("MainMenu/AudioManager", audio) } },
                 new EnsureSceneHasService.Entry { serviceName = "AdManager", prefabs = new[] { Prefab("MainMenu/AdManager", ads) } }
             };
-            new GameObject("DeltaDNA").AddComponent<DeltaDNAInitialization>();
-            new GameObject("ABTest_SkipTutorial").AddComponent<ABTest_SkipTutorial>();
-            new GameObject("NewUserMenuAnalytic").AddComponent<NewUserMenuAnalytic>();
+            FirstScreenAnalytics<NewUserMenuAnalytic>(false);
             new GameObject("QuestManager").AddComponent<QuestManager>();
             new GameObject("MainMenuWatchLoseAd").AddComponent<MainMenuWatchLoseAd>().rateUsPrefab = Prefab("MainMenu/RateUs", RateUs(null));
+        }
+
+        // A first-run screen's analytic; the first scene also starts DeltaDNA and asks it for the skip-tutorial A/B test,
+        // which keeps itself across scenes.
+        public static void FirstScreenAnalytics<T>(bool firstScene) where T : MonoBehaviour
+        {
+            GameObject analytics = new GameObject("Analytics");
+            analytics.AddComponent<T>();
+            if (firstScene)
+            {
+                analytics.AddComponent<DeltaDNAInitialization>();
+                new GameObject("ABTest_SkipTutorial").AddComponent<ABTest_SkipTutorial>();
+            }
         }
 
         static void TopBar(GameObject canvas, HudMainMenuOutputV2 hud)
@@ -144,6 +155,18 @@ namespace Player
                 buy.noEnoughMedalsPopUp = noMedals;
                 buy.chests = new ChestRelatedGameObjects[0];
                 buy.GetComponent<Button>().onClick.AddListener(buy.OnBuyChestWithMedalsPressed);
+            }
+            // The medal packs show their sizes only: nothing in the game sells them.
+            PurchaseManager packs = Child(page, "Medal Packs").AddComponent<PurchaseManager>();
+            packs.medalsForPack1 = 100;
+            packs.medalsForPack2 = 550;
+            packs.medalsForPack3 = 1200;
+            packs.medalsForPack4 = 2500;
+            for (int i = 1; i <= 4; i++)
+            {
+                ShopCardReferences pack = Child(packs.gameObject, "Medal Pack " + i).AddComponent<ShopCardReferences>();
+                pack.medalsPack = i;
+                pack.cardTitleText = Label(pack.gameObject, "Title", "");
             }
             Button watch = Button(page, "Watch Ad", "Watch a video: +" + adReward + " coins");
             ShowAdButton ad = watch.gameObject.AddComponent<ShowAdButton>();

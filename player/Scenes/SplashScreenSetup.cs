@@ -16,6 +16,7 @@ namespace Player
             fade.timeToStart = 0.5f;
             fade.fadeduration = 0.75f;
             fade.imageTime = 0.75f;
+            MainMenuV2Setup.FirstScreenAnalytics<NewUserLogoAnalytic>(true);
         }
     }
 }

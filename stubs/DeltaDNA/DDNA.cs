@@ -1,4 +1,6 @@
-// Stand-in for DeltaDNA's SDK entry point (DDNA): no analytics server here; events are printed, engagements get an empty decision.
+// Stand-in for DeltaDNA's SDK entry point (DDNA): no analytics server here; events are printed, and an engagement's decision
+// comes from the setting DELTADNA_ENGAGEMENT_<decision point> ("key=value;key=value", e.g. DELTADNA_ENGAGEMENT_login_screen=
+// hasSkipButton=true); without it the decision has no parameters.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,7 +42,7 @@ namespace DeltaDNA
         }
 
         /// <summary>
-        /// No engage service is reachable, so no campaign decides anything: the answer has empty parameters.
+        /// No engage service is reachable: the campaign's decision is the setting's parameters.
         /// </summary>
         public void RequestEngagement(Engagement engagement, Action<Dictionary<string, object>> callback)
         {
@@ -49,8 +51,15 @@ namespace DeltaDNA
                 Debug.LogWarning("DeltaDNA: the SDK is not started; engagement " + engagement.DecisionPoint + " dropped");
                 return;
             }
-            Debug.Log("DeltaDNA engagement: " + engagement.DecisionPoint);
-            callback(new Dictionary<string, object> { { "parameters", new Dictionary<string, object>() } });
+            Dictionary<string, object> parameters = new Dictionary<string, object>();
+            string setting = Environment.GetEnvironmentVariable("DELTADNA_ENGAGEMENT_" + engagement.DecisionPoint) ?? "";
+            foreach (string pair in setting.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] keyValue = pair.Split(new[] { '=' }, 2);
+                parameters[keyValue[0].Trim()] = keyValue.Length > 1 ? keyValue[1].Trim() : "";
+            }
+            Debug.Log("DeltaDNA engagement: " + engagement.DecisionPoint + " (" + parameters.Count + " parameters)");
+            callback(new Dictionary<string, object> { { "parameters", parameters } });
         }
     }
 }

@@ -4,6 +4,7 @@ using GameSparks.Core;
 using Player;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // The main menu as the player opens it (logged in, tutorial done), over a small deck of known values: cards 0..19 are units,
 // 20..23 spells; hero 1 carries 5 units and 3 spells, hero 2 six and two, hero 3 four and four.
@@ -11,7 +12,15 @@ static class MenuKit
 {
     public static HudMainMenuOutputV2 hud;
 
-    public static void Play(int coins = 0, int medals = 0)
+    // What the game prints from now on (Debug.Log, analytics, opened pages).
+    public static StringWriter Log()
+    {
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
+        return log;
+    }
+
+    public static void Play(int coins = 0, int medals = 0, string firstScene = "MainMenu", System.Action saved = null)
     {
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
@@ -25,6 +34,9 @@ static class MenuKit
         HudMainMenuOutputV2.serverDataReady = false;
         HudMainMenuOutputV2.coinsToReward = HudMainMenuOutputV2.medalsToReward = HudMainMenuOutputV2.etherToReward = 0;
         BuyCurrenciesFeedbackManager.instantiatedPrefab = null;
+        ABTest_SkipTutorial.flag = false;
+        if (saved != null)
+            saved();
         Scenes.RegisterAll();
         EngineHost.RegisterResource("Deck", Deck());
         EngineHost.RegisterResource("HeroesDeck", Heroes());
@@ -36,7 +48,9 @@ static class MenuKit
             new GameObject("PlayerPrefsX").AddComponent<PlayerPrefsXGameSparksSaveData>();
             MainMenuSetup.Build();
         });
-        EngineHost.LoadFirstScene("MainMenu");
+        EngineHost.LoadFirstScene(firstScene);
+        while (SceneManager.GetActiveScene().name != "MainMenu")
+            EngineHost.Frame();
         EngineHost.RunFrames(10);
         if (!HudMainMenuOutputV2.serverDataReady)
         {
@@ -57,10 +71,10 @@ static class MenuKit
         EngineHost.RunFrames(2);
     }
 
-    // Long waits (chest and quest timers) in one-second frames and steps.
+    // Long waits (chest, quest and shop timers) in at most 600 frames of a second or more.
     public static void Wait(float seconds)
     {
-        EngineHost.frameTime = Time.fixedDeltaTime = 1f;
+        EngineHost.frameTime = Time.fixedDeltaTime = Mathf.Max(1f, seconds / 600f);
         EngineHost.RunSeconds(seconds);
         EngineHost.frameTime = 1f / 30f;
         Time.fixedDeltaTime = 0.05f;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 9: the main menu's jobs, through the "MainMenu" scene as the player opens it.
@@ -153,5 +154,98 @@ public class MenuTests
         Assert.Equal(20, ServiceLocator.SaveSystem.GetCoins());
         Assert.False(ServiceLocator.questManager.IsQuestAvailable());
         Assert.False(ServiceLocator.questManager.IsCurrentQuestComplete());
+    }
+
+    [Fact]
+    public void Job5_ShopSellsCopiesUntilSoldOutRenewsOnItsTimerAndSellsCoinsAndChestsForMedals()
+    {
+        MenuKit.Play(coins: 3000, medals: 15);
+        MenuKit.Click("Shop Page");
+        int[] offer = ServiceLocator.SaveSystem.GetRandomCardsForShop();
+        Assert.Equal(4, new System.Collections.Generic.HashSet<int>(offer).Count);
+        CardData card = ServiceLocator.cardDatabase[offer[0]];
+        int price = int.Parse(MenuKit.Text("Shop Card 1/Price"));
+        for (int buy = 0; buy < 6; buy++)
+            MenuKit.Click("Buy Card 1");
+        Assert.Equal(5, card.collectables);
+        Assert.Equal(3000 - 5 * price, ServiceLocator.SaveSystem.GetCoins());
+        Assert.True(MenuKit.Shown("Shop Card 1/Sold Out"));
+        Assert.False(Player.Commands.Find("Buy Card 1").GetComponent<UnityEngine.UI.Button>().interactable);
+        MenuKit.Wait(24 * 3600);
+        Assert.False(MenuKit.Shown("Shop Card 1/Sold Out"));
+        Assert.InRange(ServiceLocator.sessionManager.GetTimerRemainingSeconds("shop", 0), 86000, 86400);
+
+        int coins = ServiceLocator.SaveSystem.GetCoins();
+        MenuKit.Click("Buy Coins 1");
+        Assert.Equal("You received <color=#ffff00ff>500</color> coins", MenuKit.Text("Congratulation"));
+        MenuKit.Click("Congratulation");
+        MenuKit.Wait(4);
+        Assert.Equal((coins + 500).ToString(), MenuKit.Text("Coins"));
+        Assert.Equal("5", MenuKit.Text("Medals"));
+        MenuKit.Click("Buy Chest 1");
+        Assert.True(MenuKit.Shown("Not Enough Medals"));
+        ServiceLocator.SaveSystem.SaveMedals(50);
+        MenuKit.Click("Buy Chest 1");
+        Assert.Equal("Claim your rewards", MenuKit.Text("Chest Opening Canvas/Title"));
+        Assert.Equal(5 + 1, ServiceLocator.SaveSystem.GetMedals());
+    }
+
+    [Fact]
+    public void Job8_SettingsKeepTheirValuesResetRateUsOnceAndAWebPage()
+    {
+        MenuKit.Play();
+        MenuKit.Click("Settings Button");
+        Player.Commands.Run("set \"Music Slider\" 0.25");
+        Player.Commands.Run("set \"Aim Slider\" 0.5");
+        Assert.Equal(0.25f, DarkTonic.MasterAudio.MasterAudio.PlaylistMasterVolume);
+        Assert.Equal(0.6f, PlayerPrefs.GetFloat("AimSensitivity"), 4);
+        SceneManager.LoadScene("MainMenu");
+        EngineHost.RunFrames(3);
+        MenuKit.Click("Settings Button");
+        Assert.Equal(0.25f, Player.Commands.Find("Music Slider").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal(0.5f, Player.Commands.Find("Aim Slider").GetComponent<UnityEngine.UI.Slider>().value, 4);
+
+        System.IO.StringWriter log = MenuKit.Log();
+        MenuKit.Click("Web Page");
+        MenuKit.Click("Rate Us");
+        MenuKit.Click("Star 2");
+        Assert.True(MenuKit.Shown("Bad Review"));
+        Assert.DoesNotContain("mailto:", log.ToString());
+        MenuKit.Wait(4);
+        Assert.Contains("Application.OpenURL: http://", log.ToString());
+        Assert.Contains("Application.OpenURL: mailto:contact@gamestudio.example?subject=Customer Feedback", log.ToString());
+        Assert.False(MenuKit.Shown("Rate Us PopUp"));
+        MenuKit.Click("Rate Us");
+        Assert.False(MenuKit.Shown("Rate Us PopUp"));
+
+        MenuKit.Click("Reset Game");
+        Assert.False(PlayerPrefs.HasKey("MusicVolume"));
+        Assert.False(ServiceLocator.SaveSystem.IsTutorialCompleted());
+    }
+
+    [Fact]
+    public void Job9_RewardedAdPaysAnalyticsReachBothServicesAndThePlaylistFollowsTheScreen()
+    {
+        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
+        System.IO.StringWriter log = MenuKit.Log();
+        MenuKit.Play(firstScene: "SplashScreen");
+        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
+        Assert.True(ABTest_SkipTutorial.flag);
+        foreach (string first in new[] { "LogoScreen", "LoadingScreen", "MainMenuScreen", "RetentionDays {days=1" })
+            Assert.Contains("[Analytics] " + first, log.ToString());
+        Assert.Contains("DeltaDNA engagement: login_screen", log.ToString());
+        Assert.Equal("MainMenu Playlist", typeof(RealAudioManager).GetField("currentPlaylist", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ServiceLocator.audioManager));
+
+        MenuKit.Click("Shop Page");
+        MenuKit.Click("Watch Ad");
+        Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
+        Assert.Contains("[Analytics] watchedRewardedAd", log.ToString());
+
+        log.GetStringBuilder().Clear();
+        SceneManager.LoadScene("SplashScreen");
+        while (SceneManager.GetActiveScene().name != "MainMenu")
+            EngineHost.Frame();
+        EngineHost.RunFrames(3);
+        Assert.DoesNotContain("Screen", log.ToString());
     }
 }

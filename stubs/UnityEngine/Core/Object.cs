@@ -358,6 +358,8 @@ namespace UnityEngine
             }
             object result = t.IsValueType ? Activator.CreateInstance(t) : CreateRaw(t);
             CopyFields(value, result, map, depth + 1);
+            if (value is Events.UnityEventBase)
+                ((Events.UnityEventBase)value).CopyCallsTo((Events.UnityEventBase)result, o => o != null && map.ContainsKey(o) ? map[o] : o);
             return result;
         }
 

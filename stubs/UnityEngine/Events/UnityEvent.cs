@@ -38,6 +38,24 @@ namespace UnityEngine.Events
         {
             Calls.Clear();
         }
+
+        // Instantiate copies the listeners as Unity copies a prefab's persistent calls: a target (or a captured object)
+        // inside the copied tree is replaced by its copy.
+        internal void CopyCallsTo(UnityEventBase copy, Func<object, object> remap)
+        {
+            foreach (Delegate call in Calls)
+            {
+                object target = call.Target;
+                object mapped = target is Object ? remap(target) : target;
+                if (target != null && !(target is Object))
+                {
+                    mapped = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(target.GetType());
+                    foreach (System.Reflection.FieldInfo f in target.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                        f.SetValue(mapped, remap(f.GetValue(target)));
+                }
+                copy.AddCall(mapped == target ? call : Delegate.CreateDelegate(call.GetType(), mapped, call.Method));
+            }
+        }
     }
 
     [Serializable]
