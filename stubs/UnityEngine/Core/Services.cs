@@ -55,6 +55,8 @@ namespace UnityEngine
         internal static void LogException(Exception exception)
         {
             Console.WriteLine("[Error] " + exception);
+            if (EngineHost.onException != null)
+                EngineHost.onException(exception);
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
@@ -130,16 +132,26 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
+        // The setting DEVICE_ID names the device, so runs with other ids on one backend file are other players.
         public static string deviceUniqueIdentifier
         {
-            get { return "headless-device-0000000000000001"; }
+            get { return System.Environment.GetEnvironmentVariable("DEVICE_ID") ?? "headless-device-0000000000000001"; }
         }
     }
 
     public static class PlayerPrefs
     {
-        const string FileName = "PlayerPrefs.json";
         static Dictionary<string, object> values;
+
+        // Each device keeps its own prefs: PlayerPrefs.json, or PlayerPrefs.DEVICE_ID.json with the DEVICE_ID setting.
+        static string FileName
+        {
+            get
+            {
+                string device = System.Environment.GetEnvironmentVariable("DEVICE_ID");
+                return device == null ? "PlayerPrefs.json" : "PlayerPrefs." + device + ".json";
+            }
+        }
 
         static Dictionary<string, object> Values
         {
@@ -328,6 +340,21 @@ namespace UnityEngine
                     ScriptableObject.Awaken((ScriptableObject)o);
                 return (Object)o;
             }
+            if (File.Exists(file + ".json") && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+            {
+                GameObject prefab;
+                EngineHost.wakeSuspended++;
+                try
+                {
+                    prefab = BuildPrefab(JObject.Parse(File.ReadAllText(file + ".json")), null);
+                }
+                finally
+                {
+                    EngineHost.wakeSuspended--;
+                }
+                EngineHost.RegisterResource(path, prefab);
+                return type == typeof(GameObject) ? prefab : prefab.FindComponent(type);
+            }
             if (!type.IsAbstract && !typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject)
                 && (File.Exists(file + ".png") || type.Name == "Sprite" || type.Name == "Texture2D"))
             {
@@ -336,6 +363,25 @@ namespace UnityEngine
                 return placeholder;
             }
             return null;
+        }
+
+        // A prefab as JSON: {"name", "components": [{"$type": class, serialized fields...}], "children": [same]}.
+        static GameObject BuildPrefab(JObject data, Transform parent)
+        {
+            GameObject go = new GameObject((string)data["name"]);
+            if (parent != null)
+                go.transform.SetParent(parent, false);
+            foreach (JObject fields in data["components"] ?? new JArray())
+            {
+                Type type = UnityObjectConverter.FindType((string)fields["$type"]);
+                fields.Remove("$type");
+                Component component = go.FindComponent(type) ?? go.AddComponent(type);
+                using (JsonReader reader = fields.CreateReader())
+                    Serializer.Populate(reader, component);
+            }
+            foreach (JObject child in data["children"] ?? new JArray())
+                BuildPrefab(child, go.transform);
+            return go;
         }
 
         static JsonSerializer serializer;
@@ -471,7 +517,7 @@ namespace UnityEngine
                 }
             }
 
-            static Type FindType(string name)
+            internal static Type FindType(string name)
             {
                 foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                     foreach (Type t in a.GetTypes())
