@@ -109,7 +109,7 @@ public class BackendTests
         try
         {
             SessionManager session = ServiceLocator.sessionManager;
-            Assert.Equal(3600, session.GetTimerRemainingSeconds("free", -1));
+            Assert.Equal(ServiceLocator.chestManager.GetChestBaseDuration(ChestRarity.Free), session.GetTimerRemainingSeconds("free", -1));
             Assert.Equal(session.GetShopDurationInSeconds(), session.GetTimerRemainingSeconds("shop", -1));
             Assert.True(session.GetTimerRemainingSeconds("quest", -1) > 0);
             session.ResetTimerWithNewDuration("chestSlot", 3, true);

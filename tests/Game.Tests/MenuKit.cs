@@ -41,22 +41,10 @@ static class MenuKit
         EngineHost.RegisterResource("Deck", Deck());
         EngineHost.RegisterResource("HeroesDeck", Heroes());
         EngineHost.RegisterResource("AllArenasChestRewardsData", Chests());
-        EngineHost.RegisterScene("MainMenu", () =>
-        {
-            new GameObject("SessionManager").AddComponent<SessionManager>();
-            new GameObject("GameSparksService").AddComponent<GameSparksDeviceLogin>();
-            new GameObject("PlayerPrefsX").AddComponent<PlayerPrefsXGameSparksSaveData>();
-            MainMenuSetup.Build();
-        });
         EngineHost.LoadFirstScene(firstScene);
         while (SceneManager.GetActiveScene().name != "MainMenu")
             EngineHost.Frame();
         EngineHost.RunFrames(10);
-        if (!HudMainMenuOutputV2.serverDataReady)
-        {
-            ServiceLocator.sessionManager.InitSession();
-            EngineHost.RunFrames(5);
-        }
         hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
         ServiceLocator.SaveSystem.SaveCoinsGained(coins);
         ServiceLocator.SaveSystem.SaveMedals(medals);
