@@ -34,7 +34,7 @@ static class MenuKit
         HudMainMenuOutputV2.serverDataReady = false;
         HudMainMenuOutputV2.coinsToReward = HudMainMenuOutputV2.medalsToReward = HudMainMenuOutputV2.etherToReward = 0;
         BuyCurrenciesFeedbackManager.instantiatedPrefab = null;
-        ABTest_SkipTutorial.flag = false;
+        ABTest_SkipTutorial.flag = MainMenuWatchLoseAd.mustShowRateUsPopUp = MainMenuWatchLoseAd.mustShowAd = false;
         if (saved != null)
             saved();
         Scenes.RegisterAll();

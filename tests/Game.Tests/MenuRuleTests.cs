@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 // Issue 9: the rules the menu's jobs rest on.
@@ -105,5 +106,22 @@ public class MenuRuleTests
             Assert.DoesNotContain("RetentionDays", log.ToString());
         else
             Assert.Contains("[Analytics] RetentionDays {days=" + daysSent, log.ToString());
+    }
+
+    [Fact]
+    public void AfterAWinTheMenuAsksForARatingAndHighStarsOpenTheStorePage()
+    {
+        MenuKit.Play();
+        MainMenuWatchLoseAd.mustShowRateUsPopUp = true;
+        System.IO.StringWriter log = MenuKit.Log();
+        UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
+        EngineHost.RunFrames(3);
+        MenuKit.Click("Star 5");
+        Assert.True(MenuKit.Shown("Good Review"));
+        MenuKit.Wait(4);
+        Assert.Contains("Application.OpenURL: http://", log.ToString());
+        Assert.DoesNotContain("mailto:", log.ToString());
+        Assert.False(MenuKit.Shown("Rate Us PopUp(Clone)"));
+        Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt(ReviewPopUp.rateUsKey, 1));
     }
 }

@@ -217,7 +217,12 @@ public class MenuTests
         Assert.False(MenuKit.Shown("Rate Us PopUp"));
         MenuKit.Click("Rate Us");
         Assert.False(MenuKit.Shown("Rate Us PopUp"));
+        MainMenuWatchLoseAd.mustShowRateUsPopUp = true;
+        SceneManager.LoadScene("MainMenu");
+        EngineHost.RunFrames(3);
+        Assert.False(MenuKit.Shown("Rate Us PopUp(Clone)"));
 
+        MenuKit.Click("Settings Button");
         MenuKit.Click("Reset Game");
         Assert.False(PlayerPrefs.HasKey("MusicVolume"));
         Assert.False(ServiceLocator.SaveSystem.IsTutorialCompleted());

@@ -39,22 +39,27 @@ namespace UnityEngine.Events
             Calls.Clear();
         }
 
-        // Instantiate copies the listeners as Unity copies a prefab's persistent calls: a target (or a captured object)
-        // inside the copied tree is replaced by its copy.
+        // Instantiate copies the listeners as Unity copies a prefab's persistent calls: a target (or an object a lambda
+        // captured) inside the copied tree is replaced by its copy.
         internal void CopyCallsTo(UnityEventBase copy, Func<object, object> remap)
         {
             foreach (Delegate call in Calls)
             {
-                object target = call.Target;
-                object mapped = target is Object ? remap(target) : target;
-                if (target != null && !(target is Object))
-                {
-                    mapped = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(target.GetType());
-                    foreach (System.Reflection.FieldInfo f in target.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
-                        f.SetValue(mapped, remap(f.GetValue(target)));
-                }
-                copy.AddCall(mapped == target ? call : Delegate.CreateDelegate(call.GetType(), mapped, call.Method));
+                object target = Retarget(call.Target, remap, 0);
+                copy.AddCall(target == call.Target ? call : Delegate.CreateDelegate(call.GetType(), target, call.Method));
             }
+        }
+
+        static object Retarget(object target, Func<object, object> remap, int depth)
+        {
+            if (target is Object)
+                return remap(target);
+            if (target == null || depth > 4 || !target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false))
+                return target;
+            object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(target.GetType());
+            foreach (System.Reflection.FieldInfo f in target.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                f.SetValue(copy, Retarget(f.GetValue(target), remap, depth + 1));
+            return copy;
         }
     }
 
