@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Logs this device in to GameSparks (a new player is named "Rookie"), sets GameSparksPlayerData.playerID and loads the
-/// account (currencies) and the saved cards, decks and hero into the save system. A player still called "Rookie" gets the
-/// login panel to choose a name; any other goes on to the platoon panel. Lives on "GameSparksService" with
+/// account (currencies) and the saved cards, decks and hero into the save system. A player still called "Rookie" once the
+/// tutorial is over gets the login panel to choose a name; any other goes on to the platoon panel. Lives on "GameSparksService" with
 /// GameSparksErrorManager and GameSparksMessageManager.
 /// </summary>
 public class GameSparksDeviceLogin : MonoBehaviour
@@ -40,7 +40,8 @@ public class GameSparksDeviceLogin : MonoBehaviour
         PlayerPrefsXGameSparksSaveData.GetSavedCards();
         PlayerPrefsXGameSparksSaveData.GetSavedDecks();
         PlayerPrefsXGameSparksSaveData.GetSelectedCharacter();
-        if (response.DisplayName == defaultPlayerName)
+        // A new player chooses his name when the tutorial ends (its last overlay shows this panel).
+        if (response.DisplayName == defaultPlayerName && ServiceLocator.SaveSystem.IsTutorialCompleted())
             ShowLoginPanel();
         else
             ShowPlatoonPanel();

@@ -30,12 +30,25 @@ public class TutorialManager : MonoBehaviour
     {
         JsonUtility.FromJsonOverwrite(Resources.Load<TextAsset>("TutorialSteps").text, this);
         currentStepIndex = ServiceLocator.SaveSystem.GetTutorialStep();
-        // A tutorial match is never resumed half-way: a saved step inside a tutorial scene goes
-        // back to the menu step that leads into that scene.
-        while (currentStepIndex > 0 && currentStepIndex < steps.Length && steps[currentStepIndex].sceneIndex >= 0)
+        // A saved step resumes at the start of its part: a menu visit starts over (the menu reports its first step,
+        // SHOW_MAIN_MENU, once it has started), and a tutorial match goes back to the menu step that leads into it.
+        while (currentStepIndex > 0 && currentStepIndex < steps.Length && PartOf(currentStepIndex - 1) == PartOf(currentStepIndex))
         {
             currentStepIndex--;
         }
+        if (currentStepIndex > 0 && currentStepIndex < steps.Length && steps[currentStepIndex].sceneIndex >= 0)
+        {
+            currentStepIndex--;
+        }
+    }
+
+    /// <summary>
+    /// The part a step belongs to: its name up to the dot ("Menu2", "Tutorial1").
+    /// </summary>
+    string PartOf(int stepIndex)
+    {
+        string name = steps[stepIndex].name;
+        return name.Substring(0, name.IndexOf('.'));
     }
 
     bool IsFinished()

@@ -15,6 +15,7 @@ namespace Player
             GameObject canvas = new GameObject("Canvas");
             BuildBackend(canvas);
             MainMenuV2Setup.Build();
+            TutorialMenuSetup.Build();
         }
 
         public static void BuildBackend(GameObject canvas)

@@ -23,6 +23,8 @@ public class BackendTests
         EngineHost.Reset();
         if (fresh)
             PlayerPrefs.DeleteAll();
+        // A player past the tutorial (a new player chooses his name at its end).
+        PlayerPrefs.SetInt("tutorialCompleted", 1);
         Scenes.RegisterAll();
         BackendData.Register();
         EngineHost.LoadFirstScene("MainMenu");

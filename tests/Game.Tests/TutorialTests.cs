@@ -73,13 +73,16 @@ public class TutorialTests
     }
 
     [Fact]
-    public void TheSavedStepResumesAndATutorialMatchResumesFromTheStepLeadingIntoIt()
+    public void TheSavedStepResumesAtTheStartOfItsMenuVisitOrBeforeItsTutorialMatch()
     {
         TutorialManager manager = NewPlayer();
         int upgrade = manager.GetTutorialStepIndex("Menu3.UPGRADE_LITTLE_BOMBER");
+        int menu3 = manager.GetTutorialStepIndex("Menu3.SHOW_MAIN_MENU");
         int castSpell = manager.GetTutorialStepIndex("Tutorial2.CAST_SPELL");
 
-        Assert.Equal(TutorialActions.UPGRADE_LITTLE_BOMBER, NewPlayer(upgrade).GetCurrentTutorialAction());
+        manager = NewPlayer(upgrade);
+        manager.TryToAdvanceTutorialWithAction(TutorialActions.SHOW_MAIN_MENU);
+        Assert.Equal(menu3 + 1, PlayerPrefs.GetInt("tutorialStep"));
 
         manager = NewPlayer(castSpell);
         Assert.Equal(TutorialActions.GO_TO_MATCHMAKING, manager.GetCurrentTutorialAction());
@@ -130,5 +133,45 @@ public class TutorialTests
         Assert.Equal(-1, ServiceLocator.tutorialManager.GetTutorialSceneIndexToLoad());
         Assert.Null(Player.Commands.Find("SkipTutorialCanvas"));
         ABTest_SkipTutorial.flag = false;
+    }
+
+    // The menu opened by a player whose saved tutorial step is the given one.
+    static TutorialManager MenuAt(string stepName)
+    {
+        int step = NewPlayer().GetTutorialStepIndex(stepName);
+        EngineHost.Reset();
+        PlayerPrefs.DeleteAll();
+        ServiceLocator.ResetAllServiceLocatorReferences();
+        PlayerPrefs.SetInt("tutorialStep", step);
+        Player.Scenes.RegisterAll();
+        EngineHost.LoadFirstScene("MainMenu");
+        EngineHost.RunSeconds(3f);
+        return ServiceLocator.tutorialManager;
+    }
+
+    static bool Interactable(string name)
+    {
+        return Player.Commands.Find(name).GetComponent<Button>().interactable;
+    }
+
+    [Fact]
+    public void MenuTutorialLocksButtonsUntilTheirStepAndEndsOnTheNamePanel()
+    {
+        TutorialManager manager = MenuAt("Menu2.SHOW_MAIN_MENU");
+        Assert.NotNull(Player.Commands.Find("Tutorial SHOW_HERO_SELECTION_TUTORIAL"));
+        Assert.False(Interactable("Inventory Page"));
+        Assert.False(Interactable("Main Page"));
+        Player.Commands.Run("click \"Hero Selection Page\"");
+        Player.Commands.Run("click \"Hero 2\"");
+        Assert.True(Interactable("Main Page"));
+        Player.Commands.Run("click \"Main Page\"");
+        Assert.Equal(TutorialActions.GO_TO_MATCHMAKING, manager.GetCurrentTutorialAction());
+        Assert.Equal(2, ServiceLocator.cardDatabase.GetCurrentCharacter);
+
+        manager.SetTutorialStep(manager.GetTutorialStepIndex("Menu4.FINISH_TUTORIAL"));
+        EngineHost.RunSeconds(2f);
+        Assert.True(ServiceLocator.SaveSystem.IsTutorialCompleted());
+        Assert.NotNull(Player.Commands.Find("LoginPanel"));
+        Assert.True(Interactable("Inventory Page"));
     }
 }
