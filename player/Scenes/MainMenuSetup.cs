@@ -18,6 +18,7 @@ namespace Player
             MainMenuBattleSetup.Build();
             // The name panel enables the V2 menu's deck once a name is chosen.
             Object.FindObjectOfType<LoginPanelData>().hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
+            TutorialMenuSetup.Build();
         }
 
         public static void BuildBackend(GameObject canvas)
