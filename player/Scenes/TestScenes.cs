@@ -23,10 +23,11 @@ namespace Player
             Scene("MapFromHeightsTest", PathTestScenes.MapFromHeights),
             Scene("RequestedSceneShouldLoad", SceneTestScenes.RequestedSceneShouldLoad),
             Scene("ScenesShouldLoadInOrder", SceneTestScenes.ScenesShouldLoadInOrder),
-            Scene("ShouldChangeFromGameToWinLoseTieScreen", SceneTestScenes.ShouldChangeFromGameToWinScreen),
             Scene("RewindingIntegrationTestUpdate", SimulationTestScenes.Rewinding),
             Scene("MapBuilderFixedUpdater", SimulationTestScenes.MapBuilder),
             Scene("it_ConnectToAnEmptyRoom", NetworkTestScenes.ConnectToAnEmptyRoom),
+            // Last: the match's Photon room outlives the engine reset between tests.
+            Scene("ShouldChangeFromGameToWinLoseTieScreen", SceneTestScenes.ShouldChangeFromGameToWinScreen),
         };
 
         // Debug scenes of the first commit's test and developer tools: opened by name, not run by --tests.

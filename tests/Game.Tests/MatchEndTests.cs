@@ -11,6 +11,7 @@ public class MatchEndTests
     // A logged-in player at this level with the tutorial done, empty chest slots and a fresh daily quest; then the scene.
     static QuestManager Play(string scene, int level)
     {
+        System.IO.File.Delete("GameSparks.json");
         StartTests.Play("SplashScreen");
         ServiceLocator.ResetAllServiceLocatorReferences();
         ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
