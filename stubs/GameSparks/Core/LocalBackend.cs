@@ -79,8 +79,18 @@ namespace GameSparks.Core
             {
                 Action[] answers = pending.ToArray();
                 pending.Clear();
+                // Each answer is its own callback, as the service dispatches them: one that throws does not drop the others.
                 foreach (Action answer in answers)
-                    answer();
+                {
+                    try
+                    {
+                        answer();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
                 if (Time.frameCount % 10 == 0)
                     DeliverMessages();
             }
@@ -91,10 +101,10 @@ namespace GameSparks.Core
         {
             if (currentPlayerId == null || !File.Exists(FileName))
                 return;
+            // The server's clock goes on while this run plays, whether or not it sends anything.
             state = null;
-            JArray messages = CurrentPlayer()["messages"] as JArray;
-            if (messages == null || messages.Count == 0)
-                return;
+            Now();
+            JArray messages = CurrentPlayer()["messages"] as JArray ?? new JArray();
             CurrentPlayer()["messages"] = new JArray();
             Save();
             foreach (JObject message in messages)
@@ -201,6 +211,8 @@ namespace GameSparks.Core
             }
             currentPlayerId = (string)devices[deviceId];
             JObject player = (JObject)players[currentPlayerId];
+            // Messages reach players while they are connected; what was sent before this login is read from its source.
+            player["messages"] = new JArray();
             if (player["lastLoginTime"] != null)
                 player["previousLoginTime"] = player["lastLoginTime"];
             player["lastLoginTime"] = Now();
@@ -524,9 +536,13 @@ namespace GameSparks.Core
                     timer = new JObject { { "start", now } };
                     timers[timerId] = timer;
                 }
-                timer["length"] = Number(request, "timerLength");
+                // From now, or (a fixed-length timer) its next period: the start moves on by whole lengths while it has run out.
+                long length = Number(request, "timerLength");
+                timer["length"] = length;
                 if (Attribute(request, "shouldResetLastPoint") == "true")
                     timer["start"] = now;
+                else if (length > 0 && (long)timer["start"] + length <= now)
+                    timer["start"] = (long)timer["start"] + ((now - (long)timer["start"]) / length) * length;
             }
             else if (timer == null)
                 return "TIMER_NOT_FOUND";
