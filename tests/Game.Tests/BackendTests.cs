@@ -24,8 +24,11 @@ public class BackendTests
         ServiceLocator.SaveSystem = null;
         ServiceLocator.ResetAllServiceLocatorReferences();
         EngineHost.Reset();
+        if (fresh)
+            PlayerPrefs.DeleteAll();
+        // A player past the tutorial (a new player chooses his name at its end).
+        PlayerPrefs.SetInt("tutorialCompleted", 1);
         Scenes.RegisterAll();
-        BackendData.Register();
         EngineHost.LoadFirstScene("MainMenu");
         EngineHost.RunFrames(6);
     }
@@ -109,7 +112,7 @@ public class BackendTests
         try
         {
             SessionManager session = ServiceLocator.sessionManager;
-            Assert.Equal(3600, session.GetTimerRemainingSeconds("free", -1));
+            Assert.Equal(ServiceLocator.chestManager.GetChestBaseDuration(ChestRarity.Free), session.GetTimerRemainingSeconds("free", -1));
             Assert.Equal(session.GetShopDurationInSeconds(), session.GetTimerRemainingSeconds("shop", -1));
             Assert.True(session.GetTimerRemainingSeconds("quest", -1) > 0);
             session.ResetTimerWithNewDuration("chestSlot", 3, true);
