@@ -116,7 +116,7 @@ public class LookingForMatchPanel : MonoBehaviour
                 SetTextMessage();
 
                 //check if there is a problem in the battle panel
-                if (ServiceLocator.connectionManager.GetNetworkConnectionStatus() == NetworkConnectionStatus.ReadyToStartMatch)
+                if (ServiceLocator.connectionManager != null && ServiceLocator.connectionManager.GetNetworkConnectionStatus() == NetworkConnectionStatus.ReadyToStartMatch)
                 {
                     if (clientGame == null)
                     {

@@ -136,7 +136,14 @@ public class MatchFlowControlExtended : UscxUpdater
         controller.clientGame.ChangeMatchStateTo(MatchState.S07_WaitingForLastResult);
     }
 
+    /// <summary>
+    /// Leaves the room once the opponent's game-over message has come (the bot sends none).
+    /// </summary>
     private void S07_WaitingForLastResult(UnifiedSimulationController controller)
     {
+        if (controller.clientGame.hasGameOverMessage || IsAgainstBot())
+        {
+            ServiceLocator.connectionManager.ForceDisconnection();
+        }
     }
 }

@@ -152,6 +152,7 @@ public class BattleTests
         RunUntil(() => additive != null, 2f);
         Assert.Equal(MatchEndState.RemoteWins, Client.matchResultChecker.GetMatchResult());
         Assert.Equal("Lose", additive);
+        Assert.Null(ServiceLocator.connectionManager);   // the room is left: the next battle starts afresh
 
         PlayMatch();
         EngineHost.RunSeconds(1f);
