@@ -32,6 +32,9 @@ namespace Player
             GameObject bullet = Prefab("Bullet");
             bullet.AddComponent<BulletBody>();
             Register("Bullet", bullet);
+            GameObject endEffect = Prefab("Spell End Effect");
+            endEffect.AddComponent<ParticleEffect_AutoDestroy>();
+            Register("Spell End Effect", endEffect);
             GameObject bar = Prefab("Health Bar");
             bar.AddComponent<AgentHealthBar>().healthBar = Child(bar, "Fill").AddComponent<Image>();
             Register("Health Bar", bar);
