@@ -254,7 +254,8 @@ namespace Player
             agent.weaponPosRightHand = Child(model, "RightHand").transform;
             agent.weaponPosLeftHand = Child(model, "LeftHand").transform;
             agent.weaponPosRightHand.localPosition = agent.weaponPosLeftHand.localPosition = new Vector3(0f, 1.2f, 0.4f);
-            agent.stats = new AiStats();
+            // The walker takes the prefab's speed (GoapAgent.Awake sets the movement up inside Instantiate, before the card's stats).
+            agent.stats = new AiStats { speed = 40 };
             agent.bodyReferences = new GoapBodyReferences { handR = agent.weaponPosRightHand, handL = agent.weaponPosLeftHand };
             agent.effectsToCall = Effects(unit);
             agent.spellEffectsToCall = new SpellEffectContainer();
