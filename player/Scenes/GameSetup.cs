@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Player
 {
     // "Game": the match. UnifiedSimulationController runs its initializers in the order a match needs (map, path finding,
-    // bullet pool, TypicalClientGameInitializer with the "ConnectionManager" prefab: PhotonObject, bots allowed) and the
+    // bullet pool, then TypicalClientGameInitializer with the "ConnectionManager" prefab: PhotonObject, bots allowed) and the
     // match-flow updater; GameplayScreenGroup swaps the placement UI for the HUD and spawns through CharacterSpawner.
     public static class GameSetup
     {
@@ -44,7 +44,8 @@ namespace Player
         {
             BlockPalette palette = Resources.Load<BlockPalette>("Battle Block Palette");
             StandardMapInitializer map = ScriptableObject.CreateInstance<StandardMapInitializer>();
-            map.mapSourceMethod = StandardMapInitializer.MapSource.MapFromNetwork;
+            // The developer's map picker ("Dev-Map") or map 1, the one map the rooms offer.
+            map.mapSourceMethod = StandardMapInitializer.MapSource.MapListUsingPlayerPrefs;
             map.mapList = Resources.Load<MapList>("MapList");
             map.palette = palette;
             StandardBulletPoolInitializer bullets = ScriptableObject.CreateInstance<StandardBulletPoolInitializer>();
@@ -55,13 +56,12 @@ namespace Player
             flow.botHeroData = ScriptableObject.CreateInstance<BotHeroData>();
             flow.botHeroData.indexesOfAIsToUse = new[] { 0, 1, 2, 3, 5, 8, 10 };
 
-            // The connection first: the map initializer reads the map the room chose.
             GameObject simulation = new GameObject("Simulation");
             simulation.SetActive(false);
             UnifiedSimulationController controller = simulation.AddComponent<UnifiedSimulationController>();
             controller.extendedInitializers = new UscxInitializer[]
             {
-                client, map, ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), bullets
+                map, ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), bullets, client
             };
             controller.extendedFixedUpdaters = new UscxUpdater[] { flow };
             controller.extendedUpdaters = new UscxUpdater[0];
