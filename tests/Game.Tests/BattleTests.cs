@@ -115,12 +115,26 @@ public class BattleTests
     [Fact]
     public void Job3_TheMatchRunsInLockStepUnitsFightAndTheHeroMovesAndShootsFromInput()
     {
-        PlayMatch();
+        PlayUntilPlacement();
+        Commands.Run("click \"Card Hero/Face\"");
+        EngineHost.RunFrames(3);
+        Commands.Run("click 353,453");   // the hero on block (4, 6), open ground ahead
+        EngineHost.RunFrames(3);
+        Commands.Run("click \"Start Battle\"");
+        RunUntil(() => ServiceLocator.simulation.hasGameStarted, 2f);
         Simulation sim = ServiceLocator.simulation;
         GoapAgent[] agents = Object.FindObjectsOfType<GoapAgent>();
         Assert.Contains(agents, a => a.isMine);
         Assert.Contains(agents, a => !a.isMine && a.botPlayer != null);   // the bot's hero is an agent
-        Vector3[] start = agents.Select(a => a.position).ToArray();
+        // One unit only approaches: it walks its path to the enemy it sees (the others may stand in range and shoot).
+        GoapAgent walker = agents.First(a => a.isMine);
+        walker.stats.actions = new List<GoapAttributes>
+        {
+            new GoapAttributes { type = Action_Types.ApproachTarget, precondition = AiWorldStateProperties.AnyEnemyInViewingRange, baseCost = 10 },
+            new GoapAttributes { type = Action_Types.Idle, baseCost = 800 }
+        };
+        walker.ReInitializePossibleActions();
+        Vector3 walkedFrom = walker.position;
         int startHp = agents.Sum(a => a.stats.hp) + sim.GetLocalPlayer().stats.hp;
 
         int step = sim.currentStep;
@@ -134,11 +148,11 @@ public class BattleTests
         }
         Input.SetAxis("Vertical", 0f);
         Assert.InRange(sim.currentStep - step, 19, 21);                    // 20 steps a second
-        Assert.True(Vector3.Distance(from, hero.position) > 1f);
+        Assert.True(Vector3.Distance(from, hero.position) > 1f, "hero " + from + " -> " + hero.position);
         Assert.True(hero.stats.ammo < hero.stats.maxAmmo);
 
         EngineHost.RunSeconds(10f);
-        Assert.Contains(agents.Select((a, i) => Vector3.Distance(start[i], a.position)), d => d > 1f);
+        Assert.True(Vector3.Distance(walkedFrom, walker.position) > 1f, "walker " + walkedFrom + " -> " + walker.position + " " + walker.actionInExecution + " hp " + walker.stats.hp);
         Assert.True(agents.Sum(a => a.stats.hp) + hero.stats.hp < startHp);
         Assert.True(ServiceLocator.bulletPool.GetActiveBulletCount() + ServiceLocator.bulletPool.GetInactiveBulletCount() >= 30);
     }
