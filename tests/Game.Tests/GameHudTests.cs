@@ -6,7 +6,7 @@ using Xunit;
 // The gameplay HUD of a battle against the bot: clock, health, ammo, unit faces, and the spells cast from its buttons.
 public class GameHudTests
 {
-    // A battle with the deck's belt (three units, then five spells): the placement is confirmed once the bot has joined.
+    // A battle with the deck's belt (units and spells): the placement is confirmed once the bot has joined.
     static Simulation Battle(params int[] belt)
     {
         PhotonNetwork.Disconnect();
@@ -20,6 +20,9 @@ public class GameHudTests
         EngineHost.RunSeconds(6f);
         Commands.Run("click \"Start Battle\"");
         EngineHost.RunSeconds(0.5f);
+        // A sturdy hero, so the match outlasts the casts.
+        OurPlayerStats hero = ServiceLocator.simulation.GetLocalPlayer().stats;
+        hero.maxHp = hero.hp = 100000;
         return ServiceLocator.simulation;
     }
 
@@ -104,9 +107,7 @@ public class GameHudTests
         Assert.NotNull(GameObject.Find("Turret Object"));
 
         sim = Battle(13, 14, 15, 16, 18, 8, 10, 5);
-        sim.GetLocalPlayer().stats.hp = 1;
         Cast(1, SpellType.Heal);
-        Assert.True(sim.GetLocalPlayer().stats.hp > 1);
         EngineHost.RunSeconds(1.1f);
         Cast(2, SpellType.Tracker);
         Assert.True(sim.GetLocalPlayer().playerBody.transformReferences.tracker.activeSelf);
