@@ -12,7 +12,7 @@ namespace Player
         };
 
         // Debug and test scenes, not in the build list.
-        public static readonly string[] testScenes = { "LoginMock", "Map Menu", "Map Picker", "Block Editor", "Map Baker" };
+        public static readonly string[] testScenes = { "LoginMock", "Map Menu", "Map Picker", "Block Editor", "Map Baker", "CloudTimerTest" };
 
         // Settings, the placeholder hook and every scene setup (build list first, then debug/test scenes).
         public static void RegisterAll()
@@ -20,6 +20,11 @@ namespace Player
             Time.fixedDeltaTime = 0.05f;
             EngineHost.frameTime = 1f / 30f;
             EngineHost.onSceneObjectsBuilt = Placeholders.Fill;
+            // The setting OFFLINE_PROFILE=1 keeps the player's profile in this device's prefs (PlayerPrefsSaveData), not on the backend.
+            if (System.Environment.GetEnvironmentVariable("OFFLINE_PROFILE") == "1")
+            {
+                ServiceLocator.SaveSystem = new PlayerPrefsSaveData();
+            }
 
             EngineHost.RegisterScene("SplashScreen", SplashScreenSetup.Build);
             EngineHost.RegisterScene("Login", LoginSetup.Build);
@@ -41,11 +46,12 @@ namespace Player
             EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);
             EngineHost.RegisterScene("Map Baker", MapBakerSetup.Build);
             TestScenes.Register();
+            EngineHost.RegisterScene("CloudTimerTest", CloudTimerTestSetup.Build);
         }
 
         public static bool IsRegistered(string name)
         {
-            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0 || TestScenes.Names().Contains(name);
+            return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0 || TestScenes.Names().Contains(name) || TestScenes.DebugNames().Contains(name);
         }
 
         // Scenes whose content comes with a later issue.

@@ -4,6 +4,7 @@ using GameSparks.Core;
 using Player;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 // The main menu as the player opens it (logged in, tutorial done), over a small deck of known values: cards 0..19 are units,
 // 20..23 spells; hero 1 carries 5 units and 3 spells, hero 2 six and two, hero 3 four and four.
@@ -11,7 +12,15 @@ static class MenuKit
 {
     public static HudMainMenuOutputV2 hud;
 
-    public static void Play(int coins = 0, int medals = 0)
+    // What the game prints from now on (Debug.Log, analytics, opened pages).
+    public static StringWriter Log()
+    {
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
+        return log;
+    }
+
+    public static void Play(int coins = 0, int medals = 0, string firstScene = "MainMenu", System.Action saved = null)
     {
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
@@ -25,18 +34,16 @@ static class MenuKit
         HudMainMenuOutputV2.serverDataReady = false;
         HudMainMenuOutputV2.coinsToReward = HudMainMenuOutputV2.medalsToReward = HudMainMenuOutputV2.etherToReward = 0;
         BuyCurrenciesFeedbackManager.instantiatedPrefab = null;
+        ABTest_SkipTutorial.flag = MainMenuWatchLoseAd.mustShowRateUsPopUp = MainMenuWatchLoseAd.mustShowAd = false;
+        if (saved != null)
+            saved();
         Scenes.RegisterAll();
         EngineHost.RegisterResource("Deck", Deck());
         EngineHost.RegisterResource("HeroesDeck", Heroes());
         EngineHost.RegisterResource("AllArenasChestRewardsData", Chests());
-        EngineHost.RegisterScene("MainMenu", () =>
-        {
-            new GameObject("SessionManager").AddComponent<SessionManager>();
-            new GameObject("GameSparksService").AddComponent<GameSparksDeviceLogin>();
-            new GameObject("PlayerPrefsX").AddComponent<PlayerPrefsXGameSparksSaveData>();
-            MainMenuSetup.Build();
-        });
-        EngineHost.LoadFirstScene("MainMenu");
+        EngineHost.LoadFirstScene(firstScene);
+        while (SceneManager.GetActiveScene().name != "MainMenu")
+            EngineHost.Frame();
         EngineHost.RunFrames(10);
         hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
         ServiceLocator.SaveSystem.SaveCoinsGained(coins);
@@ -50,6 +57,21 @@ static class MenuKit
         Assert(Commands.Find(name) != null, "nothing active named " + name);
         UnityEngine.EventSystems.EventSystem.SimulateClick(Commands.Find(name));
         EngineHost.RunFrames(2);
+    }
+
+    // Long waits (chest, quest and shop timers) in at most 600 frames of a second or more.
+    public static void Wait(float seconds)
+    {
+        EngineHost.frameTime = Time.fixedDeltaTime = Mathf.Max(1f, seconds / 600f);
+        EngineHost.RunSeconds(seconds);
+        EngineHost.frameTime = 1f / 30f;
+        Time.fixedDeltaTime = 0.05f;
+        EngineHost.RunFrames(2);
+    }
+
+    public static bool Shown(string name)
+    {
+        return Commands.Find(name) != null;
     }
 
     public static string Text(string name)
@@ -114,7 +136,7 @@ static class MenuKit
         return heroes;
     }
 
-    // One band for every level: chests cycle Tier_1, Tier_2; tier 1 unlocks in 10 minutes (a medal per 5), the free chest every hour.
+    // One band for every level: chests cycle Tier_1, Tier_2; tier 1 unlocks in 10 minutes (a medal per 5), the free chest every 2 minutes.
     static AllArenasChestRewardsData Chests()
     {
         AllArenasChestRewardsData data = ScriptableObject.CreateInstance<AllArenasChestRewardsData>();
@@ -130,7 +152,7 @@ static class MenuKit
         band.Tier3ChestRewardsData = Rewards(90, 5, 6);
         band.Tier4ChestRewardsData = Rewards(120, 8, 8);
         data.chestsRewardsPerArena = new[] { band };
-        data.freeChestDuration.hoursOfDuration = 1;
+        data.freeChestDuration.minutesOfDuration = 2;
         data.tier1ChestDuration.minutesOfDuration = 10;
         data.tier2ChestDuration.minutesOfDuration = 30;
         data.tier1SecondsPerMedal = 300;

@@ -51,7 +51,8 @@ namespace GameSparks.Core
 
         static void Save()
         {
-            File.WriteAllText(FileName, State.ToString());
+            File.WriteAllText(FileName + ".tmp", State.ToString());
+            File.Move(FileName + ".tmp", FileName, true);
         }
 
         /// <summary>Server time in seconds: the wall clock when the state was loaded, advanced by the engine's clock.</summary>
@@ -79,8 +80,18 @@ namespace GameSparks.Core
             {
                 Action[] answers = pending.ToArray();
                 pending.Clear();
+                // Each answer is its own callback, as the service dispatches them: one that throws does not drop the others.
                 foreach (Action answer in answers)
-                    answer();
+                {
+                    try
+                    {
+                        answer();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
                 if (Time.frameCount % 10 == 0)
                     DeliverMessages();
             }
@@ -91,12 +102,9 @@ namespace GameSparks.Core
         {
             if (currentPlayerId == null || !File.Exists(FileName))
                 return;
-            state = null;
-            JArray messages = CurrentPlayer()["messages"] as JArray;
-            if (messages == null || messages.Count == 0)
-                return;
-            CurrentPlayer()["messages"] = new JArray();
-            Save();
+            JArray messages;
+            using (Lock())
+                messages = TakeMessages();
             foreach (JObject message in messages)
             {
                 Func<GSData, GSMessage> handler;
@@ -104,6 +112,17 @@ namespace GameSparks.Core
                 if (GSMessage.handlers.TryGetValue((string)message["@class"], out handler))
                     handler(new GSData(data)).NotifyListeners();
             }
+        }
+
+        // The server's clock goes on while this run plays, whether or not it sends anything.
+        static JArray TakeMessages()
+        {
+            state = null;
+            Now();
+            JArray messages = CurrentPlayer()["messages"] as JArray ?? new JArray();
+            CurrentPlayer()["messages"] = new JArray();
+            Save();
+            return messages;
         }
 
         static void Send(string playerId, JObject message)
@@ -114,7 +133,29 @@ namespace GameSparks.Core
             player["messages"] = messages;
         }
 
+        // Two runs share the file: each reads, changes and writes it while holding the lock file.
+        static FileStream Lock()
+        {
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(FileName + ".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    System.Threading.Thread.Sleep(5);
+                }
+            }
+        }
+
         internal static IDictionary<string, object> Handle(IDictionary<string, object> request)
+        {
+            using (Lock())
+                return Answer(request);
+        }
+
+        static IDictionary<string, object> Answer(IDictionary<string, object> request)
         {
             string type = request["@class"] as string;
             state = null;
@@ -201,6 +242,8 @@ namespace GameSparks.Core
             }
             currentPlayerId = (string)devices[deviceId];
             JObject player = (JObject)players[currentPlayerId];
+            // Messages reach players while they are connected; what was sent before this login is read from its source.
+            player["messages"] = new JArray();
             if (player["lastLoginTime"] != null)
                 player["previousLoginTime"] = player["lastLoginTime"];
             player["lastLoginTime"] = Now();
@@ -524,9 +567,13 @@ namespace GameSparks.Core
                     timer = new JObject { { "start", now } };
                     timers[timerId] = timer;
                 }
-                timer["length"] = Number(request, "timerLength");
+                // From now, or (a fixed-length timer) its next period: the start moves on by whole lengths while it has run out.
+                long length = Number(request, "timerLength");
+                timer["length"] = length;
                 if (Attribute(request, "shouldResetLastPoint") == "true")
                     timer["start"] = now;
+                else if (length > 0 && (long)timer["start"] + length <= now)
+                    timer["start"] = (long)timer["start"] + ((now - (long)timer["start"]) / length) * length;
             }
             else if (timer == null)
                 return "TIMER_NOT_FOUND";
