@@ -9,8 +9,7 @@ public class GameHudTests
     // A battle with the deck's belt (units and spells): the placement is confirmed once the bot has joined.
     static Simulation Battle(params int[] belt)
     {
-        PhotonNetwork.Disconnect();
-        EngineHost.RunFrames(2);
+        PhotonNetwork.Reset();
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
