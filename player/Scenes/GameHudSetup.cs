@@ -36,8 +36,8 @@ namespace Player
             }
         }
 
-        // The spells' objects: the turret on the hero prefab fires from its shoot point, and the blank "Spell End Effect"
-        // the Teleport and Turret cards show at the end (and at each turret shot).
+        // The spells' objects: the turret on the hero prefab fires from its shoot point, the blank "Spell End Effect" the
+        // Teleport and Turret cards show at the end (and at each turret shot), and each unit's Eagle Eye and Haste effects.
         public static void RegisterSpellObjects()
         {
             GameObject effect = new GameObject("Spell End Effect");
@@ -47,6 +47,18 @@ namespace Player
             shootPoint.transform.SetParent(turret.transform);
             shootPoint.transform.localPosition = new Vector3(0f, 1.5f, 0f);
             turret.AddComponent<TurretObject>().shootPoint = shootPoint.transform;
+
+            GoapAgent unit = Resources.Load<GoapAgent>("Unit");
+            unit.spellEffectsToCall.EagleEyeFx = Effect(unit, "Eagle Eye Fx");
+            unit.spellEffectsToCall.HasteFx = Effect(unit, "Haste Fx");
+        }
+
+        static GameObject Effect(GoapAgent unit, string name)
+        {
+            GameObject effect = new GameObject(name);
+            effect.transform.SetParent(unit.transform);
+            effect.SetActive(false);
+            return effect;
         }
 
         static void Background(HudAIElements face)

@@ -41,6 +41,13 @@ public class GameHudTests
         return body != null && body.areEffectsOn();
     }
 
+    static GoapAgent[] LocalUnits()
+    {
+        GoapAgent[] units = System.Array.FindAll(Object.FindObjectsOfType<GoapAgent>(), a => a.isMine && a.isAlive);
+        Assert.NotEmpty(units);
+        return units;
+    }
+
     // Presses the bar's button, lets the cast reach the simulation and checks its effect is on.
     static void Cast(int spell, SpellType type)
     {
@@ -68,14 +75,7 @@ public class GameHudTests
         Cast(5, SpellType.UnlimitedAmmo);
         Assert.Equal("∞", Shown("Ammo"));
 
-        GoapAgent unit = null;
-        foreach (GoapAgent agent in Object.FindObjectsOfType<GoapAgent>())
-        {
-            if (agent.isMine && agent.isAlive)
-            {
-                unit = agent;
-            }
-        }
+        GoapAgent unit = LocalUnits()[0];
         int slot = System.Array.FindIndex(ServiceLocator.hudModel.playerAIs, c => c.id == unit.cardId);
         Image card = Commands.Find("Unit " + (slot + 1) + "/Card").GetComponent<Image>();
         Assert.NotEqual(0f, card.color.g);
@@ -96,8 +96,10 @@ public class GameHudTests
         Assert.True(Button(2).fillAmount < 1f);
         Assert.Equal(1f, Button(1).fillAmount);
         Cast(1, SpellType.EagleEye);
+        Assert.All(LocalUnits(), u => Assert.True(u.spellEffectsToCall.EagleEyeFx.activeSelf));
         EngineHost.RunSeconds(1.1f);
         Cast(3, SpellType.Haste);
+        Assert.All(LocalUnits(), u => Assert.True(u.spellEffectsToCall.HasteFx.activeSelf));
         EngineHost.RunSeconds(1.1f);
         Cast(4, SpellType.SpellBlock);
         Assert.True(sim.GetRemotePlayer().stats.areSpellsBlocked);
