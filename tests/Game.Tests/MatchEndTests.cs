@@ -6,8 +6,18 @@ using UnityEngine.UI;
 using Xunit;
 
 // The result screens: rewards through SaveSystem to the backend, the chest, the quest, the ad, Continue.
-public class MatchEndTests
+public class MatchEndTests : System.IDisposable
 {
+    // The screens leave word for the next menu (the lose ad, the rate-us pop-up, the currency count-up), and the save
+    // system keeps the currencies in memory: not for other tests.
+    public void Dispose()
+    {
+        ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
+        MainMenuWatchLoseAd.mustShowAd = false;
+        MainMenuWatchLoseAd.mustShowRateUsPopUp = false;
+        HudMainMenuOutputV2.shouldPlayCurrencyReward = false;
+    }
+
     // A logged-in player at this level with the tutorial done, empty chest slots and a fresh daily quest; then the scene.
     static QuestManager Play(string scene, int level)
     {
