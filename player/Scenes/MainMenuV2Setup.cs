@@ -66,22 +66,14 @@ namespace Player
         {
             GameObject services = new GameObject("Services");
             EnsureSceneHasService ensure = services.AddComponent<EnsureSceneHasService>();
-            GameObject audio = new GameObject("AudioManager");
-            audio.AddComponent<RealAudioManager>();
-            foreach (PlaylistType playlist in Enum.GetValues(typeof(PlaylistType)))
-            {
-                Child(audio, playlist + " Playlist").AddComponent<PlayListControllerRegister>().PlaylistType = playlist;
-            }
-            GameObject ads = new GameObject("AdManager");
-            ads.AddComponent<AdvertisingManager>();
             ensure.entries = new[]
             {
-                new EnsureSceneHasService.Entry { serviceName = "AudioManager", prefabs = new[] { Prefab("MainMenu/AudioManager", audio) } },
-                new EnsureSceneHasService.Entry { serviceName = "AdManager", prefabs = new[] { Prefab("MainMenu/AdManager", ads) } }
+                new EnsureSceneHasService.Entry { serviceName = "AudioManager", prefabs = new[] { Prefab("MainMenu/AudioManager", AudioManager) } },
+                new EnsureSceneHasService.Entry { serviceName = "AdManager", prefabs = new[] { Prefab("MainMenu/AdManager", () => new GameObject("AdManager", typeof(AdvertisingManager))) } }
             };
             FirstScreenAnalytics<NewUserMenuAnalytic>(false);
             new GameObject("QuestManager").AddComponent<QuestManager>();
-            new GameObject("MainMenuWatchLoseAd").AddComponent<MainMenuWatchLoseAd>().rateUsPrefab = Prefab("MainMenu/RateUs", RateUs(null));
+            new GameObject("MainMenuWatchLoseAd").AddComponent<MainMenuWatchLoseAd>().rateUsPrefab = Prefab("MainMenu/RateUs", () => RateUs(null));
         }
 
         // A first-run screen's analytic; the first scene also starts DeltaDNA and asks it for the skip-tutorial A/B test,
@@ -138,7 +130,7 @@ namespace Player
             Button feedback = Button(page, "Buy Feedback", "");
             feedback.onClick.AddListener(() => BuyCurrenciesFeedbackManager.instantiatedPrefab.ShowAnimationToCurrencies());
             BuyCurrenciesFeedbackManager feedbackManager = feedback.gameObject.AddComponent<BuyCurrenciesFeedbackManager>();
-            feedbackManager.prefabToInstantiate = Prefab("MainMenu/BuyCoins", BuyCoinsFeedback(coinsData.transactions.Length)).GetComponent<BuyCoinsReferences>();
+            feedbackManager.prefabToInstantiate = Prefab("MainMenu/BuyCoins", () => BuyCoinsFeedback(coinsData.transactions.Length)).GetComponent<BuyCoinsReferences>();
             BuyCurrenciesFeedbackManager.instantiatedPrefab = null;
             for (int i = 0; i < coinsData.transactions.Length; i++)
             {
@@ -220,10 +212,13 @@ namespace Player
                 hud.deckAis[i] = refs;
             }
             hud.availableAIs_group = Child(page, "Inventory Grid");
-            GameObject cardPrefab = CardView(null, "Available UI Card");
-            cardPrefab.AddComponent<Image>();
-            cardPrefab.GetComponent<AvailableUICardReferences>().button = cardPrefab.AddComponent<HudInventoryButton>();
-            hud.availableAIs_CardPrefab = Prefab("MainMenu/AvailableUICard", cardPrefab);
+            hud.availableAIs_CardPrefab = Prefab("MainMenu/AvailableUICard", () =>
+            {
+                GameObject card = CardView(null, "Available UI Card");
+                card.AddComponent<Image>();
+                card.GetComponent<AvailableUICardReferences>().button = card.AddComponent<HudInventoryButton>();
+                return card;
+            });
 
             InventoryPopUp popUp = Child(page, "Card PopUp").AddComponent<InventoryPopUp>();
             popUp.card = CardView(popUp.gameObject, "Card").GetComponent<AvailableUICardReferences>();
@@ -477,12 +472,28 @@ namespace Player
             return popUp;
         }
 
-        // A scene object kept as a prefab asset: blank references filled first, as the scene does for its own objects.
-        static GameObject Prefab(string path, GameObject root)
+        // A prefab asset, made once: blank references filled first, as the scene does for its own objects.
+        static GameObject Prefab(string path, Func<GameObject> build)
         {
-            Placeholders.Fill(root);
-            EngineHost.RegisterResource(path, root);
-            return root;
+            GameObject prefab = Resources.Load<GameObject>(path);
+            if (prefab == null)
+            {
+                prefab = build();
+                Placeholders.Fill(prefab);
+                EngineHost.RegisterResource(path, prefab);
+            }
+            return prefab;
+        }
+
+        // The audio manager with a playlist controller per playlist.
+        static GameObject AudioManager()
+        {
+            GameObject audio = new GameObject("AudioManager", typeof(RealAudioManager));
+            foreach (PlaylistType playlist in Enum.GetValues(typeof(PlaylistType)))
+            {
+                Child(audio, playlist + " Playlist").AddComponent<PlayListControllerRegister>().PlaylistType = playlist;
+            }
+            return audio;
         }
 
         // An animated object (inactive until its animation plays).
