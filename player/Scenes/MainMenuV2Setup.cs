@@ -103,6 +103,9 @@ namespace Player
             hud.currenciesPrefab.coinCurrencyAnimation = Animated(hud.currenciesPrefab.gameObject, "Coins Reward");
             hud.currenciesPrefab.etherCurrencyAnimation = Animated(hud.currenciesPrefab.gameObject, "Ether Reward");
             hud.currenciesPrefab.medalCurrencyAnimation = Animated(hud.currenciesPrefab.gameObject, "Medals Reward");
+            hud.currenciesPrefab.coinText = Label(hud.currenciesPrefab.coinCurrencyAnimation, "Amount", "");
+            hud.currenciesPrefab.etherText = Label(hud.currenciesPrefab.etherCurrencyAnimation, "Amount", "");
+            hud.currenciesPrefab.medalText = Label(hud.currenciesPrefab.medalCurrencyAnimation, "Amount", "");
         }
 
         // Four card offers with their timer, coins for medals (CoinsPerMedalsData), chests for medals, an ad for coins.

@@ -239,12 +239,19 @@ public class MenuTests
         foreach (string first in new[] { "LogoScreen", "LoadingScreen", "MainMenuScreen", "RetentionDays {days=1" })
             Assert.Contains("[Analytics] " + first, log.ToString());
         Assert.Contains("DeltaDNA engagement: login_screen", log.ToString());
-        Assert.Equal("MainMenu Playlist", typeof(RealAudioManager).GetField("currentPlaylist", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ServiceLocator.audioManager));
+        System.Reflection.FieldInfo playlist = typeof(RealAudioManager).GetField("currentPlaylist", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.Equal("MainMenu Playlist", playlist.GetValue(ServiceLocator.audioManager));
 
         MenuKit.Click("Shop Page");
         MenuKit.Click("Watch Ad");
         Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
         Assert.Contains("[Analytics] watchedRewardedAd", log.ToString());
+        ServiceLocator.SaveSystem.SaveMedals(50);
+        MenuKit.Click("Buy Chest 1");
+        Assert.Equal("ChestOpening Playlist", playlist.GetValue(ServiceLocator.audioManager));
+        while (MenuKit.Shown("Chest Tap"))
+            MenuKit.Click("Chest Tap");
+        Assert.Equal("MainMenu Playlist", playlist.GetValue(ServiceLocator.audioManager));
 
         log.GetStringBuilder().Clear();
         SceneManager.LoadScene("SplashScreen");
