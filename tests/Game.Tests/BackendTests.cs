@@ -24,8 +24,11 @@ public class BackendTests
         ServiceLocator.SaveSystem = null;
         ServiceLocator.ResetAllServiceLocatorReferences();
         EngineHost.Reset();
+        if (fresh)
+            PlayerPrefs.DeleteAll();
+        // A player past the tutorial (a new player chooses his name at its end).
+        PlayerPrefs.SetInt("tutorialCompleted", 1);
         Scenes.RegisterAll();
-        BackendData.Register();
         EngineHost.LoadFirstScene("MainMenu");
         EngineHost.RunFrames(6);
     }
