@@ -54,11 +54,6 @@ namespace Player
             Heroes(hud.screens[4], hud);
             Settings(canvas);
             ChestOpening();
-            // The name panel opens the deck once the player has a name.
-            foreach (LoginPanelData panel in Resources.FindObjectsOfTypeAll<LoginPanelData>())
-            {
-                panel.hud = hud;
-            }
         }
 
         // The service prefabs the scene makes sure of (audio with its playlists, ads), the analytics objects and the quest manager.
