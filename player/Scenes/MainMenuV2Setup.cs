@@ -126,10 +126,13 @@ namespace Player
             CoinsPerMedalsData coinsData = Resources.Load<CoinsPerMedalsData>("CoinsPerMedalsData");
             // The bought coins fly to the counter at the end of the feedback's animation: here a tap on the feedback.
             Button feedback = Button(page, "Buy Feedback", "");
-            feedback.onClick.AddListener(() => BuyCurrenciesFeedbackManager.instantiatedPrefab.ShowAnimationToCurrencies());
+            feedback.onClick.AddListener(() =>
+            {
+                if (BuyCurrenciesFeedbackManager.instantiatedPrefab != null)
+                    BuyCurrenciesFeedbackManager.instantiatedPrefab.ShowAnimationToCurrencies();
+            });
             BuyCurrenciesFeedbackManager feedbackManager = feedback.gameObject.AddComponent<BuyCurrenciesFeedbackManager>();
             feedbackManager.prefabToInstantiate = Prefab("MainMenu/BuyCoins", () => BuyCoinsFeedback(coinsData.transactions.Length)).GetComponent<BuyCoinsReferences>();
-            BuyCurrenciesFeedbackManager.instantiatedPrefab = null;
             for (int i = 0; i < coinsData.transactions.Length; i++)
             {
                 BuyCoinsWithMedals buy = Button(page, "Buy Coins " + (i + 1), "").gameObject.AddComponent<BuyCoinsWithMedals>();

@@ -33,7 +33,6 @@ static class MenuKit
         GameSparksDeviceLogin.alreadyLoggedIn = false;
         HudMainMenuOutputV2.serverDataReady = false;
         HudMainMenuOutputV2.coinsToReward = HudMainMenuOutputV2.medalsToReward = HudMainMenuOutputV2.etherToReward = 0;
-        BuyCurrenciesFeedbackManager.instantiatedPrefab = null;
         ABTest_SkipTutorial.flag = MainMenuWatchLoseAd.mustShowRateUsPopUp = MainMenuWatchLoseAd.mustShowAd = false;
         if (saved != null)
             saved();
