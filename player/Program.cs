@@ -15,6 +15,10 @@ namespace Player
             {
                 return IntegrationTests.RunAll(new List<string>(args).GetRange(1, args.Length - 1));
             }
+            if (args.Length > 0 && args[0] == "--features")
+            {
+                return Features.RunAll();
+            }
             string firstScene = "SplashScreen";
             TextReader input = Console.In;
             bool echo = Console.IsInputRedirected;
@@ -32,7 +36,7 @@ namespace Player
                 else
                 {
                     Console.Error.WriteLine("Neither a script file nor a scene: " + arg);
-                    Console.Error.WriteLine("Scenes: " + string.Join(", ", Scenes.buildOrder) + ", " + string.Join(", ", Scenes.testScenes) + ", " + string.Join(", ", TestScenes.Names()));
+                    Console.Error.WriteLine("Scenes: " + string.Join(", ", Scenes.buildOrder) + ", " + string.Join(", ", Scenes.testScenes) + ", " + string.Join(", ", TestScenes.Names()) + ", " + string.Join(", ", TestScenes.DebugNames()));
                     return 2;
                 }
             }
