@@ -24,6 +24,8 @@ public class BackendTests
         ServiceLocator.SaveSystem = null;
         ServiceLocator.ResetAllServiceLocatorReferences();
         EngineHost.Reset();
+        // A player past the tutorial: a new player chooses his name at its end.
+        PlayerPrefs.SetInt("tutorialCompleted", 1);
         Scenes.RegisterAll();
         BackendData.Register();
         EngineHost.LoadFirstScene("MainMenu");
@@ -45,9 +47,6 @@ public class BackendTests
     public void NewDeviceChoosesANameAndTheNextRunLogsTheSamePlayerInWithItAndItsCoins()
     {
         StartDevice("device-a", true);
-        // A new player chooses his name once the tutorial is over.
-        PlayerPrefs.SetInt("tutorialCompleted", 1);
-        StartDevice("device-a", false);
         Assert.Equal("Choose a name!", TextOf("PopupTitle"));
         Play("type LoginInput \"\"", "click LoginButton", "frames 2");
         Assert.Equal("Please input a username!", TextOf("LoginError"));
@@ -183,8 +182,6 @@ public class BackendTests
         try
         {
             StartDevice("device-a", true);
-            PlayerPrefs.SetInt("tutorialCompleted", 1);
-            StartDevice("device-a", false);
             Assert.IsType<PlayerPrefsSaveData>(ServiceLocator.SaveSystem);
             Play("type LoginInput Carol", "click LoginButton", "frames 3");
             ISaveData save = ServiceLocator.SaveSystem;
