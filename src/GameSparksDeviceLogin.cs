@@ -95,6 +95,7 @@ public class GameSparksDeviceLogin : MonoBehaviour
                 return;
             }
             ServiceLocator.SaveSystem.SetPlayerName(playerName);
+            MainMenuV2.UpdateUI(true);
             ShowPlatoonPanel();
         });
     }
