@@ -26,14 +26,10 @@ namespace Player
 
         public static void Build()
         {
-            // Under the scene's first object, so that the manager is awake (and listening) before MainMenuV2.Awake makes the
-            // tutorial manager and announces the current step.
+            // Under "Canvas", the scene's first object (MainMenuSetup makes it first), so that the manager is awake and
+            // listening before MainMenuV2.Awake makes the tutorial manager and announces the current step.
             GameObject root = new GameObject("Tutorial");
-            foreach (GameObject go in EngineHost.AllGameObjects())
-            {
-                root.transform.SetParent(go.transform, false);
-                break;
-            }
+            root.transform.SetParent(GameObject.Find("Canvas").transform, false);
             TutorialMenuManager manager = root.AddComponent<TutorialMenuManager>();
             manager.hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
             manager.allTutoriaCanvas = new TutorialCanvas[overlays.Length];
