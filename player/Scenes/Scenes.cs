@@ -8,7 +8,7 @@ namespace Player
         public static readonly string[] buildOrder =
         {
             "SplashScreen", "Login", "MainMenu", "Game", "GameTutorial_1", "GameTutorial_2", "GameTutorial_3",
-            "Win", "Lose", "Tie", "Map Generator"
+            "Win", "Lose", "Tie", "TutorialWin", "Map Generator"
         };
 
         // Debug and test scenes, not in the build list.
@@ -36,6 +36,7 @@ namespace Player
             GameSetup.RegisterPrefabs();
             GameHudSetup.RegisterSpellObjects();
             EngineHost.RegisterScene("Game", GameSetup.Build);
+            TutorialGameSetup.Register();
             EngineHost.RegisterScene("Win", MatchEndSetup.BuildWin);
             EngineHost.RegisterScene("Lose", MatchEndSetup.BuildLose);
             EngineHost.RegisterScene("Tie", MatchEndSetup.BuildTie);
