@@ -7,6 +7,11 @@ public class TutorialTests
 {
     static TutorialManager NewPlayer(int savedStep = 0)
     {
+        // Listeners of an earlier test's scene stay on the static events when the engine is reset without unloading it.
+        foreach (string name in new[] { "OnTutorialChanged", "OnTutorialFinished" })
+        {
+            typeof(TutorialManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
@@ -119,34 +124,35 @@ public class TutorialTests
         Assert.Equal(TutorialActions.GO_TO_MATCHMAKING, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
     }
 
-    [Fact]
-    public void WithTheSkipFlagTheSkipButtonFinishesTheTutorial()
+    // A new device's player (fresh backend and prefs) with this saved tutorial step, opening this scene.
+    static TutorialManager Open(string scene, string stepName = null)
     {
-        NewPlayer();
-        ABTest_SkipTutorial.flag = true;
-        ServiceLocator.ResetAllServiceLocatorReferences();
-        ServiceLocator.CreateRealTutorialManager();
-        EngineHost.Frame();
-        Assert.True(Player.Commands.Run("click SkipButton"));
-        Assert.True(ServiceLocator.SaveSystem.IsTutorialCompleted());
-        Assert.Equal(1, PlayerPrefs.GetInt("Skipped"));
-        Assert.Equal(-1, ServiceLocator.tutorialManager.GetTutorialSceneIndexToLoad());
-        Assert.Null(Player.Commands.Find("SkipTutorialCanvas"));
-        ABTest_SkipTutorial.flag = false;
-    }
-
-    // The menu opened by a player whose saved tutorial step is the given one.
-    static TutorialManager MenuAt(string stepName)
-    {
-        int step = NewPlayer().GetTutorialStepIndex(stepName);
+        int step = NewPlayer().GetTutorialStepIndex(stepName ?? "Menu1.GO_TO_MATCHMAKING");
+        System.IO.File.Delete("GameSparks.json");
+        GameSparks.Core.LocalBackend.Reset();
+        GameSparksDeviceLogin.alreadyLoggedIn = false;
+        PhotonNetwork.Reset();
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();
-        EngineHost.LoadFirstScene("MainMenu");
-        EngineHost.RunSeconds(3f);
+        EngineHost.LoadFirstScene(scene);
+        EngineHost.RunSeconds(scene == "MainMenu" ? 3f : 8f);
         return ServiceLocator.tutorialManager;
+    }
+
+    static void Play(params string[] commands)
+    {
+        foreach (string command in commands)
+        {
+            Player.Commands.Run(command);
+        }
+    }
+
+    static string Scene()
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
     }
 
     static bool Interactable(string name)
@@ -157,7 +163,7 @@ public class TutorialTests
     [Fact]
     public void MenuTutorialLocksButtonsUntilTheirStepAndEndsOnTheNamePanel()
     {
-        TutorialManager manager = MenuAt("Menu2.SHOW_MAIN_MENU");
+        TutorialManager manager = Open("MainMenu", "Menu2.SHOW_MAIN_MENU");
         Assert.NotNull(Player.Commands.Find("Tutorial SHOW_HERO_SELECTION_TUTORIAL"));
         Assert.False(Interactable("Inventory Page"));
         Assert.False(Interactable("Main Page"));
@@ -173,5 +179,60 @@ public class TutorialTests
         Assert.True(ServiceLocator.SaveSystem.IsTutorialCompleted());
         Assert.NotNull(Player.Commands.Find("LoginPanel"));
         Assert.True(Interactable("Inventory Page"));
+    }
+
+    [Fact]
+    public void NewPlayersBattleIsTheFirstTutorialThroughItsLessonsToTheWinAndTheNextBattleTheSecond()
+    {
+        Open("MainMenu");
+        Play("click BTN_GoToBattle", "wait 4", "click \"Start Battle\"", "wait 2");
+        Assert.Equal("GameTutorial_1", Scene());
+        Assert.Equal(TutorialActions.AIM, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
+        Assert.NotNull(Player.Commands.Find("Tutorial SHOW_LOOK_TUTORIAL(Clone)"));
+        Play("axis Horizontal 1", "axis Vertical 1", "wait 0.2", "button Fire1", "wait 0.2");
+        Assert.Equal(TutorialActions.AIM, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
+        Play("axis Horizontal 0", "axis Vertical 0", "axis \"Mouse X\" 1", "axis \"Mouse Y\" 1", "wait 0.1",
+            "axis \"Mouse X\" 0", "axis \"Mouse Y\" 0", "wait 3", "axis Horizontal 1", "axis Vertical 1", "wait 0.2",
+            "axis Horizontal 0", "axis Vertical 0", "wait 3", "button Fire1", "wait 3");
+        Assert.Equal(TutorialActions.KILL_AI, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
+        Assert.Equal(3, ServiceLocator.simulation.GetEnemies(true).Count);
+
+        foreach (GoapAgent target in ServiceLocator.simulation.GetEnemies(true))
+        {
+            target.TakeDamage(1000);
+        }
+        Play("wait 5");
+        Assert.NotNull(Player.Commands.Find("WinManager"));
+        Play("click ContinueButton", "wait 3", "click \"Hero Selection Page\"", "click \"Hero 2\"", "click \"Main Page\"",
+            "click BTN_GoToBattle", "wait 3");
+        Assert.Equal("GameTutorial_2", Scene());
+    }
+
+    [Fact]
+    public void WithTheSkipFlagTheSkipButtonEndsTheTutorialAndTheNextBattleIsANormalMatch()
+    {
+        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
+        try
+        {
+            Open("SplashScreen");
+            Play("click SkipButton", "click BTN_GoToBattle", "wait 2");
+            Assert.True(ServiceLocator.SaveSystem.IsTutorialCompleted());
+            Assert.Equal("Game", Scene());
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
+            ABTest_SkipTutorial.flag = false;
+        }
+    }
+
+    [Fact]
+    public void QuittingInATutorialMatchResumesAtTheBattleThatLeadsBackIntoIt()
+    {
+        TutorialManager manager = Open("MainMenu", "Tutorial2.CAST_SPELL");
+        Assert.NotNull(Player.Commands.Find("Tutorial GO_TO_MATCHMAKING"));
+        Play("click BTN_GoToBattle", "wait 3");
+        Assert.Equal("GameTutorial_2", Scene());
+        Assert.Equal(TutorialActions.PLACE_UNIT, manager.GetCurrentTutorialAction());
     }
 }
