@@ -14,7 +14,7 @@ namespace Player
     // The typed commands: wait, frames, click, type, set, axis, button, screen, quit.
     public static class Commands
     {
-        const string help = "commands: wait SECONDS | frames N | click NAME | type NAME TEXT | set NAME VALUE | axis NAME VALUE | button NAME | screen | quit";
+        const string help = "commands: wait SECONDS | frames N | click NAME | drag NAME X,Y | type NAME TEXT | set NAME VALUE | axis NAME VALUE | button NAME | screen | quit";
 
         // Runs one command line; false when the player should stop.
         public static bool Run(string line)
@@ -36,6 +36,10 @@ namespace Player
                     case "click":
                         if (words.Count < 2) break;
                         Click(string.Join(" ", words.GetRange(1, words.Count - 1)));
+                        return true;
+                    case "drag":
+                        if (words.Count != 3) break;
+                        Drag(words[1], words[2]);
                         return true;
                     case "type":
                         if (words.Count < 2) break;
@@ -98,6 +102,23 @@ namespace Player
             }
             // A touch is also the first mouse button for the game's Input reads.
             Input.PressMouseButton(0);
+        }
+
+        // A drag from the named object to a screen point "X,Y": the object's click, the mouse held and moved there for a
+        // fifth of a second, then released over the point.
+        static void Drag(string name, string point)
+        {
+            GameObject target = Find(name);
+            string[] xy = point.Split(',');
+            if (target == null || xy.Length != 2 || !EventSystem.SimulateClick(target))
+            {
+                Console.WriteLine("Nothing to drag from " + name + " to " + point);
+                return;
+            }
+            Input.SetMouseButton(0, true);
+            Input.SetMousePosition(new Vector3(ParseFloat(xy[0]), ParseFloat(xy[1]), 0f));
+            EngineHost.RunSeconds(0.2f);
+            Input.SetMouseButton(0, false);
         }
 
         static void Type(string name, string text)

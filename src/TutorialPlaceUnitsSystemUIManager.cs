@@ -570,9 +570,8 @@ public class TutorialPlaceUnitsSystemUIManager : MonoBehaviour
 
     public CharacterSpawnData[] GetLocalUnitsData()
     {
-        // The count comes from the card list including the player, so pointers must have at least
-        // that many entries.
-        numberOfUnits = cardDB.GetIndicesOfAllEquippedUnitsIncludingPlayer().Length;
+        // The hero and the equipped units the tutorial placed: no more than there are pointers.
+        numberOfUnits = Mathf.Min(cardDB.GetIndicesOfAllEquippedUnitsIncludingPlayer().Length, pointers.Length);
         CharacterSpawnData[] unitData = new CharacterSpawnData[numberOfUnits];
 
         for (int i = 0; i < numberOfUnits; i++)
