@@ -88,7 +88,7 @@ namespace Player
         }
 
         // The HUD slots the client game and the match write to: clock, ammo, health bars, faces, spell buttons, unit faces.
-        static HudOutput Hud(GameObject hud)
+        internal static HudOutput Hud(GameObject hud)
         {
             HudOutput output = hud.AddComponent<HudOutput>();
             output.clockText = Child(hud, "Clock").AddComponent<Text>();
@@ -129,7 +129,7 @@ namespace Player
         {
         }
 
-        static CharacterSpawner Spawner(GameObject group, HudOutput output)
+        internal static CharacterSpawner Spawner(GameObject group, HudOutput output)
         {
             CharacterSpawner spawner = group.AddComponent<CharacterSpawner>();
             spawner.GameUiInspector = output;

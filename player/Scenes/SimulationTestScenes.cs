@@ -28,6 +28,93 @@ namespace Player
             Controller(new UscxInitializer[] { Map() }, ScriptableObject.CreateInstance<MapBuilderFixedUpdater>(), 10f);
         }
 
+        // Two sides of one match in one process: simulateNetworkedGame, each side's client game over the mock connection
+        // (TypicalClientGameInitializer instantiating a ConnectionManager with MockConnectionObject; both share one
+        // MockMatchFinder), the map with its world rebuilding off, the same heroes and a unit each mirrored on side 1 (SpawnUnitsInitializer), SimulatedMatchFlow.
+        // Both heroes lose 24 Hp at step 200 on both sides: in sync at step 400.
+        // Side 0's hero on random input (MultiplayerSavedInputInitializer, through the GameplayScreenGroup it asks for) over a
+        // flaky connection (50-250 ms more latency, 10% of packets lost): side 1 mispredicts its late inputs and rewinds.
+        public static void InSync()
+        {
+            FlakyConnectionSecureUpdate flaky = ScriptableObject.CreateInstance<FlakyConnectionSecureUpdate>();
+            flaky.flakinessSettings = new FlakyConnectionAdapterSettings { minAdditionalLatency = 50, maxAdditionalLatency = 250, percentPacketLoss = 10 };
+            UnifiedSimulationController controller = TwoSides(ScriptableObject.CreateInstance<TweakHpOnBothSides>(), Check(true));
+            controller.extendedFixedUpdaters = new UscxUpdater[] { flaky, controller.extendedFixedUpdaters[0], controller.extendedFixedUpdaters[1] };
+            UscxInitializer[] initializers = controller.extendedInitializers;
+            controller.extendedInitializers = new UscxInitializer[initializers.Length + 1];
+            System.Array.Copy(initializers, controller.extendedInitializers, initializers.Length - 2);
+            controller.extendedInitializers[initializers.Length - 2] = ScriptableObject.CreateInstance<MultiplayerSavedInputInitializer>();
+            System.Array.Copy(initializers, initializers.Length - 2, controller.extendedInitializers, initializers.Length - 1, 2);
+            GameplayScreenGroup screens = controller.gameObject.AddComponent<GameplayScreenGroup>();
+            screens.characterSpawner = controller.GetComponent<FakeGameplayScreenGroup>().characterSpawner;
+        }
+
+        // Side 1's first player loses 5 Hp in step 200 there only: the checksum of step 200 is the first to differ, so the last
+        // in sync before it is 199.
+        public static void OutOfSync()
+        {
+            SimulatedNetworkShouldBeInSyncOrNot check = Check(false);
+            check.expectedStepForDesync = 199;
+            TwoSides(Tweak(200), check);
+        }
+
+        // The same tweak in step 0: no step is ever in sync.
+        public static void NeverInSync()
+        {
+            TwoSides(Tweak(0), ScriptableObject.CreateInstance<SimulationShouldExpectToNotBeSynced>());
+        }
+
+        static SimulatedNetworkShouldBeInSyncOrNot Check(bool inSync)
+        {
+            SimulatedNetworkShouldBeInSyncOrNot check = ScriptableObject.CreateInstance<SimulatedNetworkShouldBeInSyncOrNot>();
+            check.expectedToBeInSync = inSync;
+            return check;
+        }
+
+        static TweakSimOnOneSideAtStep Tweak(int step)
+        {
+            TweakSimOnOneSideAtStep tweak = ScriptableObject.CreateInstance<TweakSimOnOneSideAtStep>();
+            tweak.sideToChange = 1;
+            tweak.stepToMakeChange = step;
+            return tweak;
+        }
+
+        static UnifiedSimulationController TwoSides(UscxInitializer tweak, UscxUpdater check)
+        {
+            GameObject prefab = new GameObject("Mock Connection Manager");
+            prefab.AddComponent<MockConnectionObject>();
+            prefab.AddComponent<ConnectionManager>().mapsPerLevel = Resources.Load<MapsPerLevels>("MapsPerLevel");
+            EngineHost.RegisterResource("Mock Connection Manager", prefab);
+            TypicalClientGameInitializer client = ScriptableObject.CreateInstance<TypicalClientGameInitializer>();
+            client.managerPrefab = prefab.GetComponent<ConnectionManager>();
+            StandardBulletPoolInitializer bullets = ScriptableObject.CreateInstance<StandardBulletPoolInitializer>();
+            bullets.bulletPrefab = Resources.Load<BulletBody>("Bullet");
+            SpawnUnitsInitializer spawn = ScriptableObject.CreateInstance<SpawnUnitsInitializer>();
+            spawn.spawnData = new[]
+            {
+                new CharacterSpawnData(new Vector3(3, 1, 3), -1, 1, Team.Local),
+                new CharacterSpawnData(new Vector3(5, 1, 4), 0, 1, Team.Local),
+                new CharacterSpawnData(new Vector3(12, 1, 28), -1, 1, Team.Remote),
+                new CharacterSpawnData(new Vector3(10, 1, 27), 0, 1, Team.Remote),
+            };
+            UnifiedSimulationController controller = Controller(
+                new UscxInitializer[]
+                {
+                    client, Map(), ScriptableObject.CreateInstance<TurnOffWorldRebuildingInitializer>(),
+                    ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), bullets, spawn, tweak
+                },
+                ScriptableObject.CreateInstance<SimulatedMatchFlow>(), 60f);
+            controller.simulateNetworkedGame = true;
+            controller.extendedFixedUpdaters = new UscxUpdater[] { controller.extendedFixedUpdaters[0], check };
+            FakeGameplayScreenGroup group = controller.gameObject.AddComponent<FakeGameplayScreenGroup>();
+            HudOutput hud = GameSetup.Hud(new GameObject("GameplayHud"));
+            group.characterSpawner = GameSetup.Spawner(new GameObject("Spawner"), hud);
+            group.characterSpawner2 = GameSetup.Spawner(new GameObject("Spawner 2"), hud);
+            // SpawnUnitsInitializer mirrors the teams for side 1 itself.
+            group.characterSpawner.InvertByDevice = group.characterSpawner2.InvertByDevice = false;
+            return controller;
+        }
+
         static FlatMapInitializer Map()
         {
             FlatMapInitializer map = ScriptableObject.CreateInstance<FlatMapInitializer>();

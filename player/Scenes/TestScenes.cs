@@ -25,6 +25,9 @@ namespace Player
             Scene("ScenesShouldLoadInOrder", SceneTestScenes.ScenesShouldLoadInOrder),
             Scene("RewindingIntegrationTestUpdate", SimulationTestScenes.Rewinding),
             Scene("MapBuilderFixedUpdater", SimulationTestScenes.MapBuilder),
+            Scene("SimulatedNetworkShouldBeInSync", SimulationTestScenes.InSync),
+            Scene("SimulatedNetworkShouldNotBeInSync", SimulationTestScenes.OutOfSync),
+            Scene("SimulationShouldExpectToNotBeSynced", SimulationTestScenes.NeverInSync),
             Scene("it_ConnectToAnEmptyRoom", NetworkTestScenes.ConnectToAnEmptyRoom),
             // Last: the match's Photon room outlives the engine reset between tests.
             Scene("ShouldChangeFromGameToWinLoseTieScreen", SceneTestScenes.ShouldChangeFromGameToWinScreen),
