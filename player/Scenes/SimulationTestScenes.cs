@@ -22,6 +22,25 @@ namespace Player
                 ScriptableObject.CreateInstance<RewindingIntegrationTestUpdate>(), 60f);
         }
 
+        // The HUD's enemy faces after a direct spawn: two units of ours, three of theirs (cards 0, 2, 4).
+        public static void Hud()
+        {
+            HudIntegrationTest test = ScriptableObject.CreateInstance<HudIntegrationTest>();
+            test.spawnData = new[]
+            {
+                new CharacterSpawnData(new Vector3(3, 1, 3), 1, 1, Team.Local),
+                new CharacterSpawnData(new Vector3(5, 1, 3), 3, 1, Team.Local),
+                new CharacterSpawnData(new Vector3(3, 1, 28), 0, 1, Team.Remote),
+                new CharacterSpawnData(new Vector3(6, 1, 28), 2, 1, Team.Remote),
+                new CharacterSpawnData(new Vector3(9, 1, 28), 4, 1, Team.Remote),
+            };
+            UnifiedSimulationController controller = Controller(
+                new UscxInitializer[] { Map(), ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), test }, null, 10f);
+            HudOutput hud = GameSetup.Hud(new GameObject("GameplayHud"));
+            GameSetup.Spawner(controller.gameObject, hud);
+            controller.editorReferences = new SimulationReferences { gameplayOutput = hud };
+        }
+
         // Passes when the map's world builder reports the map built.
         public static void MapBuilder()
         {
@@ -128,7 +147,7 @@ namespace Player
             UnifiedSimulationController controller = new GameObject("Simulation").AddComponent<UnifiedSimulationController>();
             controller.gameObject.AddComponent<UnityTest.TestComponent>().timeout = timeout;
             controller.extendedInitializers = initializers;
-            controller.extendedFixedUpdaters = new[] { fixedUpdater };
+            controller.extendedFixedUpdaters = fixedUpdater != null ? new[] { fixedUpdater } : new UscxUpdater[0];
             controller.extendedUpdaters = new UscxUpdater[0];
             return controller;
         }

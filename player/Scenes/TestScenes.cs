@@ -25,6 +25,7 @@ namespace Player
             Scene("ScenesShouldLoadInOrder", SceneTestScenes.ScenesShouldLoadInOrder),
             Scene("RewindingIntegrationTestUpdate", SimulationTestScenes.Rewinding),
             Scene("MapBuilderFixedUpdater", SimulationTestScenes.MapBuilder),
+            Scene("HudIntegrationTest", SimulationTestScenes.Hud),
             Scene("SimulatedNetworkShouldBeInSync", SimulationTestScenes.InSync),
             Scene("SimulatedNetworkShouldNotBeInSync", SimulationTestScenes.OutOfSync),
             Scene("SimulationShouldExpectToNotBeSynced", SimulationTestScenes.NeverInSync),
