@@ -38,6 +38,8 @@ namespace Player
         static readonly List<KeyValuePair<string, Action>> debugScenes = new List<KeyValuePair<string, Action>>
         {
             Scene("TestSceneConnection", NetworkTestScenes.TestSceneConnection),
+            Scene("Chest Test", DevToolScenes.ChestTest),
+            Scene("Rewards Test", DevToolScenes.RewardsTest),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)

@@ -1,0 +1,91 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    // The developer's debug scenes of the first commit's tools, opened by name.
+    public static class DevToolScenes
+    {
+        // "Chest Test": ChestTestController over the shipped "Deck": "Tests" (runs), "Arena" (player level), "Rarity" (chest tier),
+        // "Cycle" (the next tier of the level's cycle instead), "Start Test" / "Win One Round" / "Reset" / "Clear Results";
+        // "GoldAndMedals" shows the batch's totals, each run a result line, each card its count.
+        public static void ChestTest()
+        {
+            GameObject canvas = new GameObject("Canvas");
+            ChestTestController test = canvas.AddComponent<ChestTestController>();
+            test.arenaInput = Input(canvas, "Arena", test.OnEndArenaEdit);
+            test.testsInput = Input(canvas, "Tests", test.OnEndTestEdit);
+            test.rarityDropdown = MainMenuSetup.Child(canvas, "Rarity").AddComponent<Dropdown>();
+            test.rarityDropdown.onValueChanged.AddListener(test.OnChestTierChanged);
+            test.cycleToggle = MainMenuSetup.Child(canvas, "Cycle").AddComponent<Toggle>();
+            test.cycleToggle.onValueChanged.AddListener(test.OnUseCycleToggleChanged);
+            test.goldAndMedals = MainMenuSetup.Label(canvas, "GoldAndMedals", "");
+            Summaries(canvas, out test.rangeSummary, out test.meleeSummary, out test.tankSummary, out test.spellsSummary);
+            test.cardPrefab = CardPrefab();
+            test.cardsHolder = MainMenuSetup.Child(canvas, "Cards").transform;
+            test.resultsPrefab = ResultPrefab();
+            test.resultsHolder = MainMenuSetup.Child(canvas, "Results").transform;
+            MainMenuSetup.Button(canvas, "Start Test", "Start Test", test.OnStartTestPressed);
+            MainMenuSetup.Button(canvas, "Win One Round", "Win One Round", test.OnWinOneRoundPressed);
+            MainMenuSetup.Button(canvas, "Reset", "Reset", test.OnResetPressed);
+            MainMenuSetup.Button(canvas, "Clear Results", "Clear Results", test.OnClearResultsPressed);
+        }
+
+        // "Rewards Test": RewardsTestController over the game's card database: "Tests", "Arena", the same buttons; each run's
+        // cards as a result line, each card its count.
+        public static void RewardsTest()
+        {
+            GameObject canvas = new GameObject("Canvas");
+            RewardsTestController test = canvas.AddComponent<RewardsTestController>();
+            test.arenaInput = Input(canvas, "Arena", test.OnEndArenaEdit);
+            test.testsInput = Input(canvas, "Tests", test.OnEndTestEdit);
+            Summaries(canvas, out test.rangeSummary, out test.meleeSummary, out test.tankSummary, out test.spellsSummary);
+            test.cardPrefab = CardPrefab();
+            test.cardsHolder = MainMenuSetup.Child(canvas, "Cards").transform;
+            test.resultsPrefab = ResultPrefab();
+            test.resultsHolder = MainMenuSetup.Child(canvas, "Results").transform;
+            MainMenuSetup.Button(canvas, "Start Test", "Start Test", test.OnStartTestPressed);
+            MainMenuSetup.Button(canvas, "Win One Round", "Win One Round", test.OnWinOneRoundPressed);
+            MainMenuSetup.Button(canvas, "Reset", "Reset", test.OnResetPressed);
+            MainMenuSetup.Button(canvas, "Clear Results", "Clear Results", test.OnClearResultsPressed);
+        }
+
+        // Typing the whole text ends the edit.
+        static InputField Input(GameObject canvas, string name, UnityEngine.Events.UnityAction<string> onEndEdit)
+        {
+            InputField field = MainMenuSetup.Input(canvas, name);
+            field.onValueChanged.AddListener(onEndEdit);
+            return field;
+        }
+
+        static void Summaries(GameObject canvas, out Text range, out Text melee, out Text tank, out Text spells)
+        {
+            range = MainMenuSetup.Label(canvas, "RangeSummary", "");
+            melee = MainMenuSetup.Label(canvas, "MeleeSummary", "");
+            tank = MainMenuSetup.Label(canvas, "TankSummary", "");
+            spells = MainMenuSetup.Label(canvas, "SpellsSummary", "");
+        }
+
+        // A card cell: rarity colour (one per rarity), picture, name, count, type.
+        static TestCard CardPrefab()
+        {
+            GameObject cell = new GameObject("TestCard");
+            TestCard card = cell.AddComponent<TestCard>();
+            card.rarityColors = new[] { Color.white, Color.green, Color.blue, Color.magenta };
+            card.cardRarity = MainMenuSetup.Child(cell, "Rarity").AddComponent<Image>();
+            card.cardImage = MainMenuSetup.Child(cell, "Picture").AddComponent<Image>();
+            card.cardName = MainMenuSetup.Label(cell, "Name", "");
+            card.cardQuantity = MainMenuSetup.Label(cell, "Quantity", "");
+            card.cardType = MainMenuSetup.Label(cell, "Type", "");
+            EngineHost.RegisterResource("TestCard", cell);
+            return card;
+        }
+
+        static Text ResultPrefab()
+        {
+            Text result = new GameObject("Result").AddComponent<Text>();
+            EngineHost.RegisterResource("Result", result.gameObject);
+            return result;
+        }
+    }
+}
