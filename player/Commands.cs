@@ -92,7 +92,10 @@ namespace Player
                 Console.WriteLine("Nothing active named " + name + ": pressing the IMGUI button \"" + name + "\"");
                 return;
             }
-            if (!EventSystem.SimulateClick(target))
+            EngineHost.dispatchingInput = true;
+            bool taken = EventSystem.SimulateClick(target);
+            EngineHost.dispatchingInput = false;
+            if (!taken)
             {
                 Console.WriteLine("Nothing took the click on " + name + " (not hit, or no enabled handler)");
             }

@@ -50,6 +50,55 @@ namespace Player
             MainMenuSetup.Button(canvas, "Clear Results", "Clear Results", test.OnClearResultsPressed);
         }
 
+        // "Jump To Game Over": the debug button "JumpToGameOver" (JumpToGameOverScreen, Win): it loads "Game", then shows the
+        // Win screen over it.
+        public static void JumpToGameOver()
+        {
+            GameObject button = new GameObject("JumpToGameOver");
+            button.AddComponent<Image>();
+            button.AddComponent<JumpToGameOverScreen>().desiredEnd = JumpToGameOverScreen.ScreenToGoTo.Win;
+        }
+
+        // "End Game Quick Access": the main menu with the quick-access buttons of both menus ("Win Game", "Lose Game" for the
+        // V2 menu's rewards, "Win Game V1", "Lose Game V1" for the V1 texts), each showing what it awarded.
+        public static void EndGameQuickAccess()
+        {
+            MainMenuSetup.Build();
+            GameObject panel = new GameObject("QuickAccess");
+            foreach (bool win in new[] { true, false })
+            {
+                string name = win ? "Win Game" : "Lose Game";
+                EndGameQuickAccessV2 v2 = panel.AddComponent<EndGameQuickAccessV2>();
+                v2.isWin = win;
+                v2.goldPerArenaData = Resources.Load<PlayerLeveling>("PlayerLeveling");
+                v2.uiTextHolder = MainMenuSetup.Child(panel, name + " Result");
+                v2.uiText = MainMenuSetup.Label(v2.uiTextHolder, "Text", "");
+                MainMenuSetup.Button(panel, name, name, v2.OnButtonPressed);
+                EndGameQuickAccess v1 = panel.AddComponent<EndGameQuickAccess>();
+                v1.isWin = win;
+                v1.uiTextHolder = MainMenuSetup.Child(panel, name + " V1 Result");
+                v1.uiText = MainMenuSetup.Label(v1.uiTextHolder, "Text", "");
+                MainMenuSetup.Button(panel, name + " V1", name + " V1", v1.OnButtonPressed);
+            }
+        }
+
+        // "Diagnostic Text": DiagnosticTextDriver, which opens the "Diagnostic Text Canvas" and adds a timed line now and then.
+        public static void DiagnosticText()
+        {
+            GameObject canvas = new GameObject("Diagnostic Text Canvas");
+            GameObject panel = MainMenuSetup.Child(canvas, "Panel");
+            DiagnosticText text = panel.AddComponent<DiagnosticText>();
+            text.showWhenRestored = MainMenuSetup.Child(panel, "Restored").transform;
+            MainMenuSetup.Child(text.showWhenRestored.gameObject, "Text").AddComponent<TMPro.TextMeshProUGUI>();
+            text.showWhenHidden = MainMenuSetup.Child(panel, "Hidden").transform;
+            EngineHost.RegisterResource("Diagnostic Text Canvas", canvas);
+            GameObject driver = new GameObject("DiagnosticTextDriver");
+            driver.AddComponent<DiagnosticTextDriver>();
+            // The canvas's own buttons, on the copy the driver opens.
+            MainMenuSetup.Button(driver, "Show", "Show", () => Object.FindObjectOfType<DiagnosticText>().Show());
+            MainMenuSetup.Button(driver, "Hide", "Hide", () => Object.FindObjectOfType<DiagnosticText>().Hide());
+        }
+
         // Typing the whole text ends the edit.
         static InputField Input(GameObject canvas, string name, UnityEngine.Events.UnityAction<string> onEndEdit)
         {

@@ -40,6 +40,9 @@ namespace Player
             Scene("TestSceneConnection", NetworkTestScenes.TestSceneConnection),
             Scene("Chest Test", DevToolScenes.ChestTest),
             Scene("Rewards Test", DevToolScenes.RewardsTest),
+            Scene("Jump To Game Over", DevToolScenes.JumpToGameOver),
+            Scene("End Game Quick Access", DevToolScenes.EndGameQuickAccess),
+            Scene("Diagnostic Text", DevToolScenes.DiagnosticText),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)

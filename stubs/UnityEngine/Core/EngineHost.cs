@@ -18,6 +18,8 @@ namespace UnityEngine
     {
         public static float frameTime = 1f / 30f;
         public static bool quitRequested;
+        // Set by the host while it hands UI input (a click) to the scene between frames.
+        public static bool dispatchingInput;
         public static Action<GameObject> onSceneObjectsBuilt;
         // Told of each exception a script throws (logged, as Unity logs it); a test runner fails the running test on it.
         public static Action<Exception> onException;
@@ -35,6 +37,7 @@ namespace UnityEngine
             public string name;
             public LoadSceneMode mode;
             public AsyncOperation op;
+            public bool byInput;
         }
 
         internal static double timeD;
@@ -119,6 +122,7 @@ namespace UnityEngine
         {
             if (frameTime <= 0f)
                 frameTime = 1f / 30f;
+            RunLoads(true);
             frame++;
             timeD += frameTime;
             double step = Time.fixedDeltaTime;
@@ -171,8 +175,17 @@ namespace UnityEngine
                 destroyQueue.Remove(d);
                 DestroyNow(d.Key);
             }
+            RunLoads(false);
+        }
+
+        // Loads requested scenes; a single load asked for by the host's UI input (a click between frames) completes before the
+        // next frame's scripts run, as one asked for by a click inside a frame does.
+        static void RunLoads(bool betweenFrames)
+        {
             foreach (LoadRequest r in loadRequests.ToArray())
             {
+                if (betweenFrames && !r.byInput)
+                    continue;
                 if (r.op != null)
                 {
                     if (r.op.progressValue < 0.9f)
@@ -589,7 +602,7 @@ namespace UnityEngine
 
         internal static AsyncOperation RequestLoad(string name, LoadSceneMode mode, bool async)
         {
-            LoadRequest r = new LoadRequest { name = name, mode = mode, op = async ? new AsyncOperation() : null };
+            LoadRequest r = new LoadRequest { name = name, mode = mode, op = async ? new AsyncOperation() : null, byInput = dispatchingInput && !async };
             loadRequests.Add(r);
             return r.op;
         }
