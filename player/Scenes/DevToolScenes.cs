@@ -85,6 +85,31 @@ namespace Player
         // "Diagnostic Text": DiagnosticTextDriver, which opens the "Diagnostic Text Canvas" and adds a timed line now and then.
         public static void DiagnosticText()
         {
+            DiagnosticCanvas();
+            new GameObject("DiagnosticTextDriver").AddComponent<DiagnosticTextDriver>();
+        }
+
+        // "Photon Monitor": PhotonRoomMonitor ("Region" dropdown, "Connect"/"Disconnect", the lobby's rooms in "RoomList") and
+        // PhotonDiagnostics, which logs the PUN callbacks to its diagnostic text.
+        public static void PhotonMonitor()
+        {
+            DiagnosticCanvas();
+            GameObject canvas = new GameObject("Canvas");
+            PhotonRoomMonitor monitor = canvas.AddComponent<PhotonRoomMonitor>();
+            monitor.gameVersion = "0.1";
+            monitor.textArea = MainMenuSetup.Child(canvas, "RoomList").AddComponent<TMPro.TextMeshProUGUI>();
+            monitor.serverSelection = MainMenuSetup.Child(canvas, "Region").AddComponent<TMPro.TMP_Dropdown>();
+            monitor.serverSelection.captionText = MainMenuSetup.Child(monitor.serverSelection.gameObject, "Label").AddComponent<TMPro.TextMeshProUGUI>();
+            GameObject connect = MainMenuSetup.Button(canvas, "Connect", "", monitor.OnConnectionButtonPressed);
+            monitor.connectButtonText = MainMenuSetup.Child(connect, "Caption").AddComponent<TMPro.TextMeshProUGUI>();
+            monitor.connectButtonText.text = "Connect";
+            new GameObject("PhotonDiagnostics").AddComponent<PhotonDiagnostics>();
+        }
+
+        // The "Diagnostic Text Canvas" prefab (DiagnosticText: its text, shown or hidden), with "Show" and "Hide" buttons
+        // acting on the copy that is opened.
+        static void DiagnosticCanvas()
+        {
             GameObject canvas = new GameObject("Diagnostic Text Canvas");
             GameObject panel = MainMenuSetup.Child(canvas, "Panel");
             DiagnosticText text = panel.AddComponent<DiagnosticText>();
@@ -92,11 +117,9 @@ namespace Player
             MainMenuSetup.Child(text.showWhenRestored.gameObject, "Text").AddComponent<TMPro.TextMeshProUGUI>();
             text.showWhenHidden = MainMenuSetup.Child(panel, "Hidden").transform;
             EngineHost.RegisterResource("Diagnostic Text Canvas", canvas);
-            GameObject driver = new GameObject("DiagnosticTextDriver");
-            driver.AddComponent<DiagnosticTextDriver>();
-            // The canvas's own buttons, on the copy the driver opens.
-            MainMenuSetup.Button(driver, "Show", "Show", () => Object.FindObjectOfType<DiagnosticText>().Show());
-            MainMenuSetup.Button(driver, "Hide", "Hide", () => Object.FindObjectOfType<DiagnosticText>().Hide());
+            GameObject buttons = new GameObject("Diagnostics");
+            MainMenuSetup.Button(buttons, "Show", "Show", () => Object.FindObjectOfType<DiagnosticText>().Show());
+            MainMenuSetup.Button(buttons, "Hide", "Hide", () => Object.FindObjectOfType<DiagnosticText>().Hide());
         }
 
         // Typing the whole text ends the edit.

@@ -43,6 +43,7 @@ namespace Player
             Scene("Jump To Game Over", DevToolScenes.JumpToGameOver),
             Scene("End Game Quick Access", DevToolScenes.EndGameQuickAccess),
             Scene("Diagnostic Text", DevToolScenes.DiagnosticText),
+            Scene("Photon Monitor", DevToolScenes.PhotonMonitor),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)
