@@ -187,10 +187,12 @@ public class UnifiedNetworkClientGame
     /// </summary>
     public void FinishGame(GameIsOverMessage msgOver)
     {
-        SendGameOverMessage();
-
+        // Marked before the reply goes out: a connection that delivers at once (MockConnection) hands the other side's
+        // answer back inside this call.
         hasSendLastMsg = true;
         hasGameOverMessage = true;
+
+        SendGameOverMessage();
 
         allMsgShouldBeReliable = true;
 

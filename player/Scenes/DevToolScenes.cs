@@ -108,7 +108,7 @@ namespace Player
 
         // The "Diagnostic Text Canvas" prefab (DiagnosticText: its text, shown or hidden), with "Show" and "Hide" buttons
         // acting on the copy that is opened.
-        static void DiagnosticCanvas()
+        internal static void DiagnosticCanvas()
         {
             GameObject canvas = new GameObject("Diagnostic Text Canvas");
             GameObject panel = MainMenuSetup.Child(canvas, "Panel");

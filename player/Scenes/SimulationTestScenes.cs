@@ -83,6 +83,30 @@ namespace Player
             TwoSides(Tweak(0), ScriptableObject.CreateInstance<SimulationShouldExpectToNotBeSynced>());
         }
 
+        // "Match Profile" (debug scene): a 10-second two-sided match whose side 0 casts Heal at step 100
+        // (SpellCasterFixedUpdater), timed by StepsPerSecondCalculator; ProfilerDataSaver sends each side's frame and step
+        // rates to PhotonDiagnostics' text when the match ends.
+        public static void MatchProfile()
+        {
+            MatchDurationChangeInitializer duration = ScriptableObject.CreateInstance<MatchDurationChangeInitializer>();
+            duration.newMatchDuration = 10;
+            SpellCasterFixedUpdater caster = ScriptableObject.CreateInstance<SpellCasterFixedUpdater>();
+            caster.spellToCast = SpellType.Heal;
+            UnifiedSimulationController controller = TwoSides(duration, caster);
+            controller.GetComponent<UnityTest.TestComponent>().timeout = 0f;
+            // The match length first: the client games read it when they are made.
+            UscxInitializer[] initializers = controller.extendedInitializers;
+            System.Array.Copy(initializers, 0, initializers, 1, initializers.Length - 1);
+            initializers[0] = duration;
+            controller.extendedFixedUpdaters = new UscxUpdater[]
+            {
+                ScriptableObject.CreateInstance<StepsPerSecondCalculator>(), controller.extendedFixedUpdaters[0], caster
+            };
+            DevToolScenes.DiagnosticCanvas();
+            new GameObject("PhotonDiagnostics").AddComponent<PhotonDiagnostics>();
+            new GameObject("ProfilerDataSaver").AddComponent<ProfilerDataSaver>();
+        }
+
         static SimulatedNetworkShouldBeInSyncOrNot Check(bool inSync)
         {
             SimulatedNetworkShouldBeInSyncOrNot check = ScriptableObject.CreateInstance<SimulatedNetworkShouldBeInSyncOrNot>();

@@ -44,6 +44,7 @@ namespace Player
             Scene("End Game Quick Access", DevToolScenes.EndGameQuickAccess),
             Scene("Diagnostic Text", DevToolScenes.DiagnosticText),
             Scene("Photon Monitor", DevToolScenes.PhotonMonitor),
+            Scene("Match Profile", SimulationTestScenes.MatchProfile),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)
