@@ -10,12 +10,10 @@ namespace Player
         // (RewindWithBulletsTest), two int steppers and the path request cop in the checksums.
         public static void Rewinding()
         {
-            StandardBulletPoolInitializer bullets = ScriptableObject.CreateInstance<StandardBulletPoolInitializer>();
-            bullets.bulletPrefab = Resources.Load<BulletBody>("Bullet");
             Controller(
                 new UscxInitializer[]
                 {
-                    Map(), ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), bullets,
+                    Map(), ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), Bullets(),
                     ScriptableObject.CreateInstance<RewindWithBulletsTest>(), ScriptableObject.CreateInstance<InitializerWithIntSteppers>(),
                     ScriptableObject.CreateInstance<RewindPathRequestCopTest>()
                 },
@@ -107,6 +105,42 @@ namespace Player
             new GameObject("ProfilerDataSaver").AddComponent<ProfilerDataSaver>();
         }
 
+        // "AI Duel" (debug scene): AITestRunner over one side's match with a rifleman on each team and a camera over the
+        // arena. Q (or a left click) and W (or a middle click) place team A's and team B's unit where the camera's ray meets the
+        // map, holding both until both are placed; they then fight, and each unit's health bar shows how it goes. Pressing
+        // again kills that unit.
+        public static void AiDuel()
+        {
+            TypicalClientGameInitializer client = ScriptableObject.CreateInstance<TypicalClientGameInitializer>();
+            client.managerPrefab = MockConnectionManager();
+            SpawnUnitsInitializer spawn = ScriptableObject.CreateInstance<SpawnUnitsInitializer>();
+            spawn.spawnData = new[]
+            {
+                new CharacterSpawnData(new Vector3(4, 1, 6), 0, 1, Team.Local),
+                new CharacterSpawnData(new Vector3(11, 1, 25), 0, 1, Team.Remote),
+            };
+            spawn.setRemotePlayerInputAsDefault = true;   // no heroes: no remote player's input to wait for
+            SimulatedMatchFlow flow = ScriptableObject.CreateInstance<SimulatedMatchFlow>();
+            flow.suppressNetworking = true;
+            UnifiedSimulationController controller = Controller(
+                new UscxInitializer[]
+                {
+                    client, Map(), ScriptableObject.CreateInstance<TurnOffWorldRebuildingInitializer>(),
+                    ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), Bullets(), spawn
+                },
+                flow, 0f);
+            controller.gameObject.AddComponent<FakeGameplayScreenGroup>().characterSpawner =
+                GameSetup.Spawner(new GameObject("Spawner"), GameSetup.Hud(new GameObject("GameplayHud")));
+            // Straight down over the arena, 36 blocks from the screen's bottom to its top: on the 1080×1920 screen the point
+            // (433, 747) is over x 6, z 12 and (647, 1173) over x 10, z 20.
+            Camera camera = new GameObject("Camera").AddComponent<Camera>();
+            camera.transform.position = new Vector3(8f, 40f, 16f);
+            camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+            camera.orthographic = true;
+            camera.orthographicSize = 18f;
+            new GameObject("AITestRunner").AddComponent<AITestRunner>();
+        }
+
         static SimulatedNetworkShouldBeInSyncOrNot Check(bool inSync)
         {
             SimulatedNetworkShouldBeInSyncOrNot check = ScriptableObject.CreateInstance<SimulatedNetworkShouldBeInSyncOrNot>();
@@ -124,14 +158,8 @@ namespace Player
 
         static UnifiedSimulationController TwoSides(UscxInitializer tweak, UscxUpdater check)
         {
-            GameObject prefab = new GameObject("Mock Connection Manager");
-            prefab.AddComponent<MockConnectionObject>();
-            prefab.AddComponent<ConnectionManager>().mapsPerLevel = Resources.Load<MapsPerLevels>("MapsPerLevel");
-            EngineHost.RegisterResource("Mock Connection Manager", prefab);
             TypicalClientGameInitializer client = ScriptableObject.CreateInstance<TypicalClientGameInitializer>();
-            client.managerPrefab = prefab.GetComponent<ConnectionManager>();
-            StandardBulletPoolInitializer bullets = ScriptableObject.CreateInstance<StandardBulletPoolInitializer>();
-            bullets.bulletPrefab = Resources.Load<BulletBody>("Bullet");
+            client.managerPrefab = MockConnectionManager();
             SpawnUnitsInitializer spawn = ScriptableObject.CreateInstance<SpawnUnitsInitializer>();
             spawn.spawnData = new[]
             {
@@ -144,7 +172,7 @@ namespace Player
                 new UscxInitializer[]
                 {
                     client, Map(), ScriptableObject.CreateInstance<TurnOffWorldRebuildingInitializer>(),
-                    ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), bullets, spawn, tweak
+                    ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), Bullets(), spawn, tweak
                 },
                 ScriptableObject.CreateInstance<SimulatedMatchFlow>(), 60f);
             controller.simulateNetworkedGame = true;
@@ -156,6 +184,24 @@ namespace Player
             // SpawnUnitsInitializer mirrors the teams for side 1 itself.
             group.characterSpawner.InvertByDevice = group.characterSpawner2.InvertByDevice = false;
             return controller;
+        }
+
+        // The connection manager prefab over the mock connection; every side's instance shares one MockMatchFinder.
+        static ConnectionManager MockConnectionManager()
+        {
+            GameObject prefab = new GameObject("Mock Connection Manager");
+            prefab.AddComponent<MockConnectionObject>();
+            ConnectionManager manager = prefab.AddComponent<ConnectionManager>();
+            manager.mapsPerLevel = Resources.Load<MapsPerLevels>("MapsPerLevel");
+            EngineHost.RegisterResource("Mock Connection Manager", prefab);
+            return manager;
+        }
+
+        static StandardBulletPoolInitializer Bullets()
+        {
+            StandardBulletPoolInitializer bullets = ScriptableObject.CreateInstance<StandardBulletPoolInitializer>();
+            bullets.bulletPrefab = Resources.Load<BulletBody>("Bullet");
+            return bullets;
         }
 
         static FlatMapInitializer Map()

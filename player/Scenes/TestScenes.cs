@@ -45,6 +45,7 @@ namespace Player
             Scene("Diagnostic Text", DevToolScenes.DiagnosticText),
             Scene("Photon Monitor", DevToolScenes.PhotonMonitor),
             Scene("Match Profile", SimulationTestScenes.MatchProfile),
+            Scene("AI Duel", SimulationTestScenes.AiDuel),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)
