@@ -187,8 +187,7 @@ public class UnifiedNetworkClientGame
     /// </summary>
     public void FinishGame(GameIsOverMessage msgOver)
     {
-        // Marked before the reply goes out: a connection that delivers at once (MockConnection) hands the other side's
-        // answer back inside this call.
+        // The flags come first: the answer to this message must not start another FinishGame here.
         hasSendLastMsg = true;
         hasGameOverMessage = true;
 
