@@ -141,6 +141,74 @@ namespace Player
             new GameObject("AITestRunner").AddComponent<AITestRunner>();
         }
 
+        // The animation tests: a rifleman of each team close by on one side's match, each unit carrying the test; the ranged
+        // units' controller ("RangePlayerController") puts the UpperBody layer (1) in "shoot" while the "shoot" bool is set.
+        public static void AnimationStarts()
+        {
+            AnimatedDuel(unit => unit.AddComponent<PassIfAnimationStarts>().expectedLayer = PassIfAnimationStarts.AnimLayer.UpperBody);
+        }
+
+        // Shooting while standing: the movement blend at 0, 0.
+        public static void AnimationValues()
+        {
+            AnimatedDuel(unit => unit.AddComponent<PassIfAnimationStartsAndValuesAreCorrect>().expectedLayer =
+                PassIfAnimationStartsAndValuesAreCorrect.AnimLayer.UpperBody);
+        }
+
+        public static void AnimationsSimultaneously()
+        {
+            AnimatedDuel(unit => unit.AddComponent<PassIfAnimationsArePlayingSimultaneously>().conditions = new[]
+            {
+                new PassIfAnimationsArePlayingSimultaneously.AnimationConditions { expectedLayer = PassIfAnimationsArePlayingSimultaneously.AnimLayer.UpperBody }
+            });
+        }
+
+        public static void AnimationsSimultaneouslyAndValues()
+        {
+            AnimatedDuel(unit => unit.AddComponent<PassIfAnimationsArePlayingSimultaneouslyAndValues>().conditions = new[]
+            {
+                new PassIfAnimationsArePlayingSimultaneouslyAndValues.AnimationConditions
+                {
+                    expectedLayer = PassIfAnimationsArePlayingSimultaneouslyAndValues.AnimLayer.UpperBody, inBlendTree = true
+                }
+            });
+        }
+
+        static void AnimatedDuel(System.Action<GameObject> addTest)
+        {
+            RuntimeAnimatorController controller = new RuntimeAnimatorController { name = "RangePlayerController" };
+            controller.boolStates["shoot"] = new System.Collections.Generic.KeyValuePair<int, string>(1, "shoot");
+            EngineHost.RegisterResource("RangePlayerController", controller);
+            GameObject unit = Object.Instantiate(Resources.Load<GameObject>("Unit"));
+            unit.name = "Unit";
+            unit.AddComponent<UnityTest.TestComponent>().timeout = 20f;
+            addTest(unit);
+            EngineHost.RegisterResource("Animation Test Unit", unit);
+
+            TypicalClientGameInitializer client = ScriptableObject.CreateInstance<TypicalClientGameInitializer>();
+            client.managerPrefab = MockConnectionManager();
+            SpawnUnitsInitializer spawn = ScriptableObject.CreateInstance<SpawnUnitsInitializer>();
+            spawn.spawnData = new[]
+            {
+                new CharacterSpawnData(new Vector3(4, 1, 4), 0, 1, Team.Local),
+                new CharacterSpawnData(new Vector3(8, 1, 10), 0, 1, Team.Remote),
+            };
+            spawn.setRemotePlayerInputAsDefault = true;
+            SimulatedMatchFlow flow = ScriptableObject.CreateInstance<SimulatedMatchFlow>();
+            flow.suppressNetworking = true;
+            UnifiedSimulationController simulation = Controller(
+                new UscxInitializer[]
+                {
+                    client, Map(), ScriptableObject.CreateInstance<TurnOffWorldRebuildingInitializer>(),
+                    ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), Bullets(), spawn
+                },
+                flow, 0f);
+            Object.DestroyImmediate(simulation.GetComponent<UnityTest.TestComponent>());
+            CharacterSpawner spawner = GameSetup.Spawner(new GameObject("Spawner"), GameSetup.Hud(new GameObject("GameplayHud")));
+            spawner.aiPrefab = unit;
+            simulation.gameObject.AddComponent<FakeGameplayScreenGroup>().characterSpawner = spawner;
+        }
+
         static SimulatedNetworkShouldBeInSyncOrNot Check(bool inSync)
         {
             SimulatedNetworkShouldBeInSyncOrNot check = ScriptableObject.CreateInstance<SimulatedNetworkShouldBeInSyncOrNot>();

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Animator and animator controllers: plays nothing; it remembers the parameters, triggers and the
-// state it was told. A controller made by the host maps triggers to the states they lead to (and state lengths).
+// state it was told. A controller made by the host maps triggers to the states they lead to (and state lengths), and bool
+// parameters to the state a layer is in while they are true.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +10,13 @@ namespace UnityEngine
         // Host side: trigger name -> state it leads to; state name -> length in seconds (default 1).
         public Dictionary<string, string> triggerStates = new Dictionary<string, string>();
         public Dictionary<string, float> stateLengths = new Dictionary<string, float>();
+        // Host side: bool name -> (layer, state that layer is in while the bool is true).
+        public Dictionary<string, KeyValuePair<int, string>> boolStates = new Dictionary<string, KeyValuePair<int, string>>();
+
+        internal virtual bool LayerStateFor(string boolName, out KeyValuePair<int, string> layerState)
+        {
+            return boolStates.TryGetValue(boolName, out layerState);
+        }
 
         internal virtual string StateFor(string trigger)
         {
@@ -33,6 +41,12 @@ namespace UnityEngine
             if (state == null && runtimeAnimatorController != null)
                 state = runtimeAnimatorController.StateFor(trigger);
             return state;
+        }
+
+        internal override bool LayerStateFor(string boolName, out KeyValuePair<int, string> layerState)
+        {
+            return base.LayerStateFor(boolName, out layerState)
+                || (runtimeAnimatorController != null && runtimeAnimatorController.LayerStateFor(boolName, out layerState));
         }
 
         internal override float LengthOf(string state)
@@ -68,6 +82,7 @@ namespace UnityEngine
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         readonly HashSet<string> triggers = new HashSet<string>();
+        readonly Dictionary<int, string> layerStates = new Dictionary<int, string>();
         string state;
 
         public float speed = 1f;
@@ -85,7 +100,18 @@ namespace UnityEngine
                 triggers.Add(name);
         }
 
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetBool(string name, bool value)
+        {
+            bools[name] = value;
+            KeyValuePair<int, string> layerState;
+            if (runtimeAnimatorController == null || !runtimeAnimatorController.LayerStateFor(name, out layerState))
+                return;
+            string current;
+            if (value)
+                layerStates[layerState.Key] = layerState.Value;
+            else if (layerStates.TryGetValue(layerState.Key, out current) && current == layerState.Value)
+                layerStates.Remove(layerState.Key);
+        }
         public void SetFloat(string name, float value) { floats[name] = value; }
 
         public float GetFloat(string name)
@@ -101,8 +127,11 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            float length = state != null && runtimeAnimatorController != null ? runtimeAnimatorController.LengthOf(state) : 1f;
-            return new AnimatorStateInfo(state, length);
+            string current;
+            if (!layerStates.TryGetValue(layerIndex, out current))
+                current = layerIndex == 0 ? state : null;
+            float length = current != null && runtimeAnimatorController != null ? runtimeAnimatorController.LengthOf(current) : 1f;
+            return new AnimatorStateInfo(current, length);
         }
 
         public bool GetBool(string name)
