@@ -236,6 +236,7 @@ public class MenuTests
         MenuKit.Play(firstScene: "SplashScreen");
         System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
         Assert.True(ABTest_SkipTutorial.flag);
+        ABTest_SkipTutorial.flag = false;
         foreach (string first in new[] { "LogoScreen", "LoadingScreen", "MainMenuScreen", "RetentionDays {days=1" })
             Assert.Contains("[Analytics] " + first, log.ToString());
         Assert.Contains("DeltaDNA engagement: login_screen", log.ToString());
