@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Player
 {
     // "Game": the match. UnifiedSimulationController runs its initializers in the order a match needs (map, path finding,
-    // bullet pool, TypicalClientGameInitializer with the "ConnectionManager" prefab: PhotonObject, bots allowed) and the
+    // bullet pool, then TypicalClientGameInitializer with the "ConnectionManager" prefab: PhotonObject, bots allowed) and the
     // match-flow updater; GameplayScreenGroup swaps the placement UI for the HUD and spawns through CharacterSpawner.
     public static class GameSetup
     {
@@ -32,6 +32,9 @@ namespace Player
             GameObject bullet = Prefab("Bullet");
             bullet.AddComponent<BulletBody>();
             Register("Bullet", bullet);
+            GameObject endEffect = Prefab("Spell End Effect");
+            endEffect.AddComponent<ParticleEffect_AutoDestroy>();
+            Register("Spell End Effect", endEffect);
             GameObject bar = Prefab("Health Bar");
             bar.AddComponent<AgentHealthBar>().healthBar = Child(bar, "Fill").AddComponent<Image>();
             Register("Health Bar", bar);
@@ -41,7 +44,8 @@ namespace Player
         {
             BlockPalette palette = Resources.Load<BlockPalette>("Battle Block Palette");
             StandardMapInitializer map = ScriptableObject.CreateInstance<StandardMapInitializer>();
-            map.mapSourceMethod = StandardMapInitializer.MapSource.MapFromNetwork;
+            // The developer's map picker ("Dev-Map") or map 1, the one map the rooms offer.
+            map.mapSourceMethod = StandardMapInitializer.MapSource.MapListUsingPlayerPrefs;
             map.mapList = Resources.Load<MapList>("MapList");
             map.palette = palette;
             StandardBulletPoolInitializer bullets = ScriptableObject.CreateInstance<StandardBulletPoolInitializer>();
@@ -52,13 +56,12 @@ namespace Player
             flow.botHeroData = ScriptableObject.CreateInstance<BotHeroData>();
             flow.botHeroData.indexesOfAIsToUse = new[] { 0, 1, 2, 3, 5, 8, 10 };
 
-            // The connection first: the map initializer reads the map the room chose.
             GameObject simulation = new GameObject("Simulation");
             simulation.SetActive(false);
             UnifiedSimulationController controller = simulation.AddComponent<UnifiedSimulationController>();
             controller.extendedInitializers = new UscxInitializer[]
             {
-                client, map, ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), bullets
+                map, ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), bullets, client
             };
             controller.extendedFixedUpdaters = new UscxUpdater[] { flow };
             controller.extendedUpdaters = new UscxUpdater[0];
@@ -88,7 +91,7 @@ namespace Player
         }
 
         // The HUD slots the client game and the match write to: clock, ammo, health bars, faces, spell buttons, unit faces.
-        static HudOutput Hud(GameObject hud)
+        internal static HudOutput Hud(GameObject hud)
         {
             HudOutput output = hud.AddComponent<HudOutput>();
             output.clockText = Child(hud, "Clock").AddComponent<Text>();
@@ -130,7 +133,7 @@ namespace Player
             GameHudSetup.Build(gameplayHud);
         }
 
-        static CharacterSpawner Spawner(GameObject group, HudOutput output)
+        internal static CharacterSpawner Spawner(GameObject group, HudOutput output)
         {
             CharacterSpawner spawner = group.AddComponent<CharacterSpawner>();
             spawner.GameUiInspector = output;
@@ -251,7 +254,8 @@ namespace Player
             agent.weaponPosRightHand = Child(model, "RightHand").transform;
             agent.weaponPosLeftHand = Child(model, "LeftHand").transform;
             agent.weaponPosRightHand.localPosition = agent.weaponPosLeftHand.localPosition = new Vector3(0f, 1.2f, 0.4f);
-            agent.stats = new AiStats();
+            // The walker takes the prefab's speed (GoapAgent.Awake sets the movement up inside Instantiate, before the card's stats).
+            agent.stats = new AiStats { speed = 40 };
             agent.bodyReferences = new GoapBodyReferences { handR = agent.weaponPosRightHand, handL = agent.weaponPosLeftHand };
             agent.effectsToCall = Effects(unit);
             agent.spellEffectsToCall = new SpellEffectContainer();

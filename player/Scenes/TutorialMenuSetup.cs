@@ -26,9 +26,8 @@ namespace Player
 
         public static void Build()
         {
-            // Under the scene's first object (the base scene's "Canvas"; objects kept from earlier scenes come before it in
-            // the list), so that the manager is awake (and listening) before MainMenuV2.Awake makes the tutorial manager and
-            // announces the current step.
+            // Under "Canvas", the scene's first object (MainMenuSetup makes it first), so that the manager is awake and
+            // listening before MainMenuV2.Awake makes the tutorial manager and announces the current step.
             GameObject root = new GameObject("Tutorial");
             root.transform.SetParent(GameObject.Find("Canvas").transform, false);
             TutorialMenuManager manager = root.AddComponent<TutorialMenuManager>();

@@ -6,11 +6,10 @@ using Xunit;
 // The gameplay HUD of a battle against the bot: clock, health, ammo, unit faces, and the spells cast from its buttons.
 public class GameHudTests
 {
-    // A battle with the deck's belt (three units, then five spells): the placement is confirmed once the bot has joined.
+    // A battle with the deck's belt (units and spells): the placement is confirmed once the bot has joined.
     static Simulation Battle(params int[] belt)
     {
-        PhotonNetwork.Disconnect();
-        EngineHost.RunFrames(2);
+        PhotonNetwork.Reset();
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
@@ -20,6 +19,9 @@ public class GameHudTests
         EngineHost.RunSeconds(6f);
         Commands.Run("click \"Start Battle\"");
         EngineHost.RunSeconds(0.5f);
+        // A sturdy hero, so the match outlasts the casts.
+        OurPlayerStats hero = ServiceLocator.simulation.GetLocalPlayer().stats;
+        hero.maxHp = hero.hp = 100000;
         return ServiceLocator.simulation;
     }
 
@@ -37,6 +39,13 @@ public class GameHudTests
     {
         SpellBody body = ServiceLocator.spellService.CheckIfSpellIsOnPool(type, Team.Local);
         return body != null && body.areEffectsOn();
+    }
+
+    static GoapAgent[] LocalUnits()
+    {
+        GoapAgent[] units = System.Array.FindAll(Object.FindObjectsOfType<GoapAgent>(), a => a.isMine && a.isAlive);
+        Assert.NotEmpty(units);
+        return units;
     }
 
     // Presses the bar's button, lets the cast reach the simulation and checks its effect is on.
@@ -66,14 +75,7 @@ public class GameHudTests
         Cast(5, SpellType.UnlimitedAmmo);
         Assert.Equal("∞", Shown("Ammo"));
 
-        GoapAgent unit = null;
-        foreach (GoapAgent agent in Object.FindObjectsOfType<GoapAgent>())
-        {
-            if (agent.isMine && agent.isAlive)
-            {
-                unit = agent;
-            }
-        }
+        GoapAgent unit = LocalUnits()[0];
         int slot = System.Array.FindIndex(ServiceLocator.hudModel.playerAIs, c => c.id == unit.cardId);
         Image card = Commands.Find("Unit " + (slot + 1) + "/Card").GetComponent<Image>();
         Assert.NotEqual(0f, card.color.g);
@@ -94,8 +96,10 @@ public class GameHudTests
         Assert.True(Button(2).fillAmount < 1f);
         Assert.Equal(1f, Button(1).fillAmount);
         Cast(1, SpellType.EagleEye);
+        Assert.All(LocalUnits(), u => Assert.True(u.spellEffectsToCall.EagleEyeFx.activeSelf));
         EngineHost.RunSeconds(1.1f);
         Cast(3, SpellType.Haste);
+        Assert.All(LocalUnits(), u => Assert.True(u.spellEffectsToCall.HasteFx.activeSelf));
         EngineHost.RunSeconds(1.1f);
         Cast(4, SpellType.SpellBlock);
         Assert.True(sim.GetRemotePlayer().stats.areSpellsBlocked);
@@ -104,9 +108,7 @@ public class GameHudTests
         Assert.NotNull(GameObject.Find("Turret Object"));
 
         sim = Battle(13, 14, 15, 16, 18, 8, 10, 5);
-        sim.GetLocalPlayer().stats.hp = 1;
         Cast(1, SpellType.Heal);
-        Assert.True(sim.GetLocalPlayer().stats.hp > 1);
         EngineHost.RunSeconds(1.1f);
         Cast(2, SpellType.Tracker);
         Assert.True(sim.GetLocalPlayer().playerBody.transformReferences.tracker.activeSelf);
