@@ -201,6 +201,10 @@ namespace Player
             GameObject start = Child(placement, "Start Battle");
             start.AddComponent<Image>();
             start.AddComponent<Button>().onClick.AddListener(ui.OnStartBattlePressed);
+            TutorialUIElement gate = start.AddComponent<TutorialUIElement>();
+            gate.elementID = "StartBattle";
+            gate.typeOfUI = TypeOfUIElement.Button;
+            gate.targetsGO = new GameObject[0];
             ui.startBattleButton = start;
             ui.charactersToInstantiate = new GameObject[0];
             return ui;
