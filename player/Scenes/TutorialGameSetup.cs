@@ -62,7 +62,7 @@ namespace Player
         static TutorialControlExtendedUpdater Flow(int scene)
         {
             TutorialControlExtendedUpdater flow = ScriptableObject.CreateInstance<TutorialControlExtendedUpdater>();
-            flow.playerStartingPosition = new Vector3(4.5f, 12f, 6.5f);
+            flow.playerStartingPosition = new Vector3(6.5f, 1f, 4.5f);
             flow.playerStartingOrientation = 0f;
             flow.playerAIsStartingPosition = new Vector3[0];
             flow.mustSpawnPlayerAIs = false;
@@ -102,7 +102,8 @@ namespace Player
             return flow;
         }
 
-        // Training units of the tutorial deck (by index) in a file straight ahead of the hero's starting spot, facing him.
+        // Training units of the tutorial deck (by index) in a file straight ahead of the hero's starting spot (open ground of
+        // "Battle Arena" up to its wall at z 15), facing him.
         static CharacterSpawnData[] Enemies(params int[] cards)
         {
             CharacterSpawnData[] enemies = new CharacterSpawnData[cards.Length];
@@ -111,7 +112,7 @@ namespace Player
                 enemies[i].cardIndex = cards[i];
                 enemies[i].cardLevel = 1;
                 enemies[i].team = Team.Remote;
-                enemies[i].position = new Vector3(4.5f, 12f, 14.5f + 3f * i);
+                enemies[i].position = new Vector3(6.5f, 1f, 9.5f + 2f * i);
                 enemies[i].orientation = 180f;
             }
             return enemies;
@@ -232,6 +233,7 @@ namespace Player
             HudMatchEndWinInspector normal = root.GetComponent<HudMatchEndWinInspector>();
             HudMatchEndWinTutorialInspector model = root.AddComponent<HudMatchEndWinTutorialInspector>();
             model.loadingCanvas = normal.loadingCanvas;
+            model._endMatchImages = new EndMatchImage[0];
             Object.DestroyImmediate(normal);
 
             HudMatchEndWinOutputV2 normalOutput = root.GetComponentInChildren<HudMatchEndWinOutputV2>();

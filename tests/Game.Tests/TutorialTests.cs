@@ -192,14 +192,15 @@ public class TutorialTests
         Play("axis Horizontal 1", "axis Vertical 1", "wait 0.2", "button Fire1", "wait 0.2");
         Assert.Equal(TutorialActions.AIM, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
         Play("axis Horizontal 0", "axis Vertical 0", "axis \"Mouse X\" 1", "axis \"Mouse Y\" 1", "wait 0.1",
-            "axis \"Mouse X\" 0", "axis \"Mouse Y\" 0", "wait 3", "axis Horizontal 1", "axis Vertical 1", "wait 0.2",
+            "axis \"Mouse X\" -1", "axis \"Mouse Y\" -1", "wait 0.1", "axis \"Mouse X\" 0", "axis \"Mouse Y\" 0", "wait 3",
+            "axis Horizontal 1", "axis Vertical 1", "wait 0.2", "axis Horizontal -1", "axis Vertical -1", "wait 0.2",
             "axis Horizontal 0", "axis Vertical 0", "wait 3", "button Fire1", "wait 3");
         Assert.Equal(TutorialActions.KILL_AI, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
         Assert.Equal(3, ServiceLocator.simulation.GetEnemies(true).Count);
 
-        foreach (GoapAgent target in ServiceLocator.simulation.GetEnemies(true))
+        for (int i = 0; i < 40 && ServiceLocator.simulation.GetEnemies(true).Exists(target => target.isAlive); i++)
         {
-            target.TakeDamage(1000);
+            Play("button Fire1", "wait 0.3");
         }
         Play("wait 5");
         Assert.NotNull(Player.Commands.Find("WinManager"));
