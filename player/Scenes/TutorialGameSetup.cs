@@ -62,7 +62,7 @@ namespace Player
         static TutorialControlExtendedUpdater Flow(int scene)
         {
             TutorialControlExtendedUpdater flow = ScriptableObject.CreateInstance<TutorialControlExtendedUpdater>();
-            flow.playerStartingPosition = new Vector3(6.5f, 1f, 4.5f);
+            flow.playerStartingPosition = new Vector3(8.5f, 1f, 6.5f);
             flow.playerStartingOrientation = 0f;
             flow.playerAIsStartingPosition = new Vector3[0];
             flow.mustSpawnPlayerAIs = false;
@@ -112,7 +112,7 @@ namespace Player
                 enemies[i].cardIndex = cards[i];
                 enemies[i].cardLevel = 1;
                 enemies[i].team = Team.Remote;
-                enemies[i].position = new Vector3(6.5f, 1f, 9.5f + 2f * i);
+                enemies[i].position = new Vector3(8.5f, 1f, 9.5f + 2f * i);
                 enemies[i].orientation = 180f;
             }
             return enemies;
