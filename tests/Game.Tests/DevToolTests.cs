@@ -1,0 +1,59 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Player;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Issue 11, part 7: the developer tools in their debug scenes, played as a developer would.
+public class DevToolTests
+{
+    static int Sum(string text, string label)
+    {
+        return Regex.Matches(text, label + @":(\d+)").Cast<Match>().Sum(m => int.Parse(m.Groups[1].Value));
+    }
+
+    static string Results()
+    {
+        return string.Join("\n", Object.FindObjectsOfType<Text>().Where(t => t.name.StartsWith("Result")).Select(t => t.text));
+    }
+
+    [Fact]
+    public void ChestTestTotalsTheGoldAndMedalsOfTheChestsItOpens()
+    {
+        StartTests.Play("Chest Test");
+        EngineHost.RunFrames(2);
+        foreach (string command in new[] { "type Tests 6", "type Arena 1", "set Rarity 3", "click \"Start Test\"" })
+            Commands.Run(command);
+        string results = Results();
+        Assert.Equal(6, Regex.Matches(results, "Chest:Tier").Count);
+        Assert.Equal("Gold:" + Sum(results, "Gold") + " Medals:" + Sum(results, "Medals"), Commands.Find("GoldAndMedals").GetComponent<Text>().text);
+        Assert.True(Sum(results, "Gold") > 0);
+    }
+
+    [Fact]
+    public void RewardsTestAddsTheArenasCardsToEarnEachRun()
+    {
+        StartTests.Play("Rewards Test");
+        EngineHost.RunFrames(2);
+        foreach (string command in new[] { "type Tests 4", "type Arena 1", "click \"Start Test\"" })
+            Commands.Run(command);
+        int cardsToEarn = Resources.Load<CardRewardsData>("CardRewardsData").rewardsPerArena[0].cardsToEarn;
+        Assert.Equal(Enumerable.Repeat(cardsToEarn, 4), Regex.Matches(Results(), @"Cards Earned \[(\d+)\]").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)));
+        int shown = Object.FindObjectsOfType<TestCard>().Sum(c => int.Parse(c.cardQuantity.text.Substring(1)));
+        Assert.Equal(4 * cardsToEarn, shown);
+    }
+
+    [Fact]
+    public void JumpToGameOverLoadsTheGameThenItsWinScreen()
+    {
+        StartTests.Play("Jump To Game Over");
+        EngineHost.RunFrames(2);
+        Commands.Run("click JumpToGameOver");
+        EngineHost.RunSeconds(1f);
+        Assert.Equal("Game", SceneManager.GetActiveScene().name);
+        Assert.Equal(GameScreen.Win, ServiceLocator.screenManager.WhichScreenAmIOn());
+        Assert.Null(Commands.Find("JumpToGameOver"));
+    }
+}
