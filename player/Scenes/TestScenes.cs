@@ -25,6 +25,14 @@ namespace Player
             Scene("ScenesShouldLoadInOrder", SceneTestScenes.ScenesShouldLoadInOrder),
             Scene("RewindingIntegrationTestUpdate", SimulationTestScenes.Rewinding),
             Scene("MapBuilderFixedUpdater", SimulationTestScenes.MapBuilder),
+            Scene("HudIntegrationTest", SimulationTestScenes.Hud),
+            Scene("PassIfAnimationStarts", SimulationTestScenes.AnimationStarts),
+            Scene("PassIfAnimationStartsAndValuesAreCorrect", SimulationTestScenes.AnimationValues),
+            Scene("PassIfAnimationsArePlayingSimultaneously", SimulationTestScenes.AnimationsSimultaneously),
+            Scene("PassIfAnimationsArePlayingSimultaneouslyAndValues", SimulationTestScenes.AnimationsSimultaneouslyAndValues),
+            Scene("SimulatedNetworkShouldBeInSync", SimulationTestScenes.InSync),
+            Scene("SimulatedNetworkShouldNotBeInSync", SimulationTestScenes.OutOfSync),
+            Scene("SimulationShouldExpectToNotBeSynced", SimulationTestScenes.NeverInSync),
             Scene("it_ConnectToAnEmptyRoom", NetworkTestScenes.ConnectToAnEmptyRoom),
             // Last: the match's Photon room outlives the engine reset between tests.
             Scene("ShouldChangeFromGameToWinLoseTieScreen", SceneTestScenes.ShouldChangeFromGameToWinScreen),
@@ -34,6 +42,14 @@ namespace Player
         static readonly List<KeyValuePair<string, Action>> debugScenes = new List<KeyValuePair<string, Action>>
         {
             Scene("TestSceneConnection", NetworkTestScenes.TestSceneConnection),
+            Scene("Chest Test", DevToolScenes.ChestTest),
+            Scene("Rewards Test", DevToolScenes.RewardsTest),
+            Scene("Jump To Game Over", DevToolScenes.JumpToGameOver),
+            Scene("End Game Quick Access", DevToolScenes.EndGameQuickAccess),
+            Scene("Diagnostic Text", DevToolScenes.DiagnosticText),
+            Scene("Photon Monitor", DevToolScenes.PhotonMonitor),
+            Scene("Match Profile", SimulationTestScenes.MatchProfile),
+            Scene("AI Duel", SimulationTestScenes.AiDuel),
         };
 
         static KeyValuePair<string, Action> Scene(string name, Action build)
