@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -41,9 +40,7 @@ public class SpellTests
         {
             deck[i] = Card(types[i], 5, 100, 2);
         }
-        CardDatabase cards = (CardDatabase)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CardDatabase));
-        typeof(CardDatabase).GetField("deck", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cards, deck);
-        ServiceLocator.cardDatabase = cards;
+        ServiceLocator.cardDatabase = new CardDatabase(deck, new int[0]);
         Simulation sim = new Simulation();
         sim.map = map.model;
         sim.RandomManagerInitialize();
