@@ -16,6 +16,7 @@ public class TutorialTests
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
         ServiceLocator.UseLocation(0);
+        ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
         ABTest_SkipTutorial.flag = false;
         ServiceLocator.SaveSystem.SaveTutorialStep(savedStep);
         ServiceLocator.CreateRealTutorialManager();
