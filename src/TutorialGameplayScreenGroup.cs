@@ -4,7 +4,8 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// Screen group of the tutorial scenes (on the controller object, like GameplayScreenGroup): the
 /// GamePlay transition removes the placement screen, shows the HUD and spawns the characters; a won
-/// tutorial match loads "TutorialWin" and a lost one "Lose", additively over the game scene.
+/// tutorial match loads "TutorialWin" and a lost one "Lose", additively over the game scene, and that completes the
+/// tutorial's result step.
 /// </summary>
 public class TutorialGameplayScreenGroup : MonoBehaviour, IScreenGroup
 {
@@ -81,6 +82,10 @@ public class TutorialGameplayScreenGroup : MonoBehaviour, IScreenGroup
             ServiceLocator.audioManager.RandomSongFromPlaylist(currentScreen == GameScreen.Lose ? PlaylistType.Lose :
                 currentScreen == GameScreen.Tie ? PlaylistType.Tie : PlaylistType.Win);
             SceneManager.LoadSceneAsync(scene, LoadSceneMode.Additive);
+            // Showing the result completes the tutorial step that asks for it (the win of a practice scene, or the
+            // result of the last tutorial match, won or lost).
+            ServiceLocator.tutorialManager.TryToAdvanceTutorialWithAction(TutorialActions.SHOW_WIN);
+            ServiceLocator.tutorialManager.TryToAdvanceTutorialWithAction(TutorialActions.SHOW_RESULTS_SCREEN);
         }
     }
 }

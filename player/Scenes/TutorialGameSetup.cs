@@ -7,7 +7,7 @@ namespace Player
     // tutorial manager, tutorial gameplay on), the tutorial updater (TutorialControlExtendedUpdater: overlay prefabs, the
     // hero's spot, the enemy waves) replaces the match flow, TutorialGameplayScreenGroup on the controller replaces
     // GameplayScreenGroup, and TutorialPlaceUnitsSystemUIManager replaces the normal placement. "TutorialWin" is the win
-    // screen ("Win" with the tutorial's reward model); its Continue completes the step that shows it.
+    // screen ("Win" with the tutorial's reward model).
     public static class TutorialGameSetup
     {
         // The steps file, read for the first step of each tutorial scene (a scene opened directly starts there).
@@ -225,7 +225,7 @@ namespace Player
 
         // "Win" with the tutorial's reward model (HudMatchEndWinTutorialInspector) and its display-only output
         // (HudMatchEndTutorialWinOutput: nothing is saved, so the player stays at level 1 through the tutorial), without
-        // the ad button; Continue completes SHOW_WIN or SHOW_RESULTS_SCREEN, whichever step shows it.
+        // the ad button.
         static void BuildWin()
         {
             MatchEndSetup.BuildWin();
@@ -259,8 +259,6 @@ namespace Player
             WinManager manager = root.GetComponent<WinManager>();
             manager.mainComponentToAssign = model;
             manager.objectsToAssignModel = new HudMatchEndComponent[] { output, continueButton };
-            continueButton.gameObject.AddComponent<TutorialAdvanceTo>().actionToAdvance = TutorialActions.SHOW_WIN;
-            continueButton.gameObject.AddComponent<TutorialAdvanceTo>().actionToAdvance = TutorialActions.SHOW_RESULTS_SCREEN;
         }
 
         static GameObject Child(GameObject parent, string name)
