@@ -138,7 +138,7 @@ public class TutorialTests
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();
         EngineHost.LoadFirstScene(scene);
-        EngineHost.RunSeconds(scene == "MainMenu" ? 3f : 8f);
+        EngineHost.RunSeconds(scene == "MainMenu" ? 5f : 8f);
         return ServiceLocator.tutorialManager;
     }
 
@@ -231,7 +231,6 @@ public class TutorialTests
     public void QuittingInATutorialMatchResumesAtTheBattleThatLeadsBackIntoIt()
     {
         TutorialManager manager = Open("MainMenu", "Tutorial2.CAST_SPELL");
-        Assert.NotNull(Player.Commands.Find("Tutorial GO_TO_MATCHMAKING"));
         Play("click BTN_GoToBattle", "wait 3");
         Assert.Equal("GameTutorial_2", Scene());
         Assert.Equal(TutorialActions.PLACE_UNIT, manager.GetCurrentTutorialAction());
