@@ -43,6 +43,8 @@ namespace Player
             GameplayScreenGroup normal = Object.FindObjectOfType<GameplayScreenGroup>();
             TutorialGameplayScreenGroup group = simulation.AddComponent<TutorialGameplayScreenGroup>();
             group.characterSpawner = normal.characterSpawner;
+            // A tutorial match has no second device whose side to mirror.
+            group.characterSpawner.InvertByDevice = false;
             group.gameplayHud = normal.gameplayHud;
             normal.placeUnitSystem.SetActive(false);
             Object.DestroyImmediate(normal);
