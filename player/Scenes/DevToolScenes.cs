@@ -13,22 +13,12 @@ namespace Player
         {
             GameObject canvas = new GameObject("Canvas");
             ChestTestController test = canvas.AddComponent<ChestTestController>();
-            test.arenaInput = Input(canvas, "Arena", test.OnEndArenaEdit);
-            test.testsInput = Input(canvas, "Tests", test.OnEndTestEdit);
+            TestLayout(canvas, test);
             test.rarityDropdown = MainMenuSetup.Child(canvas, "Rarity").AddComponent<Dropdown>();
             test.rarityDropdown.onValueChanged.AddListener(test.OnChestTierChanged);
             test.cycleToggle = MainMenuSetup.Child(canvas, "Cycle").AddComponent<Toggle>();
             test.cycleToggle.onValueChanged.AddListener(test.OnUseCycleToggleChanged);
             test.goldAndMedals = MainMenuSetup.Label(canvas, "GoldAndMedals", "");
-            Summaries(canvas, out test.rangeSummary, out test.meleeSummary, out test.tankSummary, out test.spellsSummary);
-            test.cardPrefab = CardPrefab();
-            test.cardsHolder = MainMenuSetup.Child(canvas, "Cards").transform;
-            test.resultsPrefab = ResultPrefab();
-            test.resultsHolder = MainMenuSetup.Child(canvas, "Results").transform;
-            MainMenuSetup.Button(canvas, "Start Test", "Start Test", test.OnStartTestPressed);
-            MainMenuSetup.Button(canvas, "Win One Round", "Win One Round", test.OnWinOneRoundPressed);
-            MainMenuSetup.Button(canvas, "Reset", "Reset", test.OnResetPressed);
-            MainMenuSetup.Button(canvas, "Clear Results", "Clear Results", test.OnClearResultsPressed);
         }
 
         // "Rewards Test": RewardsTestController over the game's card database: "Tests", "Arena", the same buttons; each run's
@@ -36,18 +26,29 @@ namespace Player
         public static void RewardsTest()
         {
             GameObject canvas = new GameObject("Canvas");
-            RewardsTestController test = canvas.AddComponent<RewardsTestController>();
-            test.arenaInput = Input(canvas, "Arena", test.OnEndArenaEdit);
-            test.testsInput = Input(canvas, "Tests", test.OnEndTestEdit);
-            Summaries(canvas, out test.rangeSummary, out test.meleeSummary, out test.tankSummary, out test.spellsSummary);
+            TestLayout(canvas, canvas.AddComponent<RewardsTestController>());
+        }
+
+        // What the two test controllers share, under the same field and handler names: "Arena" and "Tests" (typing the whole
+        // text ends the edit), the summaries per card type, the card cells and result lines, and the four buttons.
+        static void TestLayout(GameObject canvas, dynamic test)
+        {
+            test.arenaInput = MainMenuSetup.Input(canvas, "Arena");
+            test.arenaInput.onValueChanged.AddListener((UnityEngine.Events.UnityAction<string>)(text => test.OnEndArenaEdit(text)));
+            test.testsInput = MainMenuSetup.Input(canvas, "Tests");
+            test.testsInput.onValueChanged.AddListener((UnityEngine.Events.UnityAction<string>)(text => test.OnEndTestEdit(text)));
+            test.rangeSummary = MainMenuSetup.Label(canvas, "RangeSummary", "");
+            test.meleeSummary = MainMenuSetup.Label(canvas, "MeleeSummary", "");
+            test.tankSummary = MainMenuSetup.Label(canvas, "TankSummary", "");
+            test.spellsSummary = MainMenuSetup.Label(canvas, "SpellsSummary", "");
             test.cardPrefab = CardPrefab();
             test.cardsHolder = MainMenuSetup.Child(canvas, "Cards").transform;
             test.resultsPrefab = ResultPrefab();
             test.resultsHolder = MainMenuSetup.Child(canvas, "Results").transform;
-            MainMenuSetup.Button(canvas, "Start Test", "Start Test", test.OnStartTestPressed);
-            MainMenuSetup.Button(canvas, "Win One Round", "Win One Round", test.OnWinOneRoundPressed);
-            MainMenuSetup.Button(canvas, "Reset", "Reset", test.OnResetPressed);
-            MainMenuSetup.Button(canvas, "Clear Results", "Clear Results", test.OnClearResultsPressed);
+            MainMenuSetup.Button(canvas, "Start Test", "Start Test", () => test.OnStartTestPressed());
+            MainMenuSetup.Button(canvas, "Win One Round", "Win One Round", () => test.OnWinOneRoundPressed());
+            MainMenuSetup.Button(canvas, "Reset", "Reset", () => test.OnResetPressed());
+            MainMenuSetup.Button(canvas, "Clear Results", "Clear Results", () => test.OnClearResultsPressed());
         }
 
         // "Jump To Game Over": the debug button "JumpToGameOver" (JumpToGameOverScreen, Win): it loads "Game", then shows the
@@ -122,29 +123,13 @@ namespace Player
             MainMenuSetup.Button(buttons, "Hide", "Hide", () => Object.FindObjectOfType<DiagnosticText>().Hide());
         }
 
-        // Typing the whole text ends the edit.
-        static InputField Input(GameObject canvas, string name, UnityEngine.Events.UnityAction<string> onEndEdit)
-        {
-            InputField field = MainMenuSetup.Input(canvas, name);
-            field.onValueChanged.AddListener(onEndEdit);
-            return field;
-        }
-
-        static void Summaries(GameObject canvas, out Text range, out Text melee, out Text tank, out Text spells)
-        {
-            range = MainMenuSetup.Label(canvas, "RangeSummary", "");
-            melee = MainMenuSetup.Label(canvas, "MeleeSummary", "");
-            tank = MainMenuSetup.Label(canvas, "TankSummary", "");
-            spells = MainMenuSetup.Label(canvas, "SpellsSummary", "");
-        }
-
         // A card cell: rarity colour (one per rarity), picture, name, count, type.
         static TestCard CardPrefab()
         {
             GameObject cell = new GameObject("TestCard");
             TestCard card = cell.AddComponent<TestCard>();
             card.rarityColors = new[] { Color.white, Color.green, Color.blue, Color.magenta };
-            card.cardRarity = MainMenuSetup.Child(cell, "Rarity").AddComponent<Image>();
+            card.cardRarity = MainMenuSetup.Child(cell, "RarityColour").AddComponent<Image>();
             card.cardImage = MainMenuSetup.Child(cell, "Picture").AddComponent<Image>();
             card.cardName = MainMenuSetup.Label(cell, "Name", "");
             card.cardQuantity = MainMenuSetup.Label(cell, "Quantity", "");

@@ -111,26 +111,7 @@ namespace Player
         // again kills that unit.
         public static void AiDuel()
         {
-            TypicalClientGameInitializer client = ScriptableObject.CreateInstance<TypicalClientGameInitializer>();
-            client.managerPrefab = MockConnectionManager();
-            SpawnUnitsInitializer spawn = ScriptableObject.CreateInstance<SpawnUnitsInitializer>();
-            spawn.spawnData = new[]
-            {
-                new CharacterSpawnData(new Vector3(4, 1, 6), 0, 1, Team.Local),
-                new CharacterSpawnData(new Vector3(11, 1, 25), 0, 1, Team.Remote),
-            };
-            spawn.setRemotePlayerInputAsDefault = true;   // no heroes: no remote player's input to wait for
-            SimulatedMatchFlow flow = ScriptableObject.CreateInstance<SimulatedMatchFlow>();
-            flow.suppressNetworking = true;
-            UnifiedSimulationController controller = Controller(
-                new UscxInitializer[]
-                {
-                    client, Map(), ScriptableObject.CreateInstance<TurnOffWorldRebuildingInitializer>(),
-                    ScriptableObject.CreateInstance<StandardPathFindingInitializer>(), Bullets(), spawn
-                },
-                flow, 0f);
-            controller.gameObject.AddComponent<FakeGameplayScreenGroup>().characterSpawner =
-                GameSetup.Spawner(new GameObject("Spawner"), GameSetup.Hud(new GameObject("GameplayHud")));
+            OneSideDuel(new Vector3(4, 1, 6), new Vector3(11, 1, 25));
             // Straight down over the arena, 36 blocks from the screen's bottom to its top: on the 1080×1920 screen the point
             // (433, 747) is over x 6, z 12 and (647, 1173) over x 10, z 20.
             Camera camera = new GameObject("Camera").AddComponent<Camera>();
@@ -185,14 +166,17 @@ namespace Player
             addTest(unit);
             EngineHost.RegisterResource("Animation Test Unit", unit);
 
+            OneSideDuel(new Vector3(4, 1, 4), new Vector3(8, 1, 10)).aiPrefab = unit;
+        }
+
+        // One side's match over the mock connection with a rifleman of each team (no heroes: no remote player's input to wait
+        // for); returns the spawner.
+        static CharacterSpawner OneSideDuel(Vector3 local, Vector3 remote)
+        {
             TypicalClientGameInitializer client = ScriptableObject.CreateInstance<TypicalClientGameInitializer>();
             client.managerPrefab = MockConnectionManager();
             SpawnUnitsInitializer spawn = ScriptableObject.CreateInstance<SpawnUnitsInitializer>();
-            spawn.spawnData = new[]
-            {
-                new CharacterSpawnData(new Vector3(4, 1, 4), 0, 1, Team.Local),
-                new CharacterSpawnData(new Vector3(8, 1, 10), 0, 1, Team.Remote),
-            };
+            spawn.spawnData = new[] { new CharacterSpawnData(local, 0, 1, Team.Local), new CharacterSpawnData(remote, 0, 1, Team.Remote) };
             spawn.setRemotePlayerInputAsDefault = true;
             SimulatedMatchFlow flow = ScriptableObject.CreateInstance<SimulatedMatchFlow>();
             flow.suppressNetworking = true;
@@ -205,8 +189,8 @@ namespace Player
                 flow, 0f);
             Object.DestroyImmediate(simulation.GetComponent<UnityTest.TestComponent>());
             CharacterSpawner spawner = GameSetup.Spawner(new GameObject("Spawner"), GameSetup.Hud(new GameObject("GameplayHud")));
-            spawner.aiPrefab = unit;
             simulation.gameObject.AddComponent<FakeGameplayScreenGroup>().characterSpawner = spawner;
+            return spawner;
         }
 
         static SimulatedNetworkShouldBeInSyncOrNot Check(bool inSync)
