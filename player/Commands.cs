@@ -96,9 +96,16 @@ namespace Player
                 Console.WriteLine("Nothing active named " + name + ": pressing the IMGUI button \"" + name + "\"");
                 return;
             }
+            bool taken;
             EngineHost.dispatchingInput = true;
-            bool taken = EventSystem.SimulateClick(target);
-            EngineHost.dispatchingInput = false;
+            try
+            {
+                taken = EventSystem.SimulateClick(target);
+            }
+            finally
+            {
+                EngineHost.dispatchingInput = false;
+            }
             if (!taken)
             {
                 Console.WriteLine("Nothing took the click on " + name + " (not hit, or no enabled handler)");

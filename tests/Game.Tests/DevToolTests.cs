@@ -6,9 +6,22 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 11, part 7: the developer tools in their debug scenes, played as a developer would.
-public class DevToolTests
+// Issue 11, part 7: the developer tools in their debug scenes, played as a developer would. The chest test puts its own
+// card database in the service locator: each test starts and leaves with a fresh one.
+public class DevToolTests : System.IDisposable
 {
+    static void Play(string scene)
+    {
+        ServiceLocator.ResetAllServiceLocatorReferences();
+        StartTests.Play(scene);
+        EngineHost.RunFrames(2);
+    }
+
+    public void Dispose()
+    {
+        ServiceLocator.ResetAllServiceLocatorReferences();
+    }
+
     static int Sum(string text, string label)
     {
         return Regex.Matches(text, label + @":(\d+)").Cast<Match>().Sum(m => int.Parse(m.Groups[1].Value));
@@ -22,8 +35,7 @@ public class DevToolTests
     [Fact]
     public void ChestTestTotalsTheGoldAndMedalsOfTheChestsItOpens()
     {
-        StartTests.Play("Chest Test");
-        EngineHost.RunFrames(2);
+        Play("Chest Test");
         foreach (string command in new[] { "type Tests 6", "type Arena 1", "set Rarity 3", "click \"Start Test\"" })
             Commands.Run(command);
         string results = Results();
@@ -35,8 +47,7 @@ public class DevToolTests
     [Fact]
     public void RewardsTestAddsTheArenasCardsToEarnEachRun()
     {
-        StartTests.Play("Rewards Test");
-        EngineHost.RunFrames(2);
+        Play("Rewards Test");
         foreach (string command in new[] { "type Tests 4", "type Arena 1", "click \"Start Test\"" })
             Commands.Run(command);
         int cardsToEarn = Resources.Load<CardRewardsData>("CardRewardsData").rewardsPerArena[0].cardsToEarn;
@@ -48,8 +59,7 @@ public class DevToolTests
     [Fact]
     public void JumpToGameOverLoadsTheGameThenItsWinScreen()
     {
-        StartTests.Play("Jump To Game Over");
-        EngineHost.RunFrames(2);
+        Play("Jump To Game Over");
         Commands.Run("click JumpToGameOver");
         EngineHost.RunSeconds(1f);
         Assert.Equal("Game", SceneManager.GetActiveScene().name);

@@ -234,6 +234,7 @@ namespace UnityEngine
             fixedTimeD = 0;
             frame = 0;
             quitRequested = false;
+            dispatchingInput = false;
             Object.nextId = 0;
             Input.Reset();
         }
