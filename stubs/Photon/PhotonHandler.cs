@@ -14,4 +14,10 @@ public class PhotonHandler : MonoBehaviour
         }
         PhotonNetwork.Service(tick);
     }
+
+    // The host's engine reset (a new run): the client and its server go with it.
+    void OnDestroy()
+    {
+        PhotonNetwork.Reset();
+    }
 }

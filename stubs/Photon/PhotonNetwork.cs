@@ -25,7 +25,7 @@ public static class PhotonNetwork
     static PhotonHandler handler;
 
     /// <summary>
-    /// Host side: a fresh server and a disconnected client (each test starts from it).
+    /// A fresh server and a disconnected client (when the handler goes, at the host's engine reset).
     /// </summary>
     public static void Reset()
     {

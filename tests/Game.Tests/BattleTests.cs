@@ -14,7 +14,6 @@ public class BattleTests
 
     static void Play(string scene)
     {
-        PhotonNetwork.Reset();
         ServiceLocator.ResetAllServiceLocatorReferences();
         StartTests.Play(scene);
         additive = null;
