@@ -53,12 +53,43 @@ public class MatchEndTests : System.IDisposable
         return Commands.Find(name).GetComponent<Text>().text;
     }
 
-    [Fact]
-    public void WinPaysTheWinTablesPutsAChestInAFreeSlotCountsTheQuestAndContinuesToTheMenu()
+    static void RunUntil(System.Func<bool> done, float seconds)
     {
-        QuestManager quest = Play("Win", 1);
+        float end = Time.time + seconds;
+        while (!done() && Time.time < end)
+        {
+            EngineHost.Frame();
+        }
+        Assert.True(done(), "still waiting at t=" + Time.time);
+    }
+
+    [Fact]
+    public void AWonBattlePaysTheWinTablesPutsAChestInAFreeSlotCountsTheQuestAndContinuesToTheMenu()
+    {
+        System.IO.File.Delete("GameSparks.json");
+        PhotonNetwork.Reset();
+        ServiceLocator.ResetAllServiceLocatorReferences();
+        ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
+        StartTests.Play("MainMenu");
+        ServiceLocator.SaveSystem.SetTutorialAsCompleted();
+        for (int i = 0; i < 4; i++)
+        {
+            ServiceLocator.chestManager.SetChestSlotData(i, -1, -1, false);
+        }
+        EngineHost.RunSeconds(2f);
+        SessionManager.OnSessionValidated(true);
+        QuestManager quest = ServiceLocator.questManager;
+        Commands.Run("click BTN_GoToBattle");
+        RunUntil(() => ServiceLocator.clientGame != null && ServiceLocator.clientGame.matchState == MatchState.S02_WaitingForLocalPlayerToPlaceUnits, GameSetup.timeToConnectToBot + 5f);
+        Commands.Run("click \"Start Battle\"");
+        RunUntil(() => ServiceLocator.simulation.hasGameStarted, 2f);
+        EngineHost.RunSeconds(1f);
+        Object.FindObjectOfType<BotPlayer>().agent.TakeDamage(100000);
+        RunUntil(() => Commands.Find("WinManager") != null, 2f);
+        new DeviceAuthenticationRequest().Send(null);
         long coins = Backend("coin");
         EngineHost.RunSeconds(4f);
+
         Assert.Equal(20, ServiceLocator.SaveSystem.GetCoins());
         Assert.Equal(10, ServiceLocator.SaveSystem.GetEtherBlocks());
         Assert.Equal(coins, Backend("coin") - 20);
@@ -72,6 +103,7 @@ public class MatchEndTests : System.IDisposable
         Commands.Run("click ContinueButton");
         EngineHost.RunFrames(2);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, SceneManager.sceneCount);
     }
 
     [Fact]
