@@ -7,7 +7,7 @@ namespace Player
     // tutorial manager, tutorial gameplay on), the tutorial updater (TutorialControlExtendedUpdater: overlay prefabs, the
     // hero's spot, the enemy waves) replaces the match flow, TutorialGameplayScreenGroup on the controller replaces
     // GameplayScreenGroup, and TutorialPlaceUnitsSystemUIManager replaces the normal placement. "TutorialWin" is the win
-    // screen ("Win" with the tutorial's reward model); its Continue completes the step that shows it.
+    // screen ("Win" with the tutorial's reward model).
     public static class TutorialGameSetup
     {
         // The steps file, read for the first step of each tutorial scene (a scene opened directly starts there).
@@ -43,6 +43,8 @@ namespace Player
             GameplayScreenGroup normal = Object.FindObjectOfType<GameplayScreenGroup>();
             TutorialGameplayScreenGroup group = simulation.AddComponent<TutorialGameplayScreenGroup>();
             group.characterSpawner = normal.characterSpawner;
+            // A tutorial match has no second device whose side to mirror.
+            group.characterSpawner.InvertByDevice = false;
             group.gameplayHud = normal.gameplayHud;
             normal.placeUnitSystem.SetActive(false);
             Object.DestroyImmediate(normal);
@@ -62,7 +64,7 @@ namespace Player
         static TutorialControlExtendedUpdater Flow(int scene)
         {
             TutorialControlExtendedUpdater flow = ScriptableObject.CreateInstance<TutorialControlExtendedUpdater>();
-            flow.playerStartingPosition = new Vector3(4.5f, 12f, 6.5f);
+            flow.playerStartingPosition = new Vector3(8.5f, 1f, 6.5f);
             flow.playerStartingOrientation = 0f;
             flow.playerAIsStartingPosition = new Vector3[0];
             flow.mustSpawnPlayerAIs = false;
@@ -102,7 +104,8 @@ namespace Player
             return flow;
         }
 
-        // Training units of the tutorial deck (by index) in a file straight ahead of the hero's starting spot, facing him.
+        // Training units of the tutorial deck (by index) in a file straight ahead of the hero's starting spot (open ground of
+        // "Battle Arena" up to its wall at z 15), facing him.
         static CharacterSpawnData[] Enemies(params int[] cards)
         {
             CharacterSpawnData[] enemies = new CharacterSpawnData[cards.Length];
@@ -111,7 +114,7 @@ namespace Player
                 enemies[i].cardIndex = cards[i];
                 enemies[i].cardLevel = 1;
                 enemies[i].team = Team.Remote;
-                enemies[i].position = new Vector3(4.5f, 12f, 14.5f + 3f * i);
+                enemies[i].position = new Vector3(8.5f, 1f, 9.5f + 2f * i);
                 enemies[i].orientation = 180f;
             }
             return enemies;
@@ -201,6 +204,10 @@ namespace Player
             GameObject start = Child(placement, "Start Battle");
             start.AddComponent<Image>();
             start.AddComponent<Button>().onClick.AddListener(ui.OnStartBattlePressed);
+            TutorialUIElement gate = start.AddComponent<TutorialUIElement>();
+            gate.elementID = "StartBattle";
+            gate.typeOfUI = TypeOfUIElement.Button;
+            gate.targetsGO = new GameObject[0];
             ui.startBattleButton = start;
             ui.charactersToInstantiate = new GameObject[0];
             return ui;
@@ -220,7 +227,7 @@ namespace Player
 
         // "Win" with the tutorial's reward model (HudMatchEndWinTutorialInspector) and its display-only output
         // (HudMatchEndTutorialWinOutput: nothing is saved, so the player stays at level 1 through the tutorial), without
-        // the ad button; Continue completes SHOW_WIN or SHOW_RESULTS_SCREEN, whichever step shows it.
+        // the ad button.
         static void BuildWin()
         {
             MatchEndSetup.BuildWin();
@@ -228,6 +235,7 @@ namespace Player
             HudMatchEndWinInspector normal = root.GetComponent<HudMatchEndWinInspector>();
             HudMatchEndWinTutorialInspector model = root.AddComponent<HudMatchEndWinTutorialInspector>();
             model.loadingCanvas = normal.loadingCanvas;
+            model._endMatchImages = new EndMatchImage[0];
             Object.DestroyImmediate(normal);
 
             HudMatchEndWinOutputV2 normalOutput = root.GetComponentInChildren<HudMatchEndWinOutputV2>();
@@ -253,8 +261,6 @@ namespace Player
             WinManager manager = root.GetComponent<WinManager>();
             manager.mainComponentToAssign = model;
             manager.objectsToAssignModel = new HudMatchEndComponent[] { output, continueButton };
-            continueButton.gameObject.AddComponent<TutorialAdvanceTo>().actionToAdvance = TutorialActions.SHOW_WIN;
-            continueButton.gameObject.AddComponent<TutorialAdvanceTo>().actionToAdvance = TutorialActions.SHOW_RESULTS_SCREEN;
         }
 
         static GameObject Child(GameObject parent, string name)

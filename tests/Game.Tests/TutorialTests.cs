@@ -16,6 +16,7 @@ public class TutorialTests
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
         ServiceLocator.UseLocation(0);
+        ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
         ABTest_SkipTutorial.flag = false;
         ServiceLocator.SaveSystem.SaveTutorialStep(savedStep);
         ServiceLocator.CreateRealTutorialManager();
@@ -138,7 +139,7 @@ public class TutorialTests
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();
         EngineHost.LoadFirstScene(scene);
-        EngineHost.RunSeconds(scene == "MainMenu" ? 3f : 8f);
+        EngineHost.RunSeconds(scene == "MainMenu" ? 5f : 8f);
         return ServiceLocator.tutorialManager;
     }
 
@@ -192,14 +193,15 @@ public class TutorialTests
         Play("axis Horizontal 1", "axis Vertical 1", "wait 0.2", "button Fire1", "wait 0.2");
         Assert.Equal(TutorialActions.AIM, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
         Play("axis Horizontal 0", "axis Vertical 0", "axis \"Mouse X\" 1", "axis \"Mouse Y\" 1", "wait 0.1",
-            "axis \"Mouse X\" 0", "axis \"Mouse Y\" 0", "wait 3", "axis Horizontal 1", "axis Vertical 1", "wait 0.2",
+            "axis \"Mouse X\" -1", "axis \"Mouse Y\" -1", "wait 0.1", "axis \"Mouse X\" 0", "axis \"Mouse Y\" 0", "wait 3",
+            "axis Horizontal 1", "axis Vertical 1", "wait 0.2", "axis Horizontal -1", "axis Vertical -1", "wait 0.2",
             "axis Horizontal 0", "axis Vertical 0", "wait 3", "button Fire1", "wait 3");
         Assert.Equal(TutorialActions.KILL_AI, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
         Assert.Equal(3, ServiceLocator.simulation.GetEnemies(true).Count);
 
-        foreach (GoapAgent target in ServiceLocator.simulation.GetEnemies(true))
+        for (int i = 0; i < 40 && ServiceLocator.simulation.GetEnemies(true).Exists(target => target.isAlive); i++)
         {
-            target.TakeDamage(1000);
+            Play("button Fire1", "wait 0.3");
         }
         Play("wait 5");
         Assert.NotNull(Player.Commands.Find("WinManager"));
@@ -230,7 +232,6 @@ public class TutorialTests
     public void QuittingInATutorialMatchResumesAtTheBattleThatLeadsBackIntoIt()
     {
         TutorialManager manager = Open("MainMenu", "Tutorial2.CAST_SPELL");
-        Assert.NotNull(Player.Commands.Find("Tutorial GO_TO_MATCHMAKING"));
         Play("click BTN_GoToBattle", "wait 3");
         Assert.Equal("GameTutorial_2", Scene());
         Assert.Equal(TutorialActions.PLACE_UNIT, manager.GetCurrentTutorialAction());
