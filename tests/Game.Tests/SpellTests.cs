@@ -117,6 +117,7 @@ public class SpellTests
         Assert.True(local.playerBody.transformReferences.tracker.activeSelf);
         Run(sim, 18);
         Assert.False(local.playerBody.transformReferences.tracker.activeSelf);
+        local.mapWalker.TeleportTo(new Vector3(0.5f, 1f, 0.5f));   // a corner, outside the inner part spawn points come from
         Vector3 before = local.position;
         Cast(sim, SpellType.Teleport, 20);
         Assert.NotEqual(before, local.position);
