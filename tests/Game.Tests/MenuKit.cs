@@ -26,7 +26,7 @@ static class MenuKit
         PlayerPrefs.DeleteAll();
         File.Delete("GameSparks.json");
         LocalBackend.Reset();
-        typeof(ServiceLocator).GetField("m_dataSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ServiceLocatorData[2]);
+        ForgetServices();
         ServiceLocator.UseLocation(0);
         ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
         ServiceLocator.SaveSystem.SetTutorialAsCompleted();
@@ -49,6 +49,18 @@ static class MenuKit
         ServiceLocator.SaveSystem.SaveMedals(medals);
         MainMenuV2.UpdateUI();
         EngineHost.RunFrames(2);
+    }
+
+    // Forgets the services (the test deck's card database among them) and gives the console back, for the next test.
+    public static void End()
+    {
+        ForgetServices();
+        System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
+    }
+
+    static void ForgetServices()
+    {
+        typeof(ServiceLocator).GetField("m_dataSet", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new ServiceLocatorData[2]);
     }
 
     public static void Click(string name)

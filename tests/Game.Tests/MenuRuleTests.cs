@@ -3,8 +3,13 @@ using UnityEngine;
 using Xunit;
 
 // Issue 9: the rules the menu's jobs rest on.
-public class MenuRuleTests
+public class MenuRuleTests : System.IDisposable
 {
+    public void Dispose()
+    {
+        MenuKit.End();
+    }
+
     [Fact]
     public void ASwapMustLeaveTheDeckWithExactlyTheHerosUnitsAndSpells()
     {

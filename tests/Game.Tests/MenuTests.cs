@@ -3,8 +3,13 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 9: the main menu's jobs, through the "MainMenu" scene as the player opens it.
-public class MenuTests
+public class MenuTests : System.IDisposable
 {
+    public void Dispose()
+    {
+        MenuKit.End();
+    }
+
     [Fact]
     public void Job1_MenuShowsThePlayerAndMovesBetweenItsPages()
     {
