@@ -46,6 +46,8 @@ public class BattleTests
     static void PlayMatch()
     {
         PlayUntilPlacement();
+        // The bot's name reseeded Random from the clock (NameDefiner); a fixed draw of the placements and the bot's units.
+        Random.InitState(2);
         Commands.Run("click \"Start Battle\"");
         RunUntil(() => ServiceLocator.simulation.hasGameStarted, 2f);
     }

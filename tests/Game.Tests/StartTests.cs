@@ -9,10 +9,20 @@ public class StartTests
 {
     internal static void Play(string scene)
     {
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
+        NewInstall();
         Scenes.RegisterAll();
         EngineHost.LoadFirstScene(scene);
+    }
+
+    // A first start on a new device, whatever an earlier test left: no prefs, no backend player, no login or cached save data.
+    internal static void NewInstall()
+    {
+        EngineHost.Reset();
+        PlayerPrefs.DeleteAll();
+        System.IO.File.Delete("GameSparks.json");
+        GameSparks.Core.LocalBackend.Reset();
+        GameSparksDeviceLogin.alreadyLoggedIn = false;
+        ServiceLocator.SaveSystem = null;
     }
 
     static string ActiveScene()

@@ -139,8 +139,7 @@ public class TutorialTests
     static TutorialManager MenuAt(string stepName)
     {
         int step = NewPlayer().GetTutorialStepIndex(stepName);
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
+        StartTests.NewInstall();
         ServiceLocator.ResetAllServiceLocatorReferences();
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();

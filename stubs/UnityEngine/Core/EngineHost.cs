@@ -223,6 +223,7 @@ namespace UnityEngine
             quitRequested = false;
             Object.nextId = 0;
             Input.Reset();
+            Random.InitState(0);
         }
 
         // ---- lifecycle ----
