@@ -223,7 +223,7 @@ namespace UnityEngine
             quitRequested = false;
             Object.nextId = 0;
             Input.Reset();
-            Random.InitState(0);
+            Random.InitState(0);   // a reset draws the same numbers whatever ran before it
         }
 
         // ---- lifecycle ----
