@@ -129,12 +129,8 @@ public class TutorialTests
     static TutorialManager Open(string scene, string stepName = null)
     {
         int step = NewPlayer().GetTutorialStepIndex(stepName ?? "Menu1.GO_TO_MATCHMAKING");
-        System.IO.File.Delete("GameSparks.json");
-        GameSparks.Core.LocalBackend.Reset();
-        GameSparksDeviceLogin.alreadyLoggedIn = false;
         PhotonNetwork.Reset();
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
+        StartTests.NewInstall();
         ServiceLocator.ResetAllServiceLocatorReferences();
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();

@@ -237,6 +237,7 @@ namespace UnityEngine
             dispatchingInput = false;
             Object.nextId = 0;
             Input.Reset();
+            Random.InitState(0);   // a reset draws the same numbers whatever ran before it
         }
 
         // ---- lifecycle ----
