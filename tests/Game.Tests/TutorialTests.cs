@@ -3,19 +3,26 @@ using UnityEngine.UI;
 using Xunit;
 
 // The tutorial's steps (Resources "TutorialSteps") and what they allow, its save and resume, and the skip.
-public class TutorialTests
+public class TutorialTests : System.IDisposable
 {
-    static TutorialManager NewPlayer(int savedStep = 0)
+    // The listeners of a test's scenes stay on the static events when the engine is reset without unloading them.
+    public void Dispose()
     {
-        // Listeners of an earlier test's scene stay on the static events when the engine is reset without unloading it.
         foreach (string name in new[] { "OnTutorialChanged", "OnTutorialFinished" })
         {
             typeof(TutorialManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
+        ABTest_SkipTutorial.flag = false;
+    }
+
+    static TutorialManager NewPlayer(int savedStep = 0)
+    {
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
         ServiceLocator.UseLocation(0);
+        // A save system kept from an earlier test holds its currencies (a level past 1 ends the tutorial).
+        ServiceLocator.SaveSystem = null;
         ABTest_SkipTutorial.flag = false;
         ServiceLocator.SaveSystem.SaveTutorialStep(savedStep);
         ServiceLocator.CreateRealTutorialManager();
@@ -135,6 +142,7 @@ public class TutorialTests
         EngineHost.Reset();
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
+        ServiceLocator.SaveSystem = null;
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();
         EngineHost.LoadFirstScene(scene);
@@ -223,7 +231,6 @@ public class TutorialTests
         finally
         {
             System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
-            ABTest_SkipTutorial.flag = false;
         }
     }
 
