@@ -21,8 +21,7 @@ public class TutorialTests : System.IDisposable
         PlayerPrefs.DeleteAll();
         ServiceLocator.ResetAllServiceLocatorReferences();
         ServiceLocator.UseLocation(0);
-        // A save system kept from an earlier test holds its currencies (a level past 1 ends the tutorial).
-        ServiceLocator.SaveSystem = null;
+        ServiceLocator.SaveSystem = new PlayerPrefsGameSparksSaveData();
         ABTest_SkipTutorial.flag = false;
         ServiceLocator.SaveSystem.SaveTutorialStep(savedStep);
         ServiceLocator.CreateRealTutorialManager();
@@ -135,14 +134,9 @@ public class TutorialTests : System.IDisposable
     static TutorialManager Open(string scene, string stepName = null)
     {
         int step = NewPlayer().GetTutorialStepIndex(stepName ?? "Menu1.GO_TO_MATCHMAKING");
-        System.IO.File.Delete("GameSparks.json");
-        GameSparks.Core.LocalBackend.Reset();
-        GameSparksDeviceLogin.alreadyLoggedIn = false;
         PhotonNetwork.Reset();
-        EngineHost.Reset();
-        PlayerPrefs.DeleteAll();
+        StartTests.NewInstall();
         ServiceLocator.ResetAllServiceLocatorReferences();
-        ServiceLocator.SaveSystem = null;
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();
         EngineHost.LoadFirstScene(scene);

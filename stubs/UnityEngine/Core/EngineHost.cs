@@ -234,8 +234,10 @@ namespace UnityEngine
             fixedTimeD = 0;
             frame = 0;
             quitRequested = false;
+            dispatchingInput = false;
             Object.nextId = 0;
             Input.Reset();
+            Random.InitState(0);   // a reset draws the same numbers whatever ran before it
         }
 
         // ---- lifecycle ----
