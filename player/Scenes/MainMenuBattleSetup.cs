@@ -21,15 +21,15 @@ namespace Player
             panel.animHideTrigger = "Hide";
             SetPrivate(panel, "anim", anim);
 
-            panel.content = Child(panelObject, "Content");
+            panel.content = GameSetup.Child(panelObject, "Content");
             panel.content.SetActive(false);
-            panel.mainText = Child(panel.content, "Status").AddComponent<TextMeshProUGUI>();
-            GameObject cancel = Child(panel.content, "Cancel");
+            panel.mainText = GameSetup.Child(panel.content, "Status").AddComponent<TextMeshProUGUI>();
+            GameObject cancel = GameSetup.Child(panel.content, "Cancel");
             cancel.AddComponent<Image>();
             panel.cancelButton = cancel.AddComponent<Button>();
             panel.cancelButton.onClick.AddListener(panel.CancelMatchMaking);
             cancel.SetActive(false);
-            GameObject particles = Child(panel.content, "Particles");
+            GameObject particles = GameSetup.Child(panel.content, "Particles");
             particles.SetActive(false);
             SetPrivate(panel, "particleToEnable", new[] { particles });
             SetPrivate(panel, "particleTimer", new[] { 0.2f });
@@ -37,20 +37,13 @@ namespace Player
             GameObject button = new GameObject("BTN_GoToBattle");
             button.AddComponent<Image>();
             button.AddComponent<GoToBattleButton>().lookingForMatchObject = panel;
-            Child(button, "Text").AddComponent<Text>().text = "Battle";
+            GameSetup.Child(button, "Text").AddComponent<Text>().text = "Battle";
         }
 
         // Inspector-only fields ([SerializeField] private), as the scene sets them.
         static void SetPrivate(object target, string field, object value)
         {
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
         }
     }
 }

@@ -29,22 +29,22 @@ namespace Player
 
             GameObject canvas = new GameObject("Main Menu Canvas");
             TopBar(canvas, hud);
-            GameObject pages = Child(canvas, "Horizontal Scroll Snap");
+            GameObject pages = MainMenuSetup.Child(canvas, "Horizontal Scroll Snap");
             pages.AddComponent<HorizontalScrollSnap>();
             hud.screens = new GameObject[pageNames.Length];
             hud.screensButtons = new Image[pageNames.Length];
             hud.pagesArrows = new GameObject[pageNames.Length];
-            GameObject pageButtons = Child(canvas, "Pages");
+            GameObject pageButtons = MainMenuSetup.Child(canvas, "Pages");
             for (int i = 0; i < pageNames.Length; i++)
             {
-                hud.screens[i] = Child(pages, pageNames[i]);
+                hud.screens[i] = MainMenuSetup.Child(pages, pageNames[i]);
                 GoToSpecificScreen go = Button(pageButtons, pageNames[i] + " Page", pageNames[i]).gameObject.AddComponent<GoToSpecificScreen>();
                 go.thisScreen = (MainMenuScreens)i;
                 go.screenManageR = hud;
                 go.GetComponent<Button>().onClick.AddListener(go.GoToScreen);
                 hud.screensButtons[i] = go.GetComponent<Image>();
-                hud.pagesArrows[i] = Child(pageButtons, pageNames[i] + " Arrow");
-                Child(hud.pagesArrows[i], "Arrow").AddComponent<Image>();
+                hud.pagesArrows[i] = MainMenuSetup.Child(pageButtons, pageNames[i] + " Arrow");
+                MainMenuSetup.Child(hud.pagesArrows[i], "Arrow").AddComponent<Image>();
             }
             hud.currentActivePage = MainMenuScreens.GoToBattle;
 
@@ -86,15 +86,15 @@ namespace Player
 
         static void TopBar(GameObject canvas, HudMainMenuOutputV2 hud)
         {
-            GameObject bar = Child(canvas, "Top Bar");
+            GameObject bar = MainMenuSetup.Child(canvas, "Top Bar");
             hud.playerName = Label(bar, "Player Name", "");
             hud.playerLevel = Label(bar, "Player Level", "");
             hud.coins = Label(bar, "Coins", "");
             hud.ether = Label(bar, "Ether", "");
             hud.medals = Label(bar, "Medals", "");
-            hud.islandMain = Child(bar, "Island").AddComponent<Image>();
+            hud.islandMain = MainMenuSetup.Child(bar, "Island").AddComponent<Image>();
             hud.islands = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-            hud.currenciesPrefab = Child(bar, "Currency Rewards").AddComponent<AddingCurrencyAnimationReferences>();
+            hud.currenciesPrefab = MainMenuSetup.Child(bar, "Currency Rewards").AddComponent<AddingCurrencyAnimationReferences>();
             hud.currenciesPrefab.coinCurrencyAnimation = Animated(hud.currenciesPrefab.gameObject, "Coins Reward");
             hud.currenciesPrefab.etherCurrencyAnimation = Animated(hud.currenciesPrefab.gameObject, "Ether Reward");
             hud.currenciesPrefab.medalCurrencyAnimation = Animated(hud.currenciesPrefab.gameObject, "Medals Reward");
@@ -110,11 +110,11 @@ namespace Player
             hud.shopCards = new UnitShopCardReferencesV2[4];
             for (int i = 0; i < 4; i++)
             {
-                UnitShopCardReferencesV2 card = Child(page, "Shop Card " + (i + 1)).AddComponent<UnitShopCardReferencesV2>();
+                UnitShopCardReferencesV2 card = MainMenuSetup.Child(page, "Shop Card " + (i + 1)).AddComponent<UnitShopCardReferencesV2>();
                 card.nameText = Label(card.gameObject, "Name", "");
                 card.cardsText = Label(card.gameObject, "Cards", "");
                 card.coinText = Label(card.gameObject, "Price", "");
-                card.soldOutOverlay = Child(card.gameObject, "Sold Out");
+                card.soldOutOverlay = MainMenuSetup.Child(card.gameObject, "Sold Out");
                 Label(card.soldOutOverlay, "Text", "Sold out");
                 card.button = Button(card.gameObject, "Buy Card " + (i + 1), "Buy").gameObject.AddComponent<HudShopButtonV2>();
                 card.button.index = i;
@@ -155,14 +155,14 @@ namespace Player
                 buy.GetComponent<Button>().onClick.AddListener(buy.OnBuyChestWithMedalsPressed);
             }
             // The medal packs show their sizes only: nothing in the game sells them.
-            PurchaseManager packs = Child(page, "Medal Packs").AddComponent<PurchaseManager>();
+            PurchaseManager packs = MainMenuSetup.Child(page, "Medal Packs").AddComponent<PurchaseManager>();
             packs.medalsForPack1 = 100;
             packs.medalsForPack2 = 550;
             packs.medalsForPack3 = 1200;
             packs.medalsForPack4 = 2500;
             for (int i = 1; i <= 4; i++)
             {
-                ShopCardReferences pack = Child(packs.gameObject, "Medal Pack " + i).AddComponent<ShopCardReferences>();
+                ShopCardReferences pack = MainMenuSetup.Child(packs.gameObject, "Medal Pack " + i).AddComponent<ShopCardReferences>();
                 pack.medalsPack = i;
                 pack.cardTitleText = Label(pack.gameObject, "Title", "");
             }
@@ -180,14 +180,14 @@ namespace Player
         {
             GameObject root = new GameObject("Buy Coins Feedback");
             BuyCoinsReferences refs = root.AddComponent<BuyCoinsReferences>();
-            refs.AnimationsContainer = Child(root, "Animations");
+            refs.AnimationsContainer = MainMenuSetup.Child(root, "Animations");
             refs.congratulationText = Label(refs.AnimationsContainer, "Congratulation", "");
             refs.coinsTiersGameobjects = new GameObject[tiers];
             refs.medalsTiersGameobjects = new GameObject[tiers];
             for (int i = 0; i < tiers; i++)
             {
-                refs.coinsTiersGameobjects[i] = Child(refs.AnimationsContainer, "Coins Tier " + (i + 1));
-                refs.medalsTiersGameobjects[i] = Child(refs.AnimationsContainer, "Medals Tier " + (i + 1));
+                refs.coinsTiersGameobjects[i] = MainMenuSetup.Child(refs.AnimationsContainer, "Coins Tier " + (i + 1));
+                refs.medalsTiersGameobjects[i] = MainMenuSetup.Child(refs.AnimationsContainer, "Medals Tier " + (i + 1));
             }
             refs.coinsToCurrencyAnimationObject = Animated(root, "Coins To Currency");
             refs.medalsToCurrencyAnimationObject = Animated(root, "Medals To Currency");
@@ -198,7 +198,7 @@ namespace Player
         // upgrade, the select-mode title and the hero-limit error.
         static void Inventory(GameObject page, HudMainMenuOutputV2 hud)
         {
-            GameObject belt = Child(page, "Deck");
+            GameObject belt = MainMenuSetup.Child(page, "Deck");
             hud.deckAis = new MainBeltAisReferences[8];
             for (int i = 0; i < hud.deckAis.Length; i++)
             {
@@ -212,7 +212,7 @@ namespace Player
                 refs.amountOfCards = Label(slot, "Cards", "");
                 hud.deckAis[i] = refs;
             }
-            hud.availableAIs_group = Child(page, "Inventory Grid");
+            hud.availableAIs_group = MainMenuSetup.Child(page, "Inventory Grid");
             hud.availableAIs_CardPrefab = Prefab("MainMenu/AvailableUICard", () =>
             {
                 GameObject card = CardView(null, "Available UI Card");
@@ -221,7 +221,7 @@ namespace Player
                 return card;
             });
 
-            InventoryPopUp popUp = Child(page, "Card PopUp").AddComponent<InventoryPopUp>();
+            InventoryPopUp popUp = MainMenuSetup.Child(page, "Card PopUp").AddComponent<InventoryPopUp>();
             popUp.card = CardView(popUp.gameObject, "Card").GetComponent<AvailableUICardReferences>();
             popUp.nameText = Label(popUp.gameObject, "Name", "");
             popUp.typeText = Label(popUp.gameObject, "Type", "");
@@ -229,9 +229,9 @@ namespace Player
             popUp.rangedText = Label(popUp.gameObject, "Range", "");
             popUp.statsText = Label(popUp.gameObject, "Stats", "");
             popUp.statsTextValues = Label(popUp.gameObject, "Stat Values", "");
-            popUp.infoPopUp = Child(popUp.gameObject, "Card Story").AddComponent<InfoPopUp>();
+            popUp.infoPopUp = MainMenuSetup.Child(popUp.gameObject, "Card Story").AddComponent<InfoPopUp>();
             popUp.infoPopUp.descriptionText = Label(popUp.infoPopUp.gameObject, "Description", "");
-            popUp.lockedOverlay = Child(popUp.gameObject, "Locked");
+            popUp.lockedOverlay = MainMenuSetup.Child(popUp.gameObject, "Locked");
             popUp.lockText = Label(popUp.lockedOverlay, "Lock Text", "");
             popUp.useButton = Button(popUp.gameObject, "Use", "Use").gameObject.AddComponent<HudInventoryUseButtonV2>();
             popUp.useButton.hud = hud;
@@ -247,12 +247,12 @@ namespace Player
             hud.aiUpgradeBTN = popUp.upgradeButton;
 
             // The older info panel, still refreshed by an upgrade.
-            hud.infoPanel = Child(page, "Info Panel");
+            hud.infoPanel = MainMenuSetup.Child(page, "Info Panel");
             hud.upgradeBTN = Button(hud.infoPanel, "Info Upgrade", "Upgrade").gameObject.AddComponent<UpgradeButtonV2>();
             hud.upgradeBTN.hudOutput = hud;
             hud.infoPanel.SetActive(false);
 
-            hud.selectModeTitle = Child(page, "Select Mode");
+            hud.selectModeTitle = MainMenuSetup.Child(page, "Select Mode");
             Label(hud.selectModeTitle, "Text", "Choose the card to replace");
             hud.selectModeName = Label(hud.selectModeTitle, "Name", "");
             hud.selectModeTitle.SetActive(false);
@@ -262,13 +262,13 @@ namespace Player
         // A card's view (AvailableUICardReferences): picture, level, copies, lock, new and upgrade marks.
         static GameObject CardView(GameObject parent, string name)
         {
-            GameObject card = parent == null ? new GameObject(name) : Child(parent, name);
+            GameObject card = parent == null ? new GameObject(name) : MainMenuSetup.Child(parent, name);
             AvailableUICardReferences refs = card.AddComponent<AvailableUICardReferences>();
             refs.levelText = Label(card, "Level", "");
             refs.amountOfCards = Label(card, "Cards", "");
             refs.unlockLevel = Label(card, "Unlock Level", "");
-            refs.newIcon = Child(card, "New");
-            refs.upgradeArrow = Child(card, "Upgradeable");
+            refs.newIcon = MainMenuSetup.Child(card, "New");
+            refs.upgradeArrow = MainMenuSetup.Child(card, "Upgradeable");
             return card;
         }
 
@@ -276,13 +276,13 @@ namespace Player
         static void Chests(GameObject page)
         {
             GameObject noMedals = Popup(page, "Not Enough Medals For Chest", "You don't have enough medals");
-            ChestPopUp popUp = Child(page, "Chest PopUp").AddComponent<ChestPopUp>();
+            ChestPopUp popUp = MainMenuSetup.Child(page, "Chest PopUp").AddComponent<ChestPopUp>();
             popUp.chestType = Text(popUp.gameObject, "Chest Name");
             popUp.goldAmount = Text(popUp.gameObject, "Gold");
             popUp.cardsAmount = Text(popUp.gameObject, "Cards");
-            popUp.remainingHours = Child(popUp.gameObject, "Unlock Time");
+            popUp.remainingHours = MainMenuSetup.Child(popUp.gameObject, "Unlock Time");
             popUp.timer = Text(popUp.remainingHours, "Time");
-            popUp.otherChest = Child(popUp.gameObject, "Other Chest Unlocking");
+            popUp.otherChest = MainMenuSetup.Child(popUp.gameObject, "Other Chest Unlocking");
             Button open = Button(popUp.gameObject, "Open Chest", "");
             popUp.startUnlocking = Label(open.gameObject, "Start Unlocking", "Start unlocking").gameObject;
             popUp.unlockNow = Label(open.gameObject, "Open Now", "Open now for").gameObject;
@@ -302,9 +302,9 @@ namespace Player
                 slot.chests = new ChestRelatedGameObjects[0];
                 slot.emptySlot = Label(slot.gameObject, "Empty", "Empty slot").gameObject;
                 slot.chestLevel = Text(slot.gameObject, "Chest Level");
-                GameObject start = Child(slot.gameObject, "Tap To Unlock");
+                GameObject start = MainMenuSetup.Child(slot.gameObject, "Tap To Unlock");
                 slot.startTimerTimer = Text(start, "Unlock Time");
-                GameObject unlocking = Child(slot.gameObject, "Unlocking");
+                GameObject unlocking = MainMenuSetup.Child(slot.gameObject, "Unlocking");
                 slot.unlockNowTimer = Text(unlocking, "Time Left");
                 slot.unlockNowCost = Text(unlocking, "Open Now Price");
                 slot.startTimerGOs = new[] { start };
@@ -315,12 +315,12 @@ namespace Player
                 button.onClick.AddListener(slot.OnChestPressed);
             }
 
-            DailyQuestsPopUp quest = Child(page, "Daily Quest PopUp").AddComponent<DailyQuestsPopUp>();
-            quest.questInfo = Child(quest.gameObject, "Quest Info");
+            DailyQuestsPopUp quest = MainMenuSetup.Child(page, "Daily Quest PopUp").AddComponent<DailyQuestsPopUp>();
+            quest.questInfo = MainMenuSetup.Child(quest.gameObject, "Quest Info");
             quest.questDetails = Text(quest.questInfo, "Quest");
             quest.progress = Text(quest.questInfo, "Progress");
-            quest.progressBar = Child(quest.questInfo, "Progress Bar").AddComponent<Image>();
-            quest.comeBack = Child(quest.gameObject, "Come Back");
+            quest.progressBar = MainMenuSetup.Child(quest.questInfo, "Progress Bar").AddComponent<Image>();
+            quest.comeBack = MainMenuSetup.Child(quest.gameObject, "Come Back");
             quest.timer = Text(quest.comeBack, "Next Quest In");
             Button claim = Button(quest.gameObject, "Claim Quest Chest", "Claim");
             claim.onClick.AddListener(quest.OnClaimPressed);
@@ -349,7 +349,7 @@ namespace Player
             hud.characters = new CharacterSelectCardReferences[3];
             for (int i = 0; i < 3; i++)
             {
-                GameObject hero = Child(page, "Hero " + (i + 1));
+                GameObject hero = MainMenuSetup.Child(page, "Hero " + (i + 1));
                 hero.AddComponent<Image>();
                 CharacterSelectCardReferences refs = hero.AddComponent<CharacterSelectCardReferences>();
                 refs.button = hero.AddComponent<HudCharacterSelectButton>();
@@ -365,7 +365,7 @@ namespace Player
         // The settings pop-up: music, effects and aim sliders, reset game, rate us and a web page.
         static void Settings(GameObject canvas)
         {
-            GameObject settings = Child(canvas, "Settings");
+            GameObject settings = MainMenuSetup.Child(canvas, "Settings");
             Slider(settings, "Music Slider", WhichSliderSetting.MusicVolume);
             Slider(settings, "Effects Slider", WhichSliderSetting.SFXVolume);
             Slider(settings, "Aim Slider", WhichSliderSetting.AimSensitivity).minValue = 0.2f;
@@ -385,7 +385,7 @@ namespace Player
 
         static SettingSlider Slider(GameObject parent, string name, WhichSliderSetting which)
         {
-            GameObject go = Child(parent, name);
+            GameObject go = MainMenuSetup.Child(parent, name);
             go.AddComponent<Slider>();
             SettingSlider slider = go.AddComponent<SettingSlider>();
             slider.whichSlider = which;
@@ -395,10 +395,10 @@ namespace Player
         // The rate-us pop-up (ReviewPopUp): five stars, then the mail (bad) or the store page (good).
         static GameObject RateUs(GameObject parent)
         {
-            GameObject go = parent == null ? new GameObject("Rate Us PopUp") : Child(parent, "Rate Us PopUp");
+            GameObject go = parent == null ? new GameObject("Rate Us PopUp") : MainMenuSetup.Child(parent, "Rate Us PopUp");
             ReviewPopUp review = go.AddComponent<ReviewPopUp>();
             review.perPlatformUrls = new PlatformKey();
-            review.review = Child(go, "Review");
+            review.review = MainMenuSetup.Child(go, "Review");
             Label(review.review, "Text", "Do you like the game?");
             for (int star = 1; star <= 5; star++)
             {
@@ -415,7 +415,7 @@ namespace Player
         static void ChestOpening()
         {
             ChestOpeningUIManager chest = new GameObject("Chest Opening").AddComponent<ChestOpeningUIManager>();
-            GameObject screen = Child(chest.gameObject, "Chest Opening Canvas");
+            GameObject screen = MainMenuSetup.Child(chest.gameObject, "Chest Opening Canvas");
             chest.mainCanvas = screen;
             chest.title = Text(screen, "Title");
             chest.remainingCards = Label(screen, "Remaining", "");
@@ -427,7 +427,7 @@ namespace Player
             chest.nextResource = Resource(screen, "Next Resource");
             chest.firstCard = Card(screen, "First Card");
             chest.nextCard = Card(screen, "Next Card");
-            chest.summaryGO = Child(screen, "Summary");
+            chest.summaryGO = MainMenuSetup.Child(screen, "Summary");
             chest.goldSummary = Resource(chest.summaryGO, "Gold");
             chest.medalsSummary = Resource(chest.summaryGO, "Medals");
             chest.summaryCards = new RewardedCard[10];
@@ -449,14 +449,14 @@ namespace Player
 
         static RewardedResource Resource(GameObject parent, string name)
         {
-            RewardedResource resource = Child(parent, name).AddComponent<RewardedResource>();
+            RewardedResource resource = MainMenuSetup.Child(parent, name).AddComponent<RewardedResource>();
             resource.amount = Label(resource.gameObject, "Amount", "");
             return resource;
         }
 
         static RewardedCard Card(GameObject parent, string name)
         {
-            RewardedCard card = Child(parent, name).AddComponent<RewardedCard>();
+            RewardedCard card = MainMenuSetup.Child(parent, name).AddComponent<RewardedCard>();
             card.amount = Label(card.gameObject, "Amount", "");
             card.cardLevel = Label(card.gameObject, "Level", "");
             card.gameObject.SetActive(false);
@@ -466,7 +466,7 @@ namespace Player
         // A pop-up (inactive) with a message and a close button.
         static GameObject Popup(GameObject parent, string name, string message)
         {
-            GameObject popUp = Child(parent, name);
+            GameObject popUp = MainMenuSetup.Child(parent, name);
             Label(popUp, "Message", message);
             Button(popUp, "Close " + name, "OK").onClick.AddListener(() => popUp.SetActive(false));
             popUp.SetActive(false);
@@ -492,7 +492,7 @@ namespace Player
             GameObject audio = new GameObject("AudioManager", typeof(RealAudioManager));
             foreach (PlaylistType playlist in Enum.GetValues(typeof(PlaylistType)))
             {
-                Child(audio, playlist + " Playlist").AddComponent<PlayListControllerRegister>().PlaylistType = playlist;
+                MainMenuSetup.Child(audio, playlist + " Playlist").AddComponent<PlayListControllerRegister>().PlaylistType = playlist;
             }
             return audio;
         }
@@ -500,7 +500,7 @@ namespace Player
         // An animated object (inactive until its animation plays).
         static GameObject Animated(GameObject parent, string name)
         {
-            GameObject go = Child(parent, name);
+            GameObject go = MainMenuSetup.Child(parent, name);
             go.AddComponent<Animator>();
             go.SetActive(false);
             return go;
@@ -508,7 +508,7 @@ namespace Player
 
         static Button Button(GameObject parent, string name, string label)
         {
-            GameObject go = Child(parent, name);
+            GameObject go = MainMenuSetup.Child(parent, name);
             go.AddComponent<Image>();
             if (label.Length > 0)
             {
@@ -519,21 +519,14 @@ namespace Player
 
         static TextMeshProUGUI Label(GameObject parent, string name, string text)
         {
-            TextMeshProUGUI label = Child(parent, name).AddComponent<TextMeshProUGUI>();
+            TextMeshProUGUI label = MainMenuSetup.Child(parent, name).AddComponent<TextMeshProUGUI>();
             label.text = text;
             return label;
         }
 
         static Text Text(GameObject parent, string name)
         {
-            return Child(parent, name).AddComponent<Text>();
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child;
+            return MainMenuSetup.Child(parent, name).AddComponent<Text>();
         }
     }
 }

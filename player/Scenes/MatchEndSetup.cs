@@ -14,10 +14,10 @@ namespace Player
         {
             GameObject root = new GameObject("WinManager");
             HudMatchEndWinInspector model = root.AddComponent<HudMatchEndWinInspector>();
-            model.loadingCanvas = Child(root, "LoadingCanvas");
-            GameObject canvas = Child(root, "Canvas");
+            model.loadingCanvas = MainMenuSetup.Child(root, "LoadingCanvas");
+            GameObject canvas = MainMenuSetup.Child(root, "Canvas");
             GameObject title = Label(canvas, "Title", "VICTORY");
-            GameObject rewards = Child(canvas, "Rewards");
+            GameObject rewards = MainMenuSetup.Child(canvas, "Rewards");
 
             HudMatchEndWinOutputV2 output = canvas.AddComponent<HudMatchEndWinOutputV2>();
             output.coins = Label(rewards, "Coins", "+0").GetComponent<Text>();
@@ -31,7 +31,7 @@ namespace Player
             output.duration = 1f;
             output.chests = new ChestRelatedGameObjects[0];
 
-            GameObject buttons = Child(canvas, "Buttons");
+            GameObject buttons = MainMenuSetup.Child(canvas, "Buttons");
             HudButtonMatchEnd continueButton = Button(buttons, "ContinueButton", "Continue", "Win", "ContinueButton");
             HudButtonMatchEnd adButton = Button(buttons, "AdButton", "Watch a video: x2 rewards", "Win", "ShowAdButton");
             continueButton.winOutPut = output;
@@ -49,10 +49,10 @@ namespace Player
         {
             GameObject root = new GameObject("LoseManager");
             HudMatchEndLoseInspector model = root.AddComponent<HudMatchEndLoseInspector>();
-            model.loadingCanvas = Child(root, "LoadingCanvas");
-            GameObject canvas = Child(root, "Canvas");
+            model.loadingCanvas = MainMenuSetup.Child(root, "LoadingCanvas");
+            GameObject canvas = MainMenuSetup.Child(root, "Canvas");
             GameObject title = Label(canvas, "Title", "DEFEAT");
-            GameObject penalty = Child(canvas, "Penalty");
+            GameObject penalty = MainMenuSetup.Child(canvas, "Penalty");
 
             HudMatchEndLoseOutputV2 output = canvas.AddComponent<HudMatchEndLoseOutputV2>();
             output.ether = Label(penalty, "Ether", "0 Ether Blocks").GetComponent<Text>();
@@ -62,7 +62,7 @@ namespace Player
             output.activateEtherPenalty = 1f;
             output.duration = 1f;
 
-            GameObject buttons = Child(canvas, "Buttons");
+            GameObject buttons = MainMenuSetup.Child(canvas, "Buttons");
             HudButtonMatchEnd continueButton = Button(buttons, "ContinueButton", "Continue", "Lose", "ContinueButton");
             continueButton.winOutPut = NoWinOutput(root);
             output.animatedAndTimedElements = Timed(title, penalty, buttons);
@@ -77,15 +77,15 @@ namespace Player
         {
             GameObject root = new GameObject("TieManager");
             HudMatchEndTieInspector model = root.AddComponent<HudMatchEndTieInspector>();
-            model.loadingCanvas = Child(root, "LoadingCanvas");
-            GameObject canvas = Child(root, "Canvas");
+            model.loadingCanvas = MainMenuSetup.Child(root, "LoadingCanvas");
+            GameObject canvas = MainMenuSetup.Child(root, "Canvas");
             GameObject title = Label(canvas, "Title", "TIE");
 
             HudMatchEndTieOutputV2 output = canvas.AddComponent<HudMatchEndTieOutputV2>();
             output.playerUserName = Name(canvas, "PlayerName");
             output.enemyUserName = Name(canvas, "EnemyName");
 
-            GameObject buttons = Child(canvas, "Buttons");
+            GameObject buttons = MainMenuSetup.Child(canvas, "Buttons");
             HudButtonMatchEnd continueButton = Button(buttons, "ContinueButton", "Continue", "Tie", "ContinueButton");
             continueButton.winOutPut = NoWinOutput(root);
             output.animatedAndTimedElements = Timed(title, buttons);
@@ -107,9 +107,9 @@ namespace Player
         }
 
         // The button's win-output slot on a screen that has none: an inactive blank, so no win logic runs there.
-        static HudMatchEndWinOutputV2 NoWinOutput(GameObject root)
+        internal static HudMatchEndWinOutputV2 NoWinOutput(GameObject root)
         {
-            GameObject blank = Child(root, "winOutPut");
+            GameObject blank = MainMenuSetup.Child(root, "winOutPut");
             blank.SetActive(false);
             return blank.AddComponent<HudMatchEndWinOutputV2>();
         }
@@ -129,7 +129,7 @@ namespace Player
         // A HudButtonMatchEnd with its button; its role and screen are the inspector's private enums.
         static HudButtonMatchEnd Button(GameObject parent, string name, string text, string screen, string id)
         {
-            GameObject go = Child(parent, name);
+            GameObject go = MainMenuSetup.Child(parent, name);
             go.AddComponent<Image>();
             go.AddComponent<Button>();
             Label(go, "Text", text);
@@ -147,21 +147,14 @@ namespace Player
 
         static TextMeshProUGUI Name(GameObject parent, string name)
         {
-            return Child(parent, name).AddComponent<TextMeshProUGUI>();
+            return MainMenuSetup.Child(parent, name).AddComponent<TextMeshProUGUI>();
         }
 
         static GameObject Label(GameObject parent, string name, string text)
         {
-            GameObject go = Child(parent, name);
+            GameObject go = MainMenuSetup.Child(parent, name);
             go.AddComponent<Text>().text = text;
             return go;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child;
         }
     }
 }

@@ -143,11 +143,11 @@ namespace Player
             if (canvas.gamesparksDeviceLogin == null)
             {
                 // None in a match: an idle slot (only the tutorial's last overlay, in the menu, uses it).
-                GameObject idle = Child(go, "GameSparksService");
+                GameObject idle = GameSetup.Child(go, "GameSparksService");
                 idle.SetActive(false);
                 canvas.gamesparksDeviceLogin = idle.AddComponent<GameSparksDeviceLogin>();
             }
-            Child(go, "Text").AddComponent<Text>().text = text;
+            GameSetup.Child(go, "Text").AddComponent<Text>().text = text;
             return canvas;
         }
 
@@ -172,8 +172,8 @@ namespace Player
             ui.tutorialCanvases = new TutorialCanvas[units + 1];
             for (int i = 0; i <= units; i++)
             {
-                GameObject card = Child(placement, i == 0 ? "Card Hero" : "Card " + i);
-                GameObject face = Child(card, "Face");
+                GameObject card = GameSetup.Child(placement, i == 0 ? "Card Hero" : "Card " + i);
+                GameObject face = GameSetup.Child(card, "Face");
                 ui.charFaces[i] = face.AddComponent<Image>();
                 Button button = face.AddComponent<Button>();
                 int unit = i - 1;
@@ -184,24 +184,24 @@ namespace Player
                 else
                 {
                     button.onClick.AddListener(() => ui.GetAiUnitReady(unit));
-                    ui.charSelectedBG[unit] = Child(card, "Placed").AddComponent<Image>();
+                    ui.charSelectedBG[unit] = GameSetup.Child(card, "Placed").AddComponent<Image>();
                     ui.aiCardHolders[unit] = card;
                 }
-                ui.charLevel[i] = Child(card, "Level").AddComponent<Text>();
-                GameObject pointer = Child(placement, "Pointer " + i);
+                ui.charLevel[i] = GameSetup.Child(card, "Level").AddComponent<Text>();
+                GameObject pointer = GameSetup.Child(placement, "Pointer " + i);
                 pointer.AddComponent<RectTransform>();
                 ui.pointers[i] = pointer.AddComponent<CharacterPointer>();
                 ui.pointers[i].characterImage = pointer.AddComponent<Image>();
                 pointer.SetActive(false);
                 // Part i places unit i; the last part the hero.
-                ui.cardGlows[i] = Child(placement, "Glow " + i).AddComponent<ElementImageColorChangeAC>();
+                ui.cardGlows[i] = GameSetup.Child(placement, "Glow " + i).AddComponent<ElementImageColorChangeAC>();
                 ui.cardGlows[i].gameObject.AddComponent<Image>();
                 ui.tutorialCanvases[i] = PlacementOverlay(placement, "Part " + i, i < units ? "Drag your unit onto the field" : "Drag your hero onto the field");
             }
             ui.startingTutorialCanvas = PlacementOverlay(placement, "Intro", "Place your army");
             ui.endingTutorialCanvas = PlacementOverlay(placement, "Press Start", "Press Start Battle");
-            ui.highlightOfSelectableUnit = Child(placement, "Highlight").AddComponent<RectTransform>();
-            GameObject start = Child(placement, "Start Battle");
+            ui.highlightOfSelectableUnit = GameSetup.Child(placement, "Highlight").AddComponent<RectTransform>();
+            GameObject start = GameSetup.Child(placement, "Start Battle");
             start.AddComponent<Image>();
             start.AddComponent<Button>().onClick.AddListener(ui.OnStartBattlePressed);
             TutorialUIElement gate = start.AddComponent<TutorialUIElement>();
@@ -215,7 +215,7 @@ namespace Player
 
         static TutorialCanvas PlacementOverlay(GameObject placement, string name, string text)
         {
-            GameObject go = Child(placement, "Tutorial " + name);
+            GameObject go = GameSetup.Child(placement, "Tutorial " + name);
             go.SetActive(false);
             TutorialCanvas canvas = Canvas(go, TutorialActions.NONE, text);
             canvas.autoPlayOnEnable = false;
@@ -254,20 +254,11 @@ namespace Player
             output.rewards = new Sprite[0];
             Object.DestroyImmediate(normalOutput);
             Object.DestroyImmediate(GameObject.Find("AdButton"));
-            GameObject noAd = Child(root, "winOutPut");
-            noAd.SetActive(false);
-            continueButton.winOutPut = noAd.AddComponent<HudMatchEndWinOutputV2>();
+            continueButton.winOutPut = MatchEndSetup.NoWinOutput(root);
 
             WinManager manager = root.GetComponent<WinManager>();
             manager.mainComponentToAssign = model;
             manager.objectsToAssignModel = new HudMatchEndComponent[] { output, continueButton };
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
         }
     }
 }
