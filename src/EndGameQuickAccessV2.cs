@@ -31,7 +31,7 @@ public class EndGameQuickAccessV2 : MonoBehaviour
         {
             lastRewardCoins = 0;
             lastRewardEther = goldPerArenaData.EtherToLosePerArena(ServiceLocator.SaveSystem.GetPlayerLevel());
-            gameReward.UpdateRewards(lastRewardCoins, lastRewardEther);
+            gameReward.UpdateRewards(lastRewardCoins, -lastRewardEther);
             uiText.text = "Lose the game \n Loses: " + lastRewardCoins + "Coins" + " / " + lastRewardEther + " Ether";
 
             MainMenuV2.UpdateUI();
