@@ -410,7 +410,8 @@ public static class PhotonNetwork
     }
 
     /// <summary>
-    /// Called each frame by the handler: answers the queued operations, then runs the serialize tick.
+    /// Called each frame by the handler: answers the queued operations, then runs the serialize tick (as PUN, only while
+    /// another player is in the room).
     /// </summary>
     internal static void Service(bool serializeTick)
     {
@@ -419,7 +420,7 @@ public static class PhotonNetwork
         {
             pending.Dequeue()();
         }
-        if (serializeTick && currentRoom != null)
+        if (serializeTick && currentRoom != null && currentRoom.PlayerCount > 1)
         {
             views.RemoveAll(v => v == null);
             foreach (PhotonView view in views.ToArray())
