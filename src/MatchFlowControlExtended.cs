@@ -117,6 +117,11 @@ public class MatchFlowControlExtended : UscxUpdater
         ServiceLocator.simulation.randomManager.Initialize(clientGame.newRandomSeed);
 
         clientGame.StartMatch();
+        // The time from the battle button (LookingForMatchPanel starts the timer) to the match.
+        if (MatchTimer.instance != null)
+        {
+            MatchTimer.instance.StopCounting();
+        }
         // Spawns everyone and initializes the game (CharacterSpawner.SpawnAllCharacters).
         ServiceLocator.screenManager.InvokeTransition(ScreenTransitionEvent.GamePlay, spawnData);
     }

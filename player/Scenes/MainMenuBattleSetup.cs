@@ -6,7 +6,8 @@ using UnityEngine.UI;
 namespace Player
 {
     // "MainMenu", the battle part: "BTN_GoToBattle" (GoToBattleButton) opens "LookingForMatchPanel", which shows the connection
-    // status and loads "Game"; its "Cancel" button disconnects and goes back to "MainMenu".
+    // status and loads "Game"; its "Cancel" button disconnects and goes back to "MainMenu". "MatchTimer" (kept across scenes)
+    // times the search from the button to the match's start.
     public static class MainMenuBattleSetup
     {
         public static void Build()
@@ -38,6 +39,7 @@ namespace Player
             button.AddComponent<Image>();
             button.AddComponent<GoToBattleButton>().lookingForMatchObject = panel;
             GameSetup.Child(button, "Text").AddComponent<Text>().text = "Battle";
+            new GameObject("MatchTimer").AddComponent<MatchTimer>();
         }
 
         // Inspector-only fields ([SerializeField] private), as the scene sets them.

@@ -192,6 +192,27 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheMatchStartSendsTheTimeSinceTheBattleButton()
+    {
+        Play("MainMenu");
+        ServiceLocator.SaveSystem.SetTutorialAsCompleted();
+        System.IO.StringWriter log = MenuKit.Log();
+        try
+        {
+            Commands.Run("click BTN_GoToBattle");
+            RunUntil(() => Client != null && Client.matchState == MatchState.S02_WaitingForLocalPlayerToPlaceUnits, GameSetup.timeToConnectToBot + 5f);
+            Assert.DoesNotContain("startingBattle", log.ToString());
+            Commands.Run("click \"Start Battle\"");
+            RunUntil(() => ServiceLocator.simulation.hasGameStarted, 2f);
+            Assert.Contains("[Analytics] startingBattle {timeToMatch=", log.ToString());
+        }
+        finally
+        {
+            MenuKit.End();
+        }
+    }
+
+    [Fact]
     public void Rules_DamageIsScaledForTheTargetLessItsArmourAndAtLeastOne()
     {
         PlayMatch();
