@@ -107,13 +107,13 @@ namespace Player
 
         // "AI Duel" (debug scene): AITestRunner over one side's match with a rifleman on each team and a camera over the
         // arena. Q (or a left click) and W (or a middle click) place team A's and team B's unit where the camera's ray meets the
-        // map, holding both until both are placed; they then fight, and each unit's health bar shows how it goes. Pressing
-        // again kills that unit.
+        // map, holding both until both are placed; they then fight (nothing binds the units' health bars). Pressing again
+        // kills that unit.
         public static void AiDuel()
         {
             OneSideDuel(new Vector3(4, 1, 6), new Vector3(11, 1, 25));
             // Straight down over the arena, 36 blocks from the screen's bottom to its top: on the 1080×1920 screen the point
-            // (433, 747) is over x 6, z 12 and (647, 1173) over x 10, z 20.
+            // (460, 773) is over the middle of block x 6, z 12 and (673, 1200) over x 10, z 20.
             Camera camera = new GameObject("Camera").AddComponent<Camera>();
             camera.transform.position = new Vector3(8f, 40f, 16f);
             camera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
