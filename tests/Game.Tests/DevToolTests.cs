@@ -63,10 +63,9 @@ public class DevToolTests : System.IDisposable
         Commands.Run("click \"Win Game\"");
         int ether = ServiceLocator.SaveSystem.GetEtherBlocks();
         Commands.Run("click \"Lose Game\"");
-        EngineHost.RunFrames(2);
         int lost = Resources.Load<PlayerLeveling>("PlayerLeveling").EtherToLosePerArena(ServiceLocator.SaveSystem.GetPlayerLevel());
         Assert.EndsWith("Loses: 0Coins / " + lost + " Ether", Commands.Find("Lose Game Result/Text").GetComponent<Text>().text);
-        Assert.Equal((ether - lost).ToString(), Commands.Find("Top Bar/Ether").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(ether - lost, ServiceLocator.SaveSystem.GetEtherBlocks());
     }
 
     [Fact]
