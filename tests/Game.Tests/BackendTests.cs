@@ -30,7 +30,7 @@ public class BackendTests
         PlayerPrefs.SetInt("tutorialCompleted", 1);
         Scenes.RegisterAll();
         EngineHost.LoadFirstScene("MainMenu");
-        EngineHost.RunFrames(6);
+        EngineHost.RunFrames(12);
     }
 
     internal static void Play(params string[] commands)
@@ -148,6 +148,20 @@ public class BackendTests
         {
             SessionManager.OnTimerValidated -= onValidated;
         }
+    }
+
+    // The account's ether arrives after the menu first worked out the level from none, the saved hero after it: the level
+    // shown and saved follows the ether.
+    [Fact]
+    public void TheLevelAtStartFollowsTheEtherOnTheBackend()
+    {
+        StartDevice("device-a", true);
+        ServiceLocator.SaveSystem.SaveEtherBlocksGained(35);
+        ServiceLocator.SaveSystem.SaveSelectedCharacter(2);
+        EngineHost.RunFrames(2);
+        StartDevice("device-a", false);
+        Assert.Equal("Level 3", MenuKit.Text("Player Level"));
+        Assert.Equal(3, ServiceLocator.SaveSystem.GetPlayerLevel());
     }
 
     [Fact]

@@ -44,7 +44,9 @@ public class MatchEndTests : System.IDisposable
     {
         long amount = -1;
         new AccountDetailsRequest().Send(r => amount = (long)r.Currencies.BaseData[currency]);
-        EngineHost.Frame();
+        // The backend answers one request a frame, this one after those still waiting.
+        while (amount == -1)
+            EngineHost.Frame();
         return amount;
     }
 

@@ -10,12 +10,12 @@ public class PlatoonTests
     {
         StartDevice(device, fresh);
         if (fresh || Commands.Find("LoginInput") != null)
-            Play("type LoginInput " + name, "click LoginButton", "frames 3");
+            Play("type LoginInput " + name, "click LoginButton", "frames 10");
     }
 
     static void Create(string platoon)
     {
-        Play("type PlatoonNameInput " + platoon, "click CreatePlatoonButton", "frames 3");
+        Play("type PlatoonNameInput " + platoon, "click CreatePlatoonButton", "frames 10");
     }
 
     [Fact]
@@ -29,25 +29,25 @@ public class PlatoonTests
         Play("click ClosePopUpButton");
         Assert.Equal("Wolves", TextOf("Platoon0/Name"));
         Assert.Equal("1/10", TextOf("Platoon0/Members"));
-        Play("click Platoon0/JoinButton", "frames 3");
+        Play("click Platoon0/JoinButton", "frames 10");
         Assert.Equal("Bob", TextOf("Member1/Name"));
-        Play("click LeaveButton", "frames 3");
+        Play("click LeaveButton", "frames 10");
         Assert.Null(Commands.Find("Member0/Name"));
 
         Login("device-a", false, "Alice");
-        Play("click LeaveButton", "frames 3", "click ChangeTypeButton", "click MoreTrophiesButton", "click MoreTrophiesButton");
+        Play("click LeaveButton", "frames 10", "click ChangeTypeButton", "click MoreTrophiesButton", "click MoreTrophiesButton");
         Create("Bears");
         Assert.NotNull(Commands.Find("Platoon0/ClosedIcon"));
         Login("device-b", false, "Bob");
-        Play("click Platoon0/JoinButton", "frames 3");
+        Play("click Platoon0/JoinButton", "frames 10");
         Assert.Null(Commands.Find("Member0/Name"));
 
         Login("device-a", false, "Alice");
         Assert.Equal("Bob", TextOf("Request0/Name"));
-        Play("click Request0/AcceptButton", "frames 3");
+        Play("click Request0/AcceptButton", "frames 10");
         Assert.Equal(new[] { "Alice", "Bob" }, new[] { TextOf("Member0/Name"), TextOf("Member1/Name") });
         Assert.Null(Commands.Find("Request0/Name"));
-        Play("click Member1/KickButton", "frames 3");
+        Play("click Member1/KickButton", "frames 10");
         Assert.Null(Commands.Find("Member1/Name"));
     }
 
@@ -76,7 +76,7 @@ public class PlatoonTests
         Login("device-a", true, "Alice");
         Create("Wolves");
         Login("device-b", false, "Bob");
-        Play("click Platoon0/JoinButton", "frames 3", "type ChatInput Hi", "click SendChatButton", "frames 12");
+        Play("click Platoon0/JoinButton", "frames 10", "type ChatInput Hi", "click SendChatButton", "frames 12");
         Assert.Equal("Hi", TextOf("ChatCell4/Message"));
         Login("device-a", false, "Alice");
         Play("type ChatInput \"Welcome Bob\"", "click SendChatButton", "frames 12");

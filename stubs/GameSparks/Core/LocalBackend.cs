@@ -78,11 +78,12 @@ namespace GameSparks.Core
         {
             void Update()
             {
-                Action[] answers = pending.ToArray();
-                pending.Clear();
-                // Each answer is its own callback, as the service dispatches them: one that throws does not drop the others.
-                foreach (Action answer in answers)
+                // One answer a frame, in the order sent, as they come over a network one after another. Each answer is its own
+                // callback, as the service dispatches them: one that throws does not drop the others.
+                if (pending.Count > 0)
                 {
+                    Action answer = pending[0];
+                    pending.RemoveAt(0);
                     try
                     {
                         answer();
