@@ -28,8 +28,11 @@ public class GameSparksDeviceLogin : MonoBehaviour
         GameSparksInitialConfig();
         GetComponent<GameSparksMessageManager>().GameSparksInitialConfig();
         GetComponent<GameSparksErrorManager>().GameSparksInitialConfig();
+        // Back in the menu with the session open (after a battle), the timers are validated again for its new timer displays.
         if (!alreadyLoggedIn)
             new DeviceAuthenticationRequest().SetDisplayName(defaultPlayerName).Send(OnAuthenticated);
+        else
+            ServiceLocator.sessionManager.RefreshExistingTimers();
     }
 
     private void OnAuthenticated(AuthenticationResponse response)

@@ -140,6 +140,31 @@ public class MenuTests : System.IDisposable
         Assert.True(MenuKit.Shown("Free Chest Not Ready"));
     }
 
+    // Issue 14: each load of the menu gets its timers validated, as the first start does.
+    [Fact]
+    public void BackInTheMenuFromTheMatchSearchTheTimersCountAndOpenNowOpensTheUnlockingChest()
+    {
+        MenuKit.Play(medals: 20);
+        ServiceLocator.chestManager.SetChestSlotData(0, (int)ChestRarity.Tier_1, 1, false);
+        MenuKit.Click("Shop Page");
+        MenuKit.Click("Main Page");
+        MenuKit.Click("Chest Slot 1");
+        MenuKit.Click("Start Unlocking");
+        MenuKit.Click("BTN_GoToBattle");
+        EngineHost.RunSeconds(2f);
+        MenuKit.Click("Cancel");
+        EngineHost.RunSeconds(5f);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.StartsWith("9m ", MenuKit.Text("Chest Slot 1/Unlocking/Time Left"));
+        Assert.StartsWith("1m ", MenuKit.Text("Free Chest/Timer"));
+        Assert.Equal("0/5", MenuKit.Text("Quest Chest/Timer"));
+        MenuKit.Click("Chest Slot 1");
+        MenuKit.Click("Open Now");
+        Assert.Equal("Claim your rewards", MenuKit.Text("Chest Opening Canvas/Title"));
+        Assert.True(MenuKit.Shown("Chest Slot 1/Empty"));
+        Assert.Equal(-1, ServiceLocator.chestManager.ActiveSlotIndex);
+    }
+
     [Fact]
     public void Job7_DailyQuestShowsItsProgressCompletesAfterItsMatchesAndItsChestIsClaimed()
     {
