@@ -7,7 +7,7 @@ using UnityEngine;
 /// The player's session with the backend and its cloud timers ("chestSlot", "free", "quest", "shop"). InitSession
 /// (after the account details arrive) asks for the last login and starts or validates each timer; listeners hear
 /// OnSessionValidated(first session ever), OnTimerValidated when the server confirms a timer, and OnTimerFinished when a
-/// validated timer runs out. Registers itself as ServiceLocator.sessionManager and lives across scenes.
+/// validated timer runs out (or arrives run out). Registers itself as ServiceLocator.sessionManager and lives across scenes.
 /// </summary>
 public class SessionManager : MonoBehaviour
 {
@@ -108,7 +108,8 @@ public class SessionManager : MonoBehaviour
 
     private void SetTimer(string timerId, int secondsRemaining)
     {
-        timers[timerId] = new TimerState { endTime = Time.realtimeSinceStartup + secondsRemaining, finished = secondsRemaining <= 0 };
+        // Not finished yet even when it arrives run out (after a time away): Update then sends its OnTimerFinished.
+        timers[timerId] = new TimerState { endTime = Time.realtimeSinceStartup + secondsRemaining };
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GameSparks.Core;
+using Newtonsoft.Json.Linq;
 using Player;
 using UnityEngine;
 using UnityEngine.UI;
@@ -148,6 +149,32 @@ public class BackendTests
         {
             SessionManager.OnTimerValidated -= onValidated;
         }
+    }
+
+    // Time away from the game: the backend's timers started that much earlier.
+    static void Away(long seconds)
+    {
+        JObject backend = JObject.Parse(File.ReadAllText("GameSparks.json"));
+        foreach (JProperty player in ((JObject)backend["players"]).Properties())
+            foreach (JProperty timer in ((JObject)player.Value["timers"]).Properties())
+                timer.Value["start"] = (long)timer.Value["start"] - seconds;
+        File.WriteAllText("GameSparks.json", backend.ToString());
+    }
+
+    // A shop whose day ran out while away is rolled anew at the next start (none sold out), and the free chest is ready.
+    [Fact]
+    public void AShopThatRanOutWhileAwayIsRenewedAtTheNextStart()
+    {
+        StartDevice("device-a", true);
+        ServiceLocator.SaveSystem.SetPurchasedCards(new[] { 0, 5, 5, 5 });
+        Away(25 * 3600);
+        StartDevice("device-a", false);
+        Play("wait 1");
+        Assert.Equal("Open!", MenuKit.Text("Free Chest/Timer"));
+        Play("click \"Shop Page\"");
+        Assert.Null(Commands.Find("Shop Card 1/Sold Out"));
+        Assert.StartsWith("Next cards in: ", MenuKit.Text("Shop Timer"));
+        Assert.InRange(ServiceLocator.sessionManager.GetTimerRemainingSeconds("shop", 0), 86000, 86400);
     }
 
     // The account's ether arrives after the menu first worked out the level from none, the saved hero after it: the level
