@@ -456,5 +456,7 @@ public class PlayerPrefsSaveData : ISaveData
     
     public void GetPlayerDataFromServer()
     {
+        GetSavedPlayerCardData();
+        MainMenuV2.UpdateUI();
     }
 }

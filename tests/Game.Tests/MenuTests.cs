@@ -195,6 +195,27 @@ public class MenuTests : System.IDisposable
         Assert.Equal(5 + 1, ServiceLocator.SaveSystem.GetMedals());
     }
 
+    // Issue 14: the offline profile (prefs) reads the cards it holds back at the start, so the next purchase adds to them.
+    [Fact]
+    public void Job5_OfflineProfileShowsItsSavedCardsAtTheStartAndTheNextPurchaseAddsToThem()
+    {
+        MenuKit.Play(coins: 3000, saved: () =>
+        {
+            ServiceLocator.SaveSystem = new PlayerPrefsSaveData();
+            ServiceLocator.SaveSystem.SetTutorialAsCompleted();
+            int[] levels = new int[24], copies = new int[24];
+            for (int i = 0; i < 24; i++)
+                levels[i] = copies[i] = 1;
+            ServiceLocator.SaveSystem.SavePlayerCardData(new PlayerAllCardsData { cardsLevel = levels, cardsCollected = copies });
+        });
+        MenuKit.Click("Shop Page");
+        int offer = ServiceLocator.SaveSystem.GetRandomCardsForShop()[0];
+        Assert.Equal("1 / 2", MenuKit.Text("Shop Card 1/Cards"));
+        MenuKit.Click("Buy Card 1");
+        Assert.Equal("2 / 2", MenuKit.Text("Shop Card 1/Cards"));
+        Assert.Equal(2, ServiceLocator.SaveSystem.GetSavedPlayerCardData().cardsCollected[offer]);
+    }
+
     [Fact]
     public void Job8_SettingsKeepTheirValuesResetRateUsOnceAndAWebPage()
     {
