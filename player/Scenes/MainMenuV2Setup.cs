@@ -322,7 +322,7 @@ namespace Player
             quest.progressBar = MainMenuSetup.Child(quest.questInfo, "Progress Bar").AddComponent<Image>();
             quest.comeBack = MainMenuSetup.Child(quest.gameObject, "Come Back");
             quest.timer = Text(quest.comeBack, "Next Quest In");
-            Button claim = Button(quest.gameObject, "Claim Quest Chest", "Claim");
+            Button claim = Button(quest.questInfo, "Claim Quest Chest", "Claim");
             claim.onClick.AddListener(quest.OnClaimPressed);
             quest.claimButton = claim.gameObject;
             Button(quest.gameObject, "Close Quest", "Close").onClick.AddListener(() => quest.gameObject.SetActive(false));

@@ -159,6 +159,8 @@ public class MenuTests : System.IDisposable
         Assert.Equal(20, ServiceLocator.SaveSystem.GetCoins());
         Assert.False(ServiceLocator.questManager.IsQuestAvailable());
         Assert.False(ServiceLocator.questManager.IsCurrentQuestComplete());
+        MenuKit.Click("Daily Quest");
+        Assert.False(MenuKit.Shown("Claim Quest Chest"));
     }
 
     [Fact]
