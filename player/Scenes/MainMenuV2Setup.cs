@@ -344,8 +344,11 @@ namespace Player
             button.onClick.AddListener(chest.OnChestPressed);
         }
 
+        // The three hero cards; the selected one's background is tinted gold, the others stay white.
         static void Heroes(GameObject page, HudMainMenuOutputV2 hud)
         {
+            hud.selectedColorBackground = new Color32(255, 200, 0, 255);
+            hud.unselectedColorBackground = new Color32(255, 255, 255, 255);
             hud.characters = new CharacterSelectCardReferences[3];
             for (int i = 0; i < 3; i++)
             {

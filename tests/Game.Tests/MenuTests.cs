@@ -42,6 +42,7 @@ public class MenuTests : System.IDisposable
         Assert.Equal("x 2", MenuKit.Text("Hero 2/Spells"));
         Assert.False(MenuKit.hud.characters[1].button.enabled);
         Assert.True(MenuKit.hud.characters[0].button.enabled);
+        Assert.NotEqual(MenuKit.hud.characters[0].avatarBG.color, MenuKit.hud.characters[1].avatarBG.color);
         Assert.Equal(2, ServiceLocator.SaveSystem.GetSelectedCharacter());
     }
 
