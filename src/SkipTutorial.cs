@@ -6,7 +6,8 @@ using UnityEngine.UI;
 /// beside the real TutorialManager, it makes the "SkipTutorialCanvas" button from the prefab of that
 /// name in Resources and hands it to the manager as skipButton. Pressing it
 /// marks the tutorial as finished and skipped ("Skipped" = 1 keeps the tutorial updater from
-/// showing the results) and leaves a running tutorial match for the menu.
+/// showing the results), redraws the menu (its inventory grid is drawn once the tutorial is over) and
+/// leaves a running tutorial match for the menu.
 /// </summary>
 public class SkipTutorial : MonoBehaviour
 {
@@ -28,6 +29,7 @@ public class SkipTutorial : MonoBehaviour
         PlayerPrefs.SetInt("Skipped", 1);
         tutorialManager.skipButton.SetActive(false);
         tutorialManager.SetTutorialAsFinished();
+        MainMenuV2.UpdateUI();
         if (tutorialManager.IsTutorialGameplayRunning())
         {
             tutorialManager.SetTutorialGameplay(false);

@@ -219,7 +219,9 @@ public class TutorialTests : System.IDisposable
         try
         {
             Open("SplashScreen");
-            Play("click SkipButton", "click BTN_GoToBattle", "wait 2");
+            Play("click SkipButton", "frames 2");
+            Assert.Equal("0/4", Object.FindObjectOfType<HudMainMenuOutputV2>().availableAis[0].amountOfCards.text);
+            Play("click BTN_GoToBattle", "wait 2");
             Assert.True(ServiceLocator.SaveSystem.IsTutorialCompleted());
             Assert.Equal("Game", Scene());
         }
