@@ -322,7 +322,7 @@ namespace Player
             quest.progressBar = MainMenuSetup.Child(quest.questInfo, "Progress Bar").AddComponent<Image>();
             quest.comeBack = MainMenuSetup.Child(quest.gameObject, "Come Back");
             quest.timer = Text(quest.comeBack, "Next Quest In");
-            Button claim = Button(quest.gameObject, "Claim Quest Chest", "Claim");
+            Button claim = Button(quest.questInfo, "Claim Quest Chest", "Claim");
             claim.onClick.AddListener(quest.OnClaimPressed);
             quest.claimButton = claim.gameObject;
             Button(quest.gameObject, "Close Quest", "Close").onClick.AddListener(() => quest.gameObject.SetActive(false));
@@ -344,8 +344,11 @@ namespace Player
             button.onClick.AddListener(chest.OnChestPressed);
         }
 
+        // The three hero cards; the selected one's background is tinted gold, the others stay white.
         static void Heroes(GameObject page, HudMainMenuOutputV2 hud)
         {
+            hud.selectedColorBackground = new Color32(255, 200, 0, 255);
+            hud.unselectedColorBackground = new Color32(255, 255, 255, 255);
             hud.characters = new CharacterSelectCardReferences[3];
             for (int i = 0; i < 3; i++)
             {
