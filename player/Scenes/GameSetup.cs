@@ -226,6 +226,7 @@ namespace Player
             refs.rightHandWeapon = Child(hero, "RightHand").transform;
             refs.leftHandWeapon = Child(hero, "LeftHand").transform;
             refs.tracker = Child(hero, "Tracker");
+            refs.tracker.SetActive(false);
             refs.neck = Child(hero, "Neck");
             GameObject eye = Child(hero, "Eye");
             eye.transform.localPosition = new Vector3(0f, 1.6f, 0f);

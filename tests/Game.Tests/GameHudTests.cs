@@ -110,6 +110,7 @@ public class GameHudTests
         sim = Battle(13, 14, 15, 16, 18, 8, 10, 5);
         Cast(1, SpellType.Heal);
         EngineHost.RunSeconds(1.1f);
+        Assert.False(sim.GetLocalPlayer().playerBody.transformReferences.tracker.activeSelf);
         Cast(2, SpellType.Tracker);
         Assert.True(sim.GetLocalPlayer().playerBody.transformReferences.tracker.activeSelf);
         EngineHost.RunSeconds(1.1f);
