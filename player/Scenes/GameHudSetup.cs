@@ -10,7 +10,7 @@ namespace Player
     {
         public static void Build(GameObject hud)
         {
-            HudOutput output = hud.GetComponent<HudOutput>();
+            HudOutput output = hud.transform.root.GetComponent<HudOutput>();
             output.cancelSpellSprite = new Sprite { name = "Cancel Spell" };
             output.animTime = 0.15f;
             output.minScale = 1f;

@@ -73,9 +73,12 @@ namespace Player
             placementCamera.orthographic = true;
             placementCamera.orthographicSize = 18f;
 
-            GameObject hud = new GameObject("GameplayHud");
+            // The HUD the screen group shows once the battle starts (its spell bar unpressable while the units are placed),
+            // on a canvas whose HudOutput is awake from the start (the client game hands it the rival's hero and units).
+            GameObject hud = Child(new GameObject("Gameplay Canvas"), "GameplayHud");
             HudOutput output = Hud(hud);
             HangHud(hud);
+            hud.SetActive(false);
 
             GameObject placement = new GameObject("PlaceUnitsSystem");
             PlaceUnitsSystemUIManager ui = PlacementUi(placement, placementCamera);
@@ -90,10 +93,11 @@ namespace Player
             simulation.SetActive(true);
         }
 
-        // The HUD slots the client game and the match write to: clock, ammo, health bars, faces, spell buttons, unit faces.
+        // The HUD slots the client game and the match write to: clock, ammo, health bars, faces, spell buttons, unit faces
+        // (HudOutput on the HUD's root).
         internal static HudOutput Hud(GameObject hud)
         {
-            HudOutput output = hud.AddComponent<HudOutput>();
+            HudOutput output = hud.transform.root.gameObject.AddComponent<HudOutput>();
             output.clockText = Child(hud, "Clock").AddComponent<Text>();
             output.ammoText = Child(hud, "Ammo").AddComponent<Text>();
             output.playerHealthBar = Child(hud, "Player Health").AddComponent<Image>();
