@@ -6,7 +6,7 @@ using UnityEngine;
 /// the three tutorial scenes. A step is completed when its action is reported through
 /// TryToAdvanceTutorialWithAction; every step change is saved and announced through
 /// OnTutorialChanged, and passing the last step marks the tutorial as finished. What a tutorial
-/// match allows (aim, move, attack, spells, dying) and which UI elements are usable is read from
+/// match allows (aim, move, attack, dying) and which UI elements are usable is read from
 /// the current step.
 /// </summary>
 public class TutorialManager : MonoBehaviour
@@ -173,12 +173,17 @@ public class TutorialManager : MonoBehaviour
     }
 
     /// <summary>
-    /// While the tutorial runs, a UI element is usable only when the current step lists its id.
+    /// While the tutorial runs, a UI element is usable only when the current step lists its id. A spell's
+    /// button has the spell's name for id and is usable in a step that lists "Spells", if the tutorial
+    /// match allows that spell (specificSpellTypeAllowed; None allows any).
     /// </summary>
     public virtual bool IsButtonAllowed(string buttonId)
     {
         TutorialStep step = GetCurrentTutorialStep();
-        return step == null || Array.IndexOf(step.allowedButtons, buttonId) >= 0;
+        SpellType spell;
+        return step == null || Array.IndexOf(step.allowedButtons, buttonId) >= 0
+            || Array.IndexOf(step.allowedButtons, "Spells") >= 0 && Enum.TryParse(buttonId, out spell)
+            && (specificSpellTypeAllowed == SpellType.None || spell == specificSpellTypeAllowed);
     }
 
     /// <summary>
@@ -207,10 +212,13 @@ public class TutorialManager : MonoBehaviour
         return step == null || step.allowAttack;
     }
 
+    /// <summary>
+    /// Whether the step lets the spell buttons be used (each button asks IsButtonAllowed for its spell;
+    /// no job asks this, MockTutorialManager overrides it).
+    /// </summary>
     public virtual bool IsCastingSpellsAllowed()
     {
-        TutorialStep step = GameplayStep();
-        return step == null || step.allowSpells;
+        return IsButtonAllowed("Spells");
     }
 
     public virtual bool MustFriendlyAIsOnlyIdle()

@@ -50,6 +50,15 @@ namespace Player
             Object.DestroyImmediate(normal);
             group.placeUnitSystem = new GameObject("TutorialPlaceUnitsSystem");
             group.placementManager = Placement(group.placeUnitSystem, scene);
+
+            // Each spell button is usable only while the step allows its spell: its id is the spell's name (the hand's
+            // spell cards in order, as HudOutput fills the bar), its Image off (no touch) otherwise.
+            CardData[] spells = System.Array.FindAll(ServiceLocator.cardDatabase.PlayerCards(), c => c.type == CardType.Spell);
+            for (int i = 0; i < spells.Length; i++)
+            {
+                TutorialMenuSetup.Gate(group.characterSpawner.GameUiInspector.spellButtons[i].gameObject,
+                    ((SpellCardData)spells[i]).spellType.ToString(), TypeOfUIElement.UIBehaviour);
+            }
         }
 
         static int FirstStepOf(int scene)
@@ -89,7 +98,8 @@ namespace Player
                     Overlay(TutorialActions.SHOW_SPELLS_EFFECT_TUTORIAL, TutorialActions.NONE, "Spells change the fight"),
                     Overlay(TutorialActions.HIDE_SPELLS_EFFECT_TUTORIAL, TutorialActions.NONE, "Now destroy the targets")
                 };
-                flow.specificSpellTypeAllowed = SpellType.Heal;
+                // The lesson's one spell: one every hero's hand holds (none holds Heal).
+                flow.specificSpellTypeAllowed = SpellType.Haste;
                 flow.firstEnemiesSpawnData = Enemies(1, 1);
             }
             else

@@ -97,7 +97,7 @@ namespace Player
             Gate(page, id, TypeOfUIElement.Button);
         }
 
-        static void Gate(GameObject go, string id, TypeOfUIElement type)
+        internal static void Gate(GameObject go, string id, TypeOfUIElement type)
         {
             TutorialUIElement element = go.AddComponent<TutorialUIElement>();
             element.elementID = id;

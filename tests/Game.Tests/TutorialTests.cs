@@ -76,7 +76,6 @@ public class TutorialTests : System.IDisposable
         Assert.True(manager.MustFriendlyAIsOnlyIdle());
 
         GoTo(manager, "Tutorial2.CAST_SPELL");
-        Assert.True(manager.IsCastingSpellsAllowed());
         Assert.True(manager.IsAttackAllowed());
 
         GoTo(manager, "Tutorial3.WIN_OR_LOSE_MATCH");
@@ -227,6 +226,21 @@ public class TutorialTests : System.IDisposable
         {
             System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
         }
+    }
+
+    [Fact]
+    public void TheSpellLessonCastsOnlyTheSpellItAllows()
+    {
+        Open("GameTutorial_2");
+        Play("drag \"Card 1/Face\" 353,453", "wait 1", "drag \"Card Hero/Face\" 513,347", "wait 1", "click \"Start Battle\"", "wait 2");
+        Assert.Equal(TutorialActions.CAST_SPELL, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
+        // The first hero's hand: Eagle Eye, Divine Shield, Haste (the lesson's spell), Spell Block, Turret.
+        Play("click \"Spell 2\"", "frames 4");
+        Assert.False(ServiceLocator.simulation.GetLocalPlayer().stats.hasShield);
+        Assert.Equal(TutorialActions.CAST_SPELL, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
+        Play("click \"Spell 3\"", "frames 4");
+        Assert.True(ServiceLocator.spellService.CheckIfSpellIsOnPool(SpellType.Haste, Team.Local).areEffectsOn());
+        Assert.NotEqual(TutorialActions.CAST_SPELL, ServiceLocator.tutorialManager.GetCurrentTutorialAction());
     }
 
     [Fact]
