@@ -16,8 +16,9 @@ namespace Player
             BuildBackend(canvas);
             MainMenuV2Setup.Build();
             MainMenuBattleSetup.Build();
-            // The name panel enables the V2 menu's deck once a name is chosen.
-            Object.FindObjectOfType<LoginPanelData>().hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
+            // The name panel, and the pop-up it shows when the tutorial is over, enable the V2 menu's deck.
+            LoginPanelData login = Object.FindObjectOfType<LoginPanelData>();
+            login.hud = login.TutorialCompleted.GetComponent<PopUpDestroy>().hud = Object.FindObjectOfType<HudMainMenuOutputV2>();
             TutorialMenuSetup.Build();
         }
 
@@ -58,7 +59,14 @@ namespace Player
             data.loginText = data.loginButton.GetComponentsInChildren<Text>(true)[0];
             data.gameSparkConfig = login;
             data.platoonPanel = platoonPanel;
-            data.TutorialCompleted = Child(panel, "TutorialCompleted");
+            // Shown once the name is chosen (beside the panel, which then closes): the pop-up for leaving the tutorial, whose
+            // button takes the connection back from the tutorial's mock for the next battle.
+            data.TutorialCompleted = Child(canvas, "TutorialCompleted");
+            PopUpDestroy exit = data.TutorialCompleted.AddComponent<PopUpDestroy>();
+            exit.isTutorialFinished = true;
+            exit.canvas = data.TutorialCompleted;
+            Label(data.TutorialCompleted, "TutorialCompletedText", "Tutorial completed!");
+            Button(data.TutorialCompleted, "TutorialCompletedButton", "OK", exit.Destroy);
             data.TutorialCompleted.SetActive(false);
             data.loginTitle.gameObject.SetActive(false);
             data.loginInput.gameObject.SetActive(false);

@@ -229,6 +229,26 @@ public class TutorialTests : System.IDisposable
     }
 
     [Fact]
+    public void SkippingATutorialMatchLeavesTheNextBattleToTheBot()
+    {
+        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
+        try
+        {
+            Open("SplashScreen");
+            Play("click BTN_GoToBattle", "wait 4");
+            Assert.Equal("GameTutorial_1", Scene());
+            Play("click SkipButton", "wait 3", "click BTN_GoToBattle", "wait 8");
+            Assert.Equal("Game", Scene());
+            Assert.True(ServiceLocator.connectionManager.isConnectedToBot);
+            Assert.Equal(MatchState.S02_WaitingForLocalPlayerToPlaceUnits, ServiceLocator.clientGame.matchState);
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
+        }
+    }
+
+    [Fact]
     public void TheSpellLessonCastsOnlyTheSpellItAllows()
     {
         Open("GameTutorial_2");
