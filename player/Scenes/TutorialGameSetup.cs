@@ -96,7 +96,7 @@ namespace Player
                 {
                     Overlay(TutorialActions.SHOW_SPELL_TUTORIAL, TutorialActions.HIDE_SPELL_TUTORIAL, "Cast your spell"),
                     Overlay(TutorialActions.SHOW_SPELLS_EFFECT_TUTORIAL, TutorialActions.NONE, "Spells change the fight"),
-                    Overlay(TutorialActions.HIDE_SPELLS_EFFECT_TUTORIAL, TutorialActions.NONE, "Now destroy the targets")
+                    Overlay(TutorialActions.HIDE_SPELLS_EFFECT_TUTORIAL, TutorialActions.HIDE_KILL_ALL_TUTORIAL, "Now destroy the targets")
                 };
                 // The lesson's one spell: one every hero's hand holds (none holds Heal).
                 flow.specificSpellTypeAllowed = SpellType.Haste;
@@ -107,7 +107,7 @@ namespace Player
                 flow.allTutoriaCanvas = new[]
                 {
                     Overlay(TutorialActions.SHOW_BULLETS_HURT_TUTORIAL, TutorialActions.HIDE_BULLETS_HURT_TUTORIAL, "Bullets hurt: take cover"),
-                    Overlay(TutorialActions.SHOW_FINAL_MATCH_TUTORIAL, TutorialActions.NONE, "Win the battle")
+                    Overlay(TutorialActions.SHOW_FINAL_MATCH_TUTORIAL, TutorialActions.HIDE_KILL_ALL_TUTORIAL, "Win the battle")
                 };
                 flow.firstEnemiesSpawnData = Enemies(2, 1, 2);
             }
