@@ -50,11 +50,7 @@ public class GameSparksDeviceLogin : MonoBehaviour
         PlayerPrefsXGameSparksSaveData.GetSelectedCharacter();
         // A new player chooses his name when the tutorial ends (its last overlay shows this panel).
         if (response.DisplayName == defaultPlayerName && ServiceLocator.SaveSystem.IsTutorialCompleted())
-        {
             ShowLoginPanel();
-            // At a start past the tutorial no tutorial connection is left for its completed pop-up to give back.
-            loginPanel.TutorialCompleted.GetComponent<PopUpDestroy>().isTutorialFinished = false;
-        }
         else
             ShowPlatoonPanel();
     }

@@ -30,7 +30,9 @@ public class PopUpDestroy : MonoBehaviour {
         if (isTutorialFinished)
         {
             // Here is when I should implements how to quit a server and get back to offline mode
-            ServiceLocator.connectionManager.DestroyAndCreateANewConnectionObject();
+            // (only where a tutorial match of this session left its connection)
+            if (ServiceLocator.connectionManager != null)
+                ServiceLocator.connectionManager.DestroyAndCreateANewConnectionObject();
 
             if(hud != null)
                 hud.AllowDeckToBeUsable();

@@ -32,12 +32,9 @@ public class SkipTutorial : MonoBehaviour
         tutorialManager.skipButton.SetActive(false);
         tutorialManager.SetTutorialAsFinished();
         MainMenuV2.UpdateUI();
-        // A tutorial match of this session left its mock connection: the pop-up for leaving the tutorial, on the skip
-        // canvas, gives the next battle the real one.
-        if (ServiceLocator.connectionManager != null)
-        {
-            tutorialManager.skipButton.GetComponent<PopUpDestroy>().Destroy();
-        }
+        // Where a tutorial match of this session left its mock connection, the pop-up for leaving the tutorial, on the
+        // skip canvas, gives the next battle the real one.
+        tutorialManager.skipButton.GetComponent<PopUpDestroy>().Destroy();
         if (tutorialManager.IsTutorialGameplayRunning())
         {
             tutorialManager.SetTutorialGameplay(false);

@@ -124,12 +124,16 @@ namespace Player
             }
             GameObject noMedals = Popup(page, "Not Enough Medals", "You don't have enough medals");
             CoinsPerMedalsData coinsData = Resources.Load<CoinsPerMedalsData>("CoinsPerMedalsData");
-            // The bought coins fly to the counter at the end of the feedback's animation: here a tap on the feedback.
+            // The bought coins fly to the counter at the end of the feedback's animation, which also ends the notice: here a
+            // tap on the feedback.
             Button feedback = Button(page, "Buy Feedback", "");
             feedback.onClick.AddListener(() =>
             {
                 if (BuyCurrenciesFeedbackManager.instantiatedPrefab != null)
+                {
                     BuyCurrenciesFeedbackManager.instantiatedPrefab.ShowAnimationToCurrencies();
+                    BuyCurrenciesFeedbackManager.instantiatedPrefab.AnimationsContainer.SetActive(false);
+                }
             });
             BuyCurrenciesFeedbackManager feedbackManager = feedback.gameObject.AddComponent<BuyCurrenciesFeedbackManager>();
             feedbackManager.prefabToInstantiate = Prefab("MainMenu/BuyCoins", () => BuyCoinsFeedback(coinsData.transactions.Length)).GetComponent<BuyCoinsReferences>();

@@ -214,6 +214,7 @@ public class MenuTests : System.IDisposable
         MenuKit.Click("Congratulation");
         MenuKit.Wait(4);
         Assert.Equal((coins + 500).ToString(), MenuKit.Text("Coins"));
+        Assert.False(MenuKit.Shown("Congratulation"));
         Assert.Equal("5", MenuKit.Text("Medals"));
         MenuKit.Click("Buy Chest 1");
         Assert.True(MenuKit.Shown("Not Enough Medals"));

@@ -137,6 +137,8 @@ public class TutorialTests : System.IDisposable
         PhotonNetwork.Reset();
         StartTests.NewInstall();
         ServiceLocator.ResetAllServiceLocatorReferences();
+        // A new start holds no connection: an earlier test's destroyed one is only null to Unity's check.
+        ServiceLocator.connectionManager = null;
         PlayerPrefs.SetInt("tutorialStep", step);
         Player.Scenes.RegisterAll();
         EngineHost.LoadFirstScene(scene);
@@ -248,6 +250,16 @@ public class TutorialTests : System.IDisposable
         {
             System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
         }
+    }
+
+    [Fact]
+    public void AfterARestartAtTheTutorialsEndTheCompletedPopUpClosesAndTheNextBattleIsANormalMatch()
+    {
+        Open("MainMenu", "Menu4.SHOW_MAIN_MENU");
+        Play("type LoginInput Bob", "click LoginButton", "click TutorialCompletedButton", "frames 2");
+        Assert.Null(Player.Commands.Find("TutorialCompleted"));
+        Play("click BTN_GoToBattle", "wait 8");
+        Assert.Equal("Game", Scene());
     }
 
     [Fact]
