@@ -13,6 +13,7 @@ public class TutorialTests : System.IDisposable
             typeof(TutorialManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
         ABTest_SkipTutorial.flag = false;
+        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
     }
 
     static TutorialManager NewPlayer(int savedStep = 0)
@@ -213,43 +214,34 @@ public class TutorialTests : System.IDisposable
         Assert.Equal("GameTutorial_2", Scene());
     }
 
+    // A new player of the skip test's group (its engagement shows the skip button; Dispose clears it) from the start.
+    static void OpenWithSkipButton()
+    {
+        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
+        Open("SplashScreen");
+    }
+
     [Fact]
     public void WithTheSkipFlagTheSkipButtonEndsTheTutorialAndTheNextBattleIsANormalMatch()
     {
-        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
-        try
-        {
-            Open("SplashScreen");
-            Play("click SkipButton", "frames 2");
-            Assert.Equal("0/4", Object.FindObjectOfType<HudMainMenuOutputV2>().availableAis[0].amountOfCards.text);
-            Play("click BTN_GoToBattle", "wait 2");
-            Assert.True(ServiceLocator.SaveSystem.IsTutorialCompleted());
-            Assert.Equal("Game", Scene());
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
-        }
+        OpenWithSkipButton();
+        Play("click SkipButton", "frames 2");
+        Assert.Equal("0/4", Object.FindObjectOfType<HudMainMenuOutputV2>().availableAis[0].amountOfCards.text);
+        Play("click BTN_GoToBattle", "wait 2");
+        Assert.True(ServiceLocator.SaveSystem.IsTutorialCompleted());
+        Assert.Equal("Game", Scene());
     }
 
     [Fact]
     public void SkippingATutorialMatchLeavesTheNextBattleToTheBot()
     {
-        System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
-        try
-        {
-            Open("SplashScreen");
-            Play("click BTN_GoToBattle", "wait 4");
-            Assert.Equal("GameTutorial_1", Scene());
-            Play("click SkipButton", "wait 3", "click BTN_GoToBattle", "wait 8");
-            Assert.Equal("Game", Scene());
-            Assert.True(ServiceLocator.connectionManager.isConnectedToBot);
-            Assert.Equal(MatchState.S02_WaitingForLocalPlayerToPlaceUnits, ServiceLocator.clientGame.matchState);
-        }
-        finally
-        {
-            System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", null);
-        }
+        OpenWithSkipButton();
+        Play("click BTN_GoToBattle", "wait 4");
+        Assert.Equal("GameTutorial_1", Scene());
+        Play("click SkipButton", "wait 3", "click BTN_GoToBattle", "wait 8");
+        Assert.Equal("Game", Scene());
+        Assert.True(ServiceLocator.connectionManager.isConnectedToBot);
+        Assert.Equal(MatchState.S02_WaitingForLocalPlayerToPlaceUnits, ServiceLocator.clientGame.matchState);
     }
 
     [Fact]
