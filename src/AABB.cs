@@ -102,7 +102,7 @@ public class AABB {
             return upper + result;
         }
         else {
-            return lower - result;
+            return lower + result;
         }
     }
 
