@@ -163,6 +163,9 @@ public class ArenaRewards : ScriptableObject
         }
         else
         {
+            if (allCardsOfType.Count == 0)
+                return false;
+
             List<int> rouletteIndexes = new List<int>();
             rouletteIndexes.Add(allCardsOfTypeNormal.Count > 0 ? commonDistribution : 0);
             rouletteIndexes.Add(allCardsOfTypeUncommon.Count > 0 ? uncommonDistribution : 0);
