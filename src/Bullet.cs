@@ -141,7 +141,7 @@ public class Bullet : Steppable, Snapshotable
 
         // Lifetime runs out after the step that moves it; e.g. a lifetime of 3 gives three moves.
         stepsRemaining--;
-        if (stepsRemaining <= 0)
+        if (isActive && stepsRemaining <= 0)
         {
             destroyedStep = step;
             SetInactive(PurgeReason.TimedOut);
@@ -169,10 +169,10 @@ public class Bullet : Steppable, Snapshotable
             var _rayBottomRight = position + _positionAfterMove + Vector3.Cross(forwardDirection, Vector3.up) * verticalRayLength / 2;
             var _rayUpLeft = (position + _positionAfterMove) - Vector3.Cross(forwardDirection, Vector3.up) * verticalRayLength / 2;
 
-            // The second Ray argument is a direction, so the end-point values used here act as
-            // directions.
-            var ray = new Ray(_rayCentralTop, _rayCentralButtom);
-            var ray2 = new Ray(_rayBottomRight, _rayUpLeft);
+            // The second Ray argument is a direction, so each ray points from one end point
+            // towards the opposite one.
+            var ray = new Ray(_rayCentralTop, _rayCentralButtom - _rayCentralTop);
+            var ray2 = new Ray(_rayBottomRight, _rayUpLeft - _rayBottomRight);
             bool hitTerrain = false;
             bool hitUnit = false;
             Vector3i hitBlockPosition;
