@@ -467,22 +467,22 @@ public class CardDatabase
 
 		if(_character == 1)
 		{
-			m_playerCardIndices = m_player1CardIndices;
+			m_playerCardIndices = m_player1CardIndices = PlayerCardIndices1;
 			currentCharacter = _character;
 		}
 		else if(_character == 2)
 		{
-			m_playerCardIndices = m_player2CardIndices;
+			m_playerCardIndices = m_player2CardIndices = PlayerCardIndices2;
 			currentCharacter = _character;
 		}
 		else if(_character == 3)
 		{
-			m_playerCardIndices = m_player3CardIndices;
+			m_playerCardIndices = m_player3CardIndices = PlayerCardIndices3;
 			currentCharacter = _character;
 		}
 		else
 		{
-			m_playerCardIndices = m_player3CardIndices;
+			m_playerCardIndices = m_player3CardIndices = PlayerCardIndices3;
 			currentCharacter = _character;
 		}
 
