@@ -37,9 +37,13 @@ public struct CharacterSpawnData : System.IComparable
         }
         else if (_otherCharacter.cardIndex == cardIndex)
         {
-            // Equal entries on the same team never compare as equal, so sort order among them is
+            // Equal entries on the same team compare as equal, so sort order among them is
             // not guaranteed.
-            if (ServiceLocator.isPlayer1)
+            if (_otherCharacter.team == team)
+            {
+                return 0;
+            }
+            else if (ServiceLocator.isPlayer1)
             {
                 return _otherCharacter.team == Team.Local ? -1 : 1;
             }
