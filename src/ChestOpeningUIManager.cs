@@ -350,13 +350,13 @@ public class ChestOpeningUIManager : MonoBehaviour {
 
     // Splits cards into rows: with 6 cards, offset is 4. Slots 0-3 are filled, then k jumps to
     // summaryCardsPerRow (5) for the rest. Later jumps go to row starts 10, 15 and so on whenever
-    // k hits offset times the row number.
-    int offset = currentChest.cardRewardsIndexes.Length / 2 + 1;
+    // the current row holds offset cards. Offset never exceeds summaryCardsPerRow.
+    int offset = Mathf.Min(currentChest.cardRewardsIndexes.Length / 2 + 1, summaryCardsPerRow);
     int offsetMultiplier = 1;
     int j = 0;
     int k = 0;
     while (j < currentChest.cardRewardsIndexes.Length) {
-      if (k == offset * offsetMultiplier) {
+      if (k == summaryCardsPerRow * (offsetMultiplier - 1) + offset) {
         k = summaryCardsPerRow * offsetMultiplier;
         offsetMultiplier++;
         // Stops filling once the next row would start past the slot array, leaving remaining cards
