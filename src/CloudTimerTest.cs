@@ -144,7 +144,10 @@ public class CloudTimerTest : MonoBehaviour
         InteractiveTimerSeconds = data.GetInt("remainingSeconds").Value;
         StopCoroutine("InteractiveTimerCounter");
         InteractiveTimer.text = InteractiveTimerSeconds.ToString();
-        StartCoroutine("InteractiveTimerCounter");
+        if(InteractiveTimerSeconds > 0)
+        {
+            StartCoroutine("InteractiveTimerCounter");
+        }
     }
 
     /// <summary>
