@@ -450,7 +450,7 @@ public class ClusterManager
 			}
 			if (startCrossing.directionality == Directionality.Bidirectional ||
 			   startCrossing.directionality == Directionality.Destination2Origin) {
-				combinedBorder.destinationToOriginCost = ledgeFinder.CostBetweenNeighbours (combinedBorder.workingOrigin.destination, combinedBorder.startOrigin);
+				combinedBorder.destinationToOriginCost = ledgeFinder.CostBetweenNeighbours (startCrossing.destination, combinedBorder.startOrigin);
 								
 			} else {
 				combinedBorder.destinationToOriginCost = float.PositiveInfinity;
@@ -916,14 +916,19 @@ public class ClusterManager
 		int stopZ = Mathf.Min(cz + maxClustersAway, numberOfClustersInZ);
 
 		Cluster cluster = null;
-		// Loops until it finds a cluster with border nodes, so it never returns if none in range
-		// has any.
+		// Loops until it finds a cluster with border nodes at least minClustersAway from the centre;
+		// returns an invalid coordinate if none in range qualifies.
+		if (!HasClusterWithBorderNodes(startX, stopX, startZ, stopZ, cx, cz, minClustersAway))
+		{
+			return PackedCoordinate.InvalidCoordinate;
+		}
 		while (cluster == null)
 		{
 			int randomClusterIndexX = UnityEngine.Random.Range(startX, stopX);
 			int randomClusterIndexZ = UnityEngine.Random.Range(startZ, stopZ);
 			cluster = GetCluster(randomClusterIndexX, randomClusterIndexZ);
-			if (cluster.NumberOfBorderNodes == 0) //Cannot know how many ledges it has, only info available
+			if (cluster.NumberOfBorderNodes == 0 || //Cannot know how many ledges it has, only info available
+			    Mathf.Max(Mathf.Abs(randomClusterIndexX - cx), Mathf.Abs(randomClusterIndexZ - cz)) < minClustersAway)
 			{
 				cluster = null;
 			}
@@ -935,6 +940,19 @@ public class ClusterManager
 		int north = NorthernmostVoxelForCluster(cluster.cz);
 		ConstrainedArea area = new ConstrainedArea(west, south, east, north);
 		return ledgeFinder.GetRandomLedgeInsideArea(area);
+	}
+
+	private bool HasClusterWithBorderNodes(int startX, int stopX, int startZ, int stopZ, int cx, int cz, int minClustersAway)
+	{
+		for (int x = startX; x <= Mathf.Max(startX, stopX - 1); x++) {
+			for (int z = startZ; z <= Mathf.Max(startZ, stopZ - 1); z++) {
+				if (GetCluster(x, z).NumberOfBorderNodes > 0 &&
+				    Mathf.Max(Mathf.Abs(x - cx), Mathf.Abs(z - cz)) >= minClustersAway) {
+					return true;
+				}
+			}
+		}
+		return false;
 	}
 
     public void OnDrawGizmos (bool _showOneCluster, bool showOnlyBorderNodes, int _clusterXToSolo, int _clusterZToSolo)
