@@ -84,9 +84,8 @@ public class CompactBorder : System.ICloneable
             BorderNode arrayNode;
             if (reverseCluster)
             {
-                // The reverse branch keeps whatever else sits in the buffer slot and only rewrites
-                // the two cluster fields.
-                arrayNode = _array.buffer[_startIndex + i];
+                // The reverse branch copies the border's node and swaps the two cluster fields.
+                arrayNode = borderNodes[i];
                 arrayNode.insideCluster = borderNodes[i].outsideCluster;
                 arrayNode.outsideCluster = borderNodes[i].insideCluster;
                 _array.buffer[_startIndex + i] = arrayNode;
