@@ -100,6 +100,8 @@ public class EffectContainer {
             GameObject clone = (GameObject) GameObject.Instantiate(meleeParticles);
             clone.transform.parent = _parent;
             meleeParticlesPool.Add(clone);
+        } else {
+            activeMeleeParticle.transform.SetParent(_parent, false);
         }
 
     }
