@@ -620,7 +620,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             head.extents = runOffsets.headSize;
             Vector3 moveOffset = runOffsets.headOffset;
             currentOffsetVector = moveOffset;
-        } else if (isJumping) {
+        } else if (!isJumping) {
             head.extents = jumpOffsets.headSize;
             currentOffsetVector = jumpOffsets.headOffset;
         } else {
@@ -648,7 +648,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             body.extents = runOffsets.bodySize;
             Vector3 moveOffset = runOffsets.bodyOffset;
             currentOffsetVector = moveOffset;
-        } else if (isJumping) {
+        } else if (!isJumping) {
             body.extents = jumpOffsets.bodySize;
             currentOffsetVector = jumpOffsets.bodyOffset;
         } else {
@@ -750,9 +750,9 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
 
     private int QuickChecksum()
     {
-        // Reads the action chosen this step, so it must be called after a step picked one.
+        // Reads the action chosen this step; a step that picked none adds nothing for it.
         int checksum = stats.GetUltraQuickChecksum() + position.GetHashCode() + awarenessSensor.GetHashCode()
-        + possibleActions[indexOfActionToExecuteThisStep].CreateChecksum();
+        + (indexOfActionToExecuteThisStep >= 0 ? possibleActions[indexOfActionToExecuteThisStep].CreateChecksum() : 0);
         return checksum;
     }
 
@@ -768,7 +768,8 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
         sb.AppendFormat("{0}WorldState: (#{1})\n{2}", indent, worldState.GetHashCode(), worldState.ProvideChecksumDiagnostics(indentationLevel+1));
         sb.AppendFormat("{0}Stats: (#{1})\n{2}", indent, stats.GetChecksum(), stats.ProvideChecksumDiagnostics(indentationLevel+1));
         sb.AppendFormat("{0}Position: <{1}, {2}, {3}> (#{4})\n", indent, position.x, position.y, position.z, position.GetHashCode());
-        sb.AppendFormat("{0}Action to exec this step: {1} (#{2})\n{3}", indent, possibleActions[indexOfActionToExecuteThisStep].GetType(),
+        if (indexOfActionToExecuteThisStep >= 0)
+            sb.AppendFormat("{0}Action to exec this step: {1} (#{2})\n{3}", indent, possibleActions[indexOfActionToExecuteThisStep].GetType(),
             possibleActions[indexOfActionToExecuteThisStep].CreateChecksum(),
             possibleActions[indexOfActionToExecuteThisStep].ProvideChecksumDiagnostics(indentationLevel+1));
         sb.AppendFormat("{0}Banned Enemies Array: {1}\n", indent, bannedEnemiesSteps.ArrayToString());
