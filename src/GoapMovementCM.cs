@@ -137,9 +137,9 @@ public class GoapMovementCM : IAiMovementManager, Steppable, ProvidesChecksumDia
 		float result = mapWalkerVelocity.magnitude * maxSpeed;
 		// Values at or below 0.2 are reported as zero so that tiny drift does not count as moving.
 		if(result <= 0.2f) { result = 0; }
-		// maxSpeed is applied twice. For example, walker velocity magnitude 0.1 with maxSpeed 3
-		// gives 0.3, which passes the 0.2 cut, and the method returns 0.9.
-		return result * maxSpeed;
+		// maxSpeed is applied once. For example, walker velocity magnitude 0.1 with maxSpeed 3
+		// gives 0.3, which passes the 0.2 cut, and the method returns 0.3.
+		return result;
 	}
 
 	public Transform GetSelfGoapAgentTransform {
