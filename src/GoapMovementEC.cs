@@ -191,10 +191,10 @@ public class GoapMovementEC : IAiMovementManager, Steppable, ProvidesChecksumDia
 		var isFollowingStep = currentStep - 1 == lastWanderStep;
 		lastWanderStep = currentStep;
 		if (!isFollowingStep || currentMoveTarget.IsInvalid() || currentMoveTarget == here) {
-			// This vector points from the enemy toward the agent; negating it selects the neighbor
-			// in the enemy's direction.
+			// This vector points from the enemy toward the agent, so it selects the neighbor
+			// away from the enemy.
 			var enemyDirection = position - _enemyPos;
-			var dir = LedgeFinder.AnalogRotationTo8Direction(-enemyDirection);
+			var dir = LedgeFinder.AnalogRotationTo8Direction(enemyDirection);
 			currentMoveTarget =  ledgeFinder.GetNeighborFromDirection(here, dir);
 		}
 		if (currentMoveTarget.IsInvalid()) {
