@@ -304,19 +304,19 @@ public class HudMainMenuOutput : HudMainMenuComponent
   {
     RefreshDifferenceInTime();
 
-    // Only the Hours and Minutes parts of the elapsed TimeSpan are used, not its total, so whole
-    // days do not count. For example, with a 4h 30min interval and 1h 10min elapsed, the timer
-    // shows 3h 20min.
-    int hours = hoursToChangeShop - difference.Hours;
-    // This minute difference can go negative. For example, with a 4h 0min interval and 1h 15min
-    // elapsed, the timer shows 3h -15min.
-    int minutes = minutesToChangeShop - difference.Minutes;
+    // The whole elapsed TimeSpan is compared against the interval, so whole days count. For
+    // example, with a 4h 30min interval and 1h 10min elapsed, the timer shows 3h 20min.
+    TimeSpan interval = new TimeSpan(hoursToChangeShop, minutesToChangeShop, 0);
+    TimeSpan remaining = interval - difference;
+    if (remaining < TimeSpan.Zero) remaining = TimeSpan.Zero;
+    int hours = (int)remaining.TotalHours;
+    // The minute part stays between 0 and 59 because the remaining time is never negative.
+    int minutes = remaining.Minutes;
 
     cardTimer.text = string.Format("Next cards in {0}h {1}min", hours, minutes);
 
-    // Both parts are compared on their own. With a 2h 30min interval, 3h 10min elapsed does not
-    // refresh because 10 is less than 30; only 3h 30min or more, within the same hour count, does.
-    if (difference.Hours >= hoursToChangeShop && difference.Minutes >= minutesToChangeShop)
+    // The shop refreshes once the total elapsed time reaches the interval.
+    if (difference >= interval)
       GenerateCardsForShop();
     
   }
@@ -351,7 +351,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
     if (temp != null)
     {
       RefreshDifferenceInTime();
-      if (difference.Hours >= hoursToChangeShop && difference.Minutes >= minutesToChangeShop)
+      if (difference >= new TimeSpan(hoursToChangeShop, minutesToChangeShop, 0))
       {
         // A new timestamp is saved before the purchase limits are reset, so the next comparison
         // measures from this refresh.
@@ -1020,12 +1020,13 @@ public class HudMainMenuOutput : HudMainMenuComponent
     else
     {
       SpellCardData tempCasting = cardToInfo as SpellCardData;
+      int statIndex = Mathf.Max(cardToInfo.currentLevel - 1, 0);
       aiLeftSideText.text = "Duration\nCoolDown\nPower";
       aiRightSideText.text = string.Empty;
       aiLeftSideStats.text = string.Format("{0}\n{1}\n{2}",
-        tempCasting.stepsOfDuration[cardToInfo.currentLevel - 1],
-        tempCasting.stepsOfCoolDown[cardToInfo.currentLevel - 1],
-        tempCasting.power[cardToInfo.currentLevel - 1]
+        tempCasting.stepsOfDuration[statIndex],
+        tempCasting.stepsOfCoolDown[statIndex],
+        tempCasting.power[statIndex]
         );
       aiRightSideStats.text = string.Empty;
 
