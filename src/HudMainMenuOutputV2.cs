@@ -1226,9 +1226,10 @@ public class HudMainMenuOutputV2 : HudMainMenuComponent
             cardPopUp.card.cardType.sprite = spellIcon;
             cardPopUp.rangedText.text = "-";
             cardPopUp.statsText.text = "Duration\nCoolDown\nPower";
-            // The same currentLevel − 1 indexing as in the info panel, so a level 0 spell cannot
-            // be shown here.
-            cardPopUp.statsTextValues.text = string.Format("{0}\n{1}\n{2}", _tempSpellData.stepsOfDuration[_tempCardData.currentLevel - 1], _tempSpellData.stepsOfCoolDown[_tempCardData.currentLevel - 1], _tempSpellData.power[_tempCardData.currentLevel-1]);
+            // The same currentLevel − 1 indexing as in the info panel; a level 0 spell shows the
+            // first step.
+            int spellStep = Mathf.Max(_tempCardData.currentLevel - 1, 0);
+            cardPopUp.statsTextValues.text = string.Format("{0}\n{1}\n{2}", _tempSpellData.stepsOfDuration[spellStep], _tempSpellData.stepsOfCoolDown[spellStep], _tempSpellData.power[spellStep]);
         }
 
         cardPopUp.rarityText.text = _tempCardData.rarity.ToString();
