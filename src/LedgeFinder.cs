@@ -74,10 +74,18 @@ public class LedgeFinder
             int chunkGroundBlockHeight = chunkCount << MathUtil.SHIFT_ON_32;
             int chunkIndex = WorldPosition.ToChunkIndex(x, chunkGroundBlockHeight, z);
             Chunk currentChunk = map.chunks[chunkIndex];
-            // A null chunk is skipped without resetting currentHeight or empty, so counting
-            // carries on across the gap into the next chunk.
+            // A null chunk is all air, so its blocks count as empty before moving to the next
+            // chunk.
             if (currentChunk == null)
+            {
+                if (currentHeight != -1)
+                {
+                    ledges.Add(new Ledge(currentHeight));
+                    currentHeight = -1;
+                }
+                empty += Chunk.CHUNK_DIMENSION;
                 continue;
+            }
 
             // currentIndex restarts at groundIndex for each chunk because block indices are local
             // to the chunk.
@@ -870,7 +878,12 @@ public class LedgeFinder
         {
             int goToNeighbour = TryGetRandomNeighbour(location, randomNeighboursBuffer, currentDirection, probabilities);
             if (goToNeighbour == -1)
-                goToNeighbour = UnityEngine.Random.Range(0, count);
+            {
+                int pick = UnityEngine.Random.Range(0, count);
+                for (int i = 0; i < randomNeighboursBuffer.count; i++)
+                    if (randomNeighboursBuffer[i].IsValid() && pick-- == 0)
+                        goToNeighbour = i;
+            }
             return randomNeighboursBuffer[goToNeighbour];
         }
         else {
