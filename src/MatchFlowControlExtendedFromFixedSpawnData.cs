@@ -20,6 +20,10 @@ public class MatchFlowControlExtendedFromFixedSpawnData : UscxUpdater
         // indexer throws KeyNotFoundException on a missing key.
         matchFlowExecutionTable = new Dictionary<MatchState, System.Action<UnifiedNetworkClientGame>>();
         matchFlowExecutionTable.Add(MatchState.S00_WaitingForSecondPlayerToJoin, S00_WaitingForSecondPlayerToJoin);
+        matchFlowExecutionTable.Add(MatchState.S01_WaitingForSecondPlayerInformation, clientGame => {
+            if (clientGame.hasRecievedDataMessage)
+                clientGame.ChangeMatchStateTo(MatchState.S02_WaitingForLocalPlayerToPlaceUnits);
+        });
         matchFlowExecutionTable.Add(MatchState.S02_WaitingForLocalPlayerToPlaceUnits, S02_WaitingForLocalPlayerToPlaceUnits);
         matchFlowExecutionTable.Add(MatchState.S04_ReadyToStartGame, S04_ReadyToStartGame);
         matchFlowExecutionTable.Add(MatchState.S05_InGame, S05_InGame);
