@@ -24,7 +24,7 @@ public class MockConnectionObject : MonoBehaviour, ConnectionObject
 		var objects = GameObject.FindObjectsOfType<MockConnectionObject>();
 		for(int i = 0; i < objects.Length; i++)
 		{
-			if(objects[i].GetInstanceID() != this.GetInstanceID())
+			if(objects[i].GetInstanceID() != this.GetInstanceID() && objects[i].mmf != null)
 			{
 				Debug.Log("Taking exisiting mock match finder");
 				mmf = objects[i].GetMatchFinder() as MockMatchFinder;
