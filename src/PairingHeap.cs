@@ -153,15 +153,16 @@ public class PairingHeap
     public ushort Insert(float data)
     {
         // make the new node, with the correct index etc
-        ushort newNodeIndex = nextAvailableIndex++;
+        ushort newNodeIndex = nextAvailableIndex;
 
-        // The index is still used up on overflow, so once the buffer is full every later insert
+        // No index is used up on overflow, but once the buffer is full every later insert
         // also fails.
         if (newNodeIndex >= allHeapNodes.Length)
         {
             return HeapNode.NullArrayIndex;
         }
 
+        nextAvailableIndex++;
         allHeapNodes[newNodeIndex]= new HeapNode(data, newNodeIndex);
                 
         // if there is no root set the root to be this node
