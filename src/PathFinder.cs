@@ -86,6 +86,7 @@ public abstract class PathFinder
         isSearchDoneFunction = _other.isSearchDoneFunction;
         findNeighboursFunction = _other.findNeighboursFunction;
         fullMapArea = _other.fullMapArea;
+        constraints = _other.constraints;
 
         id = _other.id;
 
