@@ -86,8 +86,8 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
             currentLowLevelStep = -1;
             return false;
         }
-        //If I am being asked to go to the same place again.  Return true.
-        return true;
+        //If I am being asked to go to the same place again.  Return whether the route is usable.
+        return currentHighLevelSegment >= 0 && currentLowLevelStep >= 0;
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
     public float TotalCost()
     {
         // A failed or missing route has no finite cost.
-        if (currentHighLevelSegment == -1 || currentHighPath == null)
+        if (currentHighLevelSegment == -1 || currentLowLevelStep == -1 || currentHighPath == null)
         {
             return float.PositiveInfinity;
         }
@@ -162,7 +162,7 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
     public float TraversedCost()
     {
         //This may not be accurate when we are down inside a High-Low level path (and not on the High path).
-        if (currentHighLevelSegment == -1)
+        if (currentHighLevelSegment == -1 || currentLowLevelStep == -1)
         {
             return 0f;
         }
