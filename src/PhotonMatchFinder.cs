@@ -142,7 +142,10 @@ public class PhotonMatchFinder : Photon.PunBehaviour, MatchFinder
         if (this.wasDisconnectedByError)
         {
             if (this.mustConnectToRoom)
-                this.JoinOrCreateRoom(this.clientGame);
+            {
+                this.ConnectToServerOnly();
+                this.mustConnectToRoom = true;
+            }
             else
                 this.ConnectToServerOnly();
 
@@ -427,7 +430,8 @@ public class PhotonMatchFinder : Photon.PunBehaviour, MatchFinder
     {
         Debug.Log("<color=red>We are now master, kicking other player</color>");
         // This runs on any master switch, including one this client did not request.
-        PhotonNetwork.CloseConnection(PhotonNetwork.otherPlayers[0]);
+        if (PhotonNetwork.otherPlayers.Length > 0)
+            PhotonNetwork.CloseConnection(PhotonNetwork.otherPlayers[0]);
     }
 
     #endregion
