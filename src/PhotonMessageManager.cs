@@ -119,6 +119,7 @@ public class PhotonMessageManager : Photon.PunBehaviour, MessageManager
                     pv.onSerializeTransformOption = OnSerializeTransform.OnlyRotation;
                     break;
                 case OnSerializeTransform.OnlyPosition:
+                    pv.onSerializeTransformOption = OnSerializeTransform.OnlyScale;
                     if(pv.ObservedComponents.Contains(this.transform))
                     {
                         pv.ObservedComponents.Remove(this.transform);
@@ -188,6 +189,7 @@ public class PhotonMessageManager : Photon.PunBehaviour, MessageManager
                     pv.onSerializeTransformOption = OnSerializeTransform.OnlyPosition;
                     break;
                 case OnSerializeTransform.OnlyRotation:
+                    pv.onSerializeTransformOption = OnSerializeTransform.OnlyScale;
                     if(pv.ObservedComponents.Contains(this.transform))
                     {
                         pv.ObservedComponents.Remove(this.transform);
