@@ -784,7 +784,7 @@ public class PlayerBehaviour : Steppable, IGameCharacter, Snapshotable {
         head.extents = playerBody.standingOffsets.headSize;
         offset = playerBody.standingOffsets.headOffset;
       } 
-      else if (isGroundedForAnimations)
+      else if (!isGroundedForAnimations)
       {
         head.extents = playerBody.jumpOffsets.headSize;
         offset = playerBody.jumpOffsets.headOffset;
@@ -829,7 +829,7 @@ public class PlayerBehaviour : Steppable, IGameCharacter, Snapshotable {
         body.extents = playerBody.standingOffsets.bodySize;
         offset = playerBody.standingOffsets.bodyOffset;
       }
-      else if (isGroundedForAnimations)
+      else if (!isGroundedForAnimations)
       {
         body.extents = playerBody.jumpOffsets.bodySize;
         offset = playerBody.jumpOffsets.bodyOffset;
