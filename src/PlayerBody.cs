@@ -154,9 +154,9 @@ public class PlayerBody : MonoBehaviour
     if (!didTurnComponentsOffAfterGameEnded && ServiceLocator.simulation.hasGameEnded)
     {
       didTurnComponentsOffAfterGameEnded = true;
-      // This assumes an eye exists. TurnOffComponents sets the flag first whenever it disables the
+      // This is skipped when no eye exists. TurnOffComponents sets the flag first whenever it disables the
       // eye, which skips this line.
-      transformReferences.eye.outlineSystem.enabled = false;
+      if (transformReferences.eye != null) transformReferences.eye.outlineSystem.enabled = false;
     }
   }
 
