@@ -240,14 +240,14 @@ public class PlayerInput
     /********************************************************************************/
     public float GetInputChecksum()
     {
-        // Float checksum over the decoded values; spell fields are added unweighted.
+        // Float checksum over the decoded values; spell fields are packed into one term.
         float hash = vAxis * 23
             + hAxis * 100
             + vAxisLook * 7
             + hAxisLook * 61
             + flags * 33;
 
-        hash += (float)spellCast + (float)spellLevel;
+        hash += (float)spellCast * 256 + (float)spellLevel;
 
         return hash;
     }
