@@ -43,7 +43,7 @@ public class PlayerLeveling : ScriptableObject
     {
       // The threshold at the end of the previous island, used as the starting point of the
       // progress bar.
-      baseValue = etherPerLevel[(currentIsland - 1)*levelsToChangeIsland - 1];
+      baseValue = etherPerLevel[Mathf.Min((currentIsland - 1)*levelsToChangeIsland, etherPerLevel.Length) - 1];
     }
     
     EtherData data = new EtherData(currentIsland,etherNeeded,etherBlocks,baseValue);
