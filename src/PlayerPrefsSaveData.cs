@@ -161,8 +161,13 @@ public class PlayerPrefsSaveData : ISaveData
             }
         }
         
-        // The returned object still holds the stored arrays, not finalLevels, so a grown deck's
-        // extra cards are not in the result.
+        // When the deck grew, the returned object holds finalLevels and finalCollected, so a grown
+        // deck's extra cards are in the result.
+        if (cardsData.Length > _cardsData.cardsLevel.Length)
+        {
+            _cardsData.cardsLevel = finalLevels;
+            _cardsData.cardsCollected = finalCollected;
+        }
         for (int i = 0; i < cardsData.Length; i++)
         {
             cardsData[i].currentLevel = finalLevels[i];
