@@ -35,12 +35,19 @@ public class RealAudioManager : MonoBehaviour, AudioManager
     private bool isAudioOn = true;
 
     /// <summary>
-    /// Turning audio off mutes the playlist; nothing here unmutes it when audio is turned back on.
+    /// Turning audio off mutes the playlist; turning it back on unmutes it.
     /// </summary>
     public void SetAudioOnOrOff(bool _isOn)
     {
         isAudioOn = _isOn;
-        MutePlaylist();
+        if (_isOn)
+        {
+            MasterAudio.UnmutePlaylist();
+        }
+        else
+        {
+            MutePlaylist();
+        }
     }
 
     void Awake ()

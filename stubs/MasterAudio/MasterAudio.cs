@@ -99,6 +99,11 @@ namespace DarkTonic.MasterAudio
             playlistMuted = true;
         }
 
+        public static void UnmutePlaylist()
+        {
+            playlistMuted = false;
+        }
+
         private static void SetPlaylist(string playlistControllerName, PlaylistState state)
         {
             if (playlistControllerName == null)
