@@ -46,7 +46,7 @@ public class ReviewPopUp : MonoBehaviour
     void Start()
     {
         // Built once here, so later changes to email, subject or body are not picked up.
-        badReviewUrl = "mailto:" + email + "?subject=" + subject + "&body=" + body + Application.identifier + " BVC:" + CurrentBundleVersion.version + " V." + Application.version;
+        badReviewUrl = "mailto:" + email + "?subject=" + System.Uri.EscapeDataString(subject) + "&body=" + System.Uri.EscapeDataString(body + Application.identifier + " BVC:" + CurrentBundleVersion.version + " V." + Application.version);
     }
 
     public void OpenUrl(string _url)

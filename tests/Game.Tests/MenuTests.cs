@@ -268,7 +268,7 @@ public class MenuTests : System.IDisposable
         Assert.DoesNotContain("mailto:", log.ToString());
         MenuKit.Wait(4);
         Assert.Contains("Application.OpenURL: http://", log.ToString());
-        Assert.Contains("Application.OpenURL: mailto:contact@gamestudio.example?subject=Customer Feedback", log.ToString());
+        Assert.Contains("Application.OpenURL: mailto:contact@gamestudio.example?subject=Customer%20Feedback&body=", log.ToString());
         Assert.False(MenuKit.Shown("Rate Us PopUp"));
         MenuKit.Click("Rate Us");
         Assert.False(MenuKit.Shown("Rate Us PopUp"));
