@@ -103,6 +103,7 @@ public class ShowAdButton : MonoBehaviour, AdStatusCallback
             ServiceLocator.AnalyticsDispatcher.DispatchAnalytics("watchedRewardedAd");
 
             Analytics.CustomEvent("watchedRewardedAd");
+            rewardCount++;
             if (callbackEvent != null)
             {
                 callbackEvent.Invoke();

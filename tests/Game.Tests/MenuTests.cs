@@ -302,6 +302,8 @@ public class MenuTests : System.IDisposable
         MenuKit.Click("Watch Ad");
         Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
         Assert.Contains("[Analytics] watchedRewardedAd", log.ToString());
+        MenuKit.Click("Watch Ad");
+        Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
         ServiceLocator.SaveSystem.SaveMedals(50);
         MenuKit.Click("Buy Chest 1");
         Assert.Equal("ChestOpening Playlist", playlist.GetValue(ServiceLocator.audioManager));
