@@ -25,8 +25,8 @@ public class Simulation : Steppable, Snapshotable
     public bool hasGameStarted = false;
     public bool hasGameEnded = false;
     /// <summary>
-    /// The field is set here without going through the property, so timePerStep stays 0 until
-    /// stepsPerSecond is assigned.
+    /// The field is set here without going through the property, so the constructor sets
+    /// timePerStep to match it.
     /// </summary>
     int _stepsPerSecond = 20;
     public int matchLengthInSeconds = 180;
@@ -46,6 +46,7 @@ public class Simulation : Steppable, Snapshotable
     public Simulation()
     {
         ServiceLocator.simulation = this;
+        timePerStep = 1f / _stepsPerSecond;
 
         ServiceLocator.blockManager = new BlockManager();
         objectsToStep.Add(ServiceLocator.blockManager);
