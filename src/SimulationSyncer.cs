@@ -16,8 +16,7 @@ public class SimulationSyncer
 
     public bool isFileLoggerActive = false;
     /// <summary>
-    /// Indexed by step number, so steps at 6000 or beyond would overflow the array while logging is
-    /// active.
+    /// Indexed by step number; the array grows when a step at or beyond its length is logged.
     /// </summary>
     private string[] stepDiagnosticsData = new string[6000];
     
@@ -136,7 +135,11 @@ public class SimulationSyncer
         clientGame.sim.ManualStep();
 
         if (isFileLoggerActive)
+        {
+            if (clientGame.sim.currentStep >= stepDiagnosticsData.Length)
+                Array.Resize(ref stepDiagnosticsData, Math.Max(clientGame.sim.currentStep + 1, stepDiagnosticsData.Length * 2));
             stepDiagnosticsData[clientGame.sim.currentStep] = clientGame.sim.GetFormattedChecksumsOfAllSimulatedItems();
+        }
 
         if (ServiceLocator.tutorialManager.IsTutorialGameplayRunning() == false)
         {
