@@ -41,10 +41,14 @@ public class SnapshotManager {
         int i = snapshotPosition * stepsPerSnapshot;
         this.lastStepRewoundTo = i;
 
-        // If that slot was never saved, it falls back one slot. The returned step i is not
-        // adjusted, so it can be later than the restored state. An empty list fails at the index.
+        // If that slot was never saved, it falls back one slot. The returned step i is
+        // adjusted to match the restored state. An empty list fails at the index.
         if (snapshots.Count <= snapshotPosition)
+        {
             snapshotPosition--;
+            i = snapshotPosition * stepsPerSnapshot;
+            this.lastStepRewoundTo = i;
+        }
 
         // Snapshots after the restored one are dropped, because replaying will save them again.
         int removeLength = snapshots.Count - (snapshotPosition + 1);
@@ -85,7 +89,7 @@ public class SnapshotManager {
         // of the loop counter, which differs from GoToStep.
         for (; desiredStep > i; ) {
 
-            if(i % stepsPerSnapshot == 0)
+            if(i % stepsPerSnapshot == 0 && snapshots.Count <= i / stepsPerSnapshot)
             {
                 SaveSnapshot(i);
             }
