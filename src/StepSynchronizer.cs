@@ -110,6 +110,7 @@ public class StepSynchronizer
                 stepsThatFakeChecksumWasCorrect.Add(stepsThatCanBeJumped[i]);
                 rangeToRemove++;
             }
+            else if (stepsThatCanBeJumped[i] < _stepsPerformedWithAllData) { rangeToRemove++; } //already confirmed or duplicate, drop it
             else { break; } //once a non-sequential step is found, breaks for loop
         }
 
