@@ -101,9 +101,8 @@ public class Turret : Spell
         turret.name = "Turret Object";
         turretObj = turret.GetComponent<TurretObject> ();
         shootPoint = turretObj.shootPoint;
-        // This reads power before it is assigned below, so the first setup uses the field default
-        // of 1.
-        damage = new StrStats (power, 100, 100, 100, 100, layer, "Turret");
+        // This uses the power given on the first call.
+        damage = new StrStats (_power, 100, 100, 100, 100, layer, "Turret");
         // Maps team 0 to 1 and team 1 to 0, which assumes the team values are 0 and 1.
         oppositeTeam = ((int)_team - 1) * -1;
         power = _power;
