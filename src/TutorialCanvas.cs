@@ -86,7 +86,10 @@ public class TutorialCanvas : MonoBehaviour
     public void Play()
     {
         // Sets full alpha even after a fade, covering a last fade step that overshot 1.
-        canvasGroup.alpha = 1;
+        if (canvasGroup != null)
+        {
+            canvasGroup.alpha = 1;
+        }
         isAnimating = true;
         for (int i = 0; i < animatedControllers.Length; i++)
         {
