@@ -42,17 +42,19 @@ public class TutorialControlExtendedUpdater : UscxUpdater
     private bool needfirstEnemySpawn = true;
 
     /// <summary>
-    /// Subscribes to step changes; Deactivate is the only place that unsubscribes, so a tutorial
-    /// that never reaches a win or results step stays subscribed.
+    /// Subscribes to step changes, first dropping any subscription left by a previous play that
+    /// never reached a win or results step (where Deactivate would have unsubscribed).
     /// </summary>
     public override void SetupPrivateVariables()
     {
+        TutorialManager.OnTutorialChanged -= OnTutorialChanged;
         TutorialManager.OnTutorialChanged += OnTutorialChanged;
         TutorialManager.specificSpellTypeAllowed = specificSpellTypeAllowed;
 
         // These fields live on an asset that persists between plays, so they are reset here rather
         // than relying on their declared defaults.
         needfirstEnemySpawn = true;
+        canTick = false;
 
         checkForKilledAIs = false;
         checkForPlayerDeath = false;
