@@ -12,9 +12,9 @@ public class TutorialMenuManager : MonoBehaviour {
         }
     }
 
-    void Awake(){
-        // Subscribed in Awake but removed in OnDisable, so after a disable and re-enable this
-        // component no longer receives tutorial events.
+    void OnEnable(){
+        // Subscribed in OnEnable and removed in OnDisable, so this component receives tutorial
+        // events only while enabled.
         TutorialManager.OnTutorialChanged += OnTutorialChanged;
         TutorialManager.OnTutorialFinished += OnTutorialFinished;
     }
