@@ -29,9 +29,8 @@ public class VoxelPathOpenNode
 
     public override int GetHashCode()
     {
-        // Uses reference hashing while Equals compares the index, so equal instances can hash
-        // differently.
-        return base.GetHashCode();
+        // Hashes the bank index, consistent with Equals.
+        return IndexInNodeBank.GetHashCode();
     }
 
     public override string ToString()
