@@ -294,9 +294,9 @@ public class WalkerWithPhysics : Steppable, ProvidesChecksumDiagnostics, Snapsho
         }
         
 
-        // The backward speed limit applies only when the desired forward component is negative.
+        // The backward speed limit applies only when the blended forward component is negative.
         // Only OmniRun produces that.
-        if (desiredForward >= 0)
+        if (forward >= 0)
             v2.z = forward * maxForwardSpeed;
         else
             v2.z = forward * maxBackwardSpeed;
