@@ -213,6 +213,13 @@ public class PlayerPrefsGameSparksSaveData : ISaveData
                 cardDb[i].currentLevel = finalCardLevels[i];
                 cardDb[i].collectables = finalCardCollectables[i];
             }
+
+            // When the deck grew, the new cards join the stored arrays.
+            if (cardDb.Length > savedPlayerCardData.cardsLevel.Length)
+            {
+                savedPlayerCardData.cardsLevel = finalCardLevels;
+                savedPlayerCardData.cardsCollected = finalCardCollectables;
+            }
         }
 
         return savedPlayerCardData;

@@ -90,6 +90,19 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
+    public void Job4_ACardTheDeckGainedAfterTheLastSaveKeepsItsUpgrade()
+    {
+        MenuKit.Play(coins: 100);
+        int[] ones = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 23));
+        ServiceLocator.SaveSystem.SavePlayerCardData(new PlayerAllCardsData { cardsLevel = ones, cardsCollected = (int[])ones.Clone() });
+        ServiceLocator.cardDatabase[23].collectables = 3;
+        MenuKit.Click("Inventory Page");
+        MenuKit.Click("Available UI Card (" + System.Array.IndexOf(ServiceLocator.cardDatabase.GetAllUnassignedItems(), 23) + ")");
+        MenuKit.Click("Upgrade");
+        Assert.Equal(2, ServiceLocator.SaveSystem.GetSavedPlayerCardData().cardsLevel[23]);
+    }
+
+    [Fact]
     public void Job6_WonChestUnlocksOnItsTimerOrNowForMedalsAndTheOpeningScreenCreditsItOneTapAtATime()
     {
         MenuKit.Play(medals: 20);
