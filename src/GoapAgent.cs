@@ -56,7 +56,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
     private AABB head = null;
     private AABB body = null;
 
-    private bool isJumping = false;
+    private bool isGrounded = false;
 
     [Header("Debug Visualizations")]
     public AIDebugVisualizations aiDebugViz;
@@ -374,12 +374,11 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
     }
 
     private void AnimationAndHitBoxUpdatingAfterExecutingAction() {
-        // The name reads oddly: this holds whether the agent is grounded, and the animator is
-        // given its negation.
-        isJumping = movementManager.IsGrounded();
+        // The animator is given the negation of the grounded state.
+        isGrounded = movementManager.IsGrounded();
 
         if(animationController.IsInitialized()) {
-            animationController.Jump(!isJumping);
+            animationController.Jump(!isGrounded);
         }
 
         // Rebuilds the cached boxes now, after movement, so later hit checks this step use the new
@@ -620,7 +619,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             head.extents = runOffsets.headSize;
             Vector3 moveOffset = runOffsets.headOffset;
             currentOffsetVector = moveOffset;
-        } else if (!isJumping) {
+        } else if (!isGrounded) {
             head.extents = jumpOffsets.headSize;
             currentOffsetVector = jumpOffsets.headOffset;
         } else {
@@ -648,7 +647,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             body.extents = runOffsets.bodySize;
             Vector3 moveOffset = runOffsets.bodyOffset;
             currentOffsetVector = moveOffset;
-        } else if (!isJumping) {
+        } else if (!isGrounded) {
             body.extents = jumpOffsets.bodySize;
             currentOffsetVector = jumpOffsets.bodyOffset;
         } else {
