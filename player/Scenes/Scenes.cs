@@ -55,7 +55,7 @@ namespace Player
             return System.Array.IndexOf(buildOrder, name) >= 0 || System.Array.IndexOf(testScenes, name) >= 0 || TestScenes.Names().Contains(name) || TestScenes.DebugNames().Contains(name);
         }
 
-        // Scenes whose content comes with a later issue.
+        // A scene of the build order that no setup below builds.
         static void Empty()
         {
         }

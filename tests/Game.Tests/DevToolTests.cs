@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 11, part 7: the developer tools in their debug scenes, played as a developer would. The chest test puts its own
+// The developer tools in their debug scenes, played as a developer would. The chest test puts its own
 // card database in the service locator: each test starts and leaves with a fresh one.
 public class DevToolTests : System.IDisposable
 {

@@ -19,7 +19,7 @@ static class MapKit
     // A match's controller with nothing to run: its sim is what the initializers fill.
     public static UnifiedSimulationController Controller()
     {
-        // A Simulation's spells read the card database, whose data comes with a later issue: a blank one here.
+        // A Simulation's spells read the card database: a blank one here.
         ServiceLocator.cardDatabase = (CardDatabase)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(CardDatabase));
         UnifiedSimulationController controller = new GameObject("Controller").AddComponent<UnifiedSimulationController>();
         controller.extendedInitializers = new UscxInitializer[0];

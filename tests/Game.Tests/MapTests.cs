@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3, jobs 1-4 and 7: maps load, save, collide and light.
+// Maps load, save, collide and light.
 public class MapTests
 {
     [Fact]

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
-// Issue 3, job 6: the developer's map tools, in the player's scenes.
+// The developer's map tools, in the player's scenes.
 public class MapToolTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the rules the menu's jobs rest on.
+// The rules the menu's jobs rest on.
 public class MenuRuleTests : System.IDisposable
 {
     public void Dispose()

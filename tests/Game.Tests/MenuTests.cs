@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 9: the main menu's jobs, through the "MainMenu" scene as the player opens it.
+// The main menu's jobs, through the "MainMenu" scene as the player opens it.
 public class MenuTests : System.IDisposable
 {
     public void Dispose()
@@ -154,7 +154,7 @@ public class MenuTests : System.IDisposable
         Assert.True(MenuKit.Shown("Free Chest Not Ready"));
     }
 
-    // Issue 14: each load of the menu gets its timers validated, as the first start does.
+    // Each load of the menu gets its timers validated, as the first start does.
     [Fact]
     public void BackInTheMenuFromTheMatchSearchTheTimersCountAndOpenNowOpensTheUnlockingChest()
     {
@@ -237,7 +237,7 @@ public class MenuTests : System.IDisposable
         Assert.Equal(5 + 1, ServiceLocator.SaveSystem.GetMedals());
     }
 
-    // Issue 14: the offline profile (prefs) reads the cards it holds back at the start, so the next purchase adds to them.
+    // The offline profile (prefs) reads the cards it holds back at the start, so the next purchase adds to them.
     [Fact]
     public void Job5_OfflineProfileShowsItsSavedCardsAtTheStartAndTheNextPurchaseAddsToThem()
     {

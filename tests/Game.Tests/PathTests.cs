@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 3, job 5 and the rules under it: ledges, borders, paths, the tracker and the request cop.
+// Paths and the rules under them: ledges, borders, paths, the tracker and the request cop.
 public class PathTests
 {
     static readonly PackedCoordinate TeamA = MapKit.P(2, 1, 2);
