@@ -57,7 +57,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job1_BattleButtonLoadsGameShowsTheStatusAndTheBotJoinsAfterItsWaitCancelGoesBack()
+    public void BattleButtonLoadsGameShowsTheStatusAndTheBotJoinsAfterItsWaitCancelGoesBack()
     {
         Play("MainMenu");
         ServiceLocator.SaveSystem.SetTutorialAsCompleted();
@@ -86,7 +86,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job2_CardsAndGroundPlaceTheHeroAClickOffTheMapIsRefusedAndTheTimerPlacesTheRest()
+    public void CardsAndGroundPlaceTheHeroAClickOffTheMapIsRefusedAndTheTimerPlacesTheRest()
     {
         PlayUntilPlacement();
         PlaceUnitsSystemUIManager ui = Object.FindObjectOfType<PlaceUnitsSystemUIManager>();
@@ -114,7 +114,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_TheMatchRunsInLockStepUnitsFightAndTheHeroMovesAndShootsFromInput()
+    public void TheMatchRunsInLockStepUnitsFightAndTheHeroMovesAndShootsFromInput()
     {
         PlayUntilPlacement();
         Commands.Run("click \"Card Hero/Face\"");
@@ -159,7 +159,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job4_AHeroDeathLoadsWinOrLoseAndTheTimeOutLoadsTie()
+    public void AHeroDeathLoadsWinOrLoseAndTheTimeOutLoadsTie()
     {
         PlayMatch();
         EngineHost.RunSeconds(1f);

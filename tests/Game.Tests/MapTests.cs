@@ -6,7 +6,7 @@ using Xunit;
 public class MapTests
 {
     [Fact]
-    public void Job1_MatchLoadsTheListedArenaAndMapsUnknownBlocks()
+    public void MatchLoadsTheListedArenaAndMapsUnknownBlocks()
     {
         MapKit.Reset();
         PlayerPrefs.DeleteAll();
@@ -46,7 +46,7 @@ public class MapTests
     }
 
     [Fact]
-    public void Job2_TestBlankAndHeightStringMaps()
+    public void TestBlankAndHeightStringMaps()
     {
         MapKit.Reset();
         MapModel flat = MapKit.Load("Test - Flatland", MapKit.TestPalette).model;
@@ -64,7 +64,7 @@ public class MapTests
     }
 
     [Fact]
-    public void Job3_ExportedMapImportsBackWithTheSameBlocks()
+    public void ExportedMapImportsBackWithTheSameBlocks()
     {
         MapKit.Reset();
         MapModel original = MapKit.Load().model;
@@ -82,7 +82,7 @@ public class MapTests
     }
 
     [Fact]
-    public void Job4_WalkerFallsStandsStepsUpAndDeletedBlocksReturnOnRewind()
+    public void WalkerFallsStandsStepsUpAndDeletedBlocksReturnOnRewind()
     {
         MapKit.Reset();
         MapModel model = MapKit.Load().model;
@@ -148,7 +148,7 @@ public class MapTests
     }
 
     [Fact]
-    public void Job7_LightsFillTheLightmapsThatChunkLightBuilderReads()
+    public void LightsFillTheLightmapsThatChunkLightBuilderReads()
     {
         MapKit.Reset();
         Map map = MapLoader.ImportFromObject(Resources.Load<MapObject>(MapKit.Arena), Resources.Load<BlockPalette>(MapKit.BattlePalette).blockSet, 1, true);

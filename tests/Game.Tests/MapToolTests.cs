@@ -11,7 +11,7 @@ using Xunit;
 public class MapToolTests
 {
     [Fact]
-    public void Job6_MapBakerBakesClusterDataThatClusterManagerTakes()
+    public void MapBakerBakesClusterDataThatClusterManagerTakes()
     {
         MapKit.Reset();
         EngineHost.RegisterScene("Map Baker", MapBakerSetup.Build);
@@ -32,7 +32,7 @@ public class MapToolTests
     }
 
     [Fact]
-    public void Job6_MapMenuLoadsA7zSaveIntoTheGameScene()
+    public void MapMenuLoadsA7zSaveIntoTheGameScene()
     {
         MapKit.Reset();
         if (Environment.GetEnvironmentVariable("SEVEN_ZIP_PATH") == null)
@@ -61,7 +61,7 @@ public class MapToolTests
     }
 
     [Fact]
-    public void Job6_MapPickersKeepTheChosenMapAndRandomSwitch()
+    public void MapPickersKeepTheChosenMapAndRandomSwitch()
     {
         MapKit.Reset();
         PlayerPrefs.DeleteAll();
@@ -82,7 +82,7 @@ public class MapToolTests
     }
 
     [Fact]
-    public void Job6_BlockEditorDeletesTheBlockUnderItsCursorAndTheCameraFlies()
+    public void BlockEditorDeletesTheBlockUnderItsCursorAndTheCameraFlies()
     {
         MapKit.Reset();
         EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);

@@ -11,7 +11,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job1_MenuShowsThePlayerAndMovesBetweenItsPages()
+    public void MenuShowsThePlayerAndMovesBetweenItsPages()
     {
         MenuKit.Play(coins: 120, medals: 7);
         ServiceLocator.SaveSystem.SaveEtherBlocksGained(35);
@@ -31,7 +31,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job2_PickingAHeroTakesItsDeckAndSavesTheChoice()
+    public void PickingAHeroTakesItsDeckAndSavesTheChoice()
     {
         MenuKit.Play();
         MenuKit.Click("Hero Selection Page");
@@ -47,7 +47,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job3_CardInfoThenSwapIntoTheDeckAndASwapPastTheHeroLimitIsRefused()
+    public void CardInfoThenSwapIntoTheDeckAndASwapPastTheHeroLimitIsRefused()
     {
         MenuKit.Play();
         MenuKit.Click("Inventory Page");
@@ -69,7 +69,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job4_UpgradeWithEnoughCopiesAndCoinsElseTheButtonStaysOff()
+    public void UpgradeWithEnoughCopiesAndCoinsElseTheButtonStaysOff()
     {
         MenuKit.Play(coins: 4);
         CardData card = ServiceLocator.cardDatabase[0];
@@ -90,7 +90,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job4_ACardTheDeckGainedAfterTheLastSaveKeepsItsUpgrade()
+    public void ACardTheDeckGainedAfterTheLastSaveKeepsItsUpgrade()
     {
         MenuKit.Play(coins: 100);
         int[] ones = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 23));
@@ -103,7 +103,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job6_WonChestUnlocksOnItsTimerOrNowForMedalsAndTheOpeningScreenCreditsItOneTapAtATime()
+    public void WonChestUnlocksOnItsTimerOrNowForMedalsAndTheOpeningScreenCreditsItOneTapAtATime()
     {
         MenuKit.Play(medals: 20);
         ChestManager chests = ServiceLocator.chestManager;
@@ -180,7 +180,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job7_DailyQuestShowsItsProgressCompletesAfterItsMatchesAndItsChestIsClaimed()
+    public void DailyQuestShowsItsProgressCompletesAfterItsMatchesAndItsChestIsClaimed()
     {
         MenuKit.Play();
         MenuKit.Click("Daily Quest");
@@ -203,7 +203,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job5_ShopSellsCopiesUntilSoldOutRenewsOnItsTimerAndSellsCoinsAndChestsForMedals()
+    public void ShopSellsCopiesUntilSoldOutRenewsOnItsTimerAndSellsCoinsAndChestsForMedals()
     {
         MenuKit.Play(coins: 3000, medals: 15);
         MenuKit.Click("Shop Page");
@@ -239,7 +239,7 @@ public class MenuTests : System.IDisposable
 
     // The offline profile (prefs) reads the cards it holds back at the start, so the next purchase adds to them.
     [Fact]
-    public void Job5_OfflineProfileShowsItsSavedCardsAtTheStartAndTheNextPurchaseAddsToThem()
+    public void OfflineProfileShowsItsSavedCardsAtTheStartAndTheNextPurchaseAddsToThem()
     {
         MenuKit.Play(coins: 3000, saved: () =>
         {
@@ -259,7 +259,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job8_SettingsKeepTheirValuesResetRateUsOnceAndAWebPage()
+    public void SettingsKeepTheirValuesResetRateUsOnceAndAWebPage()
     {
         MenuKit.Play();
         MenuKit.Click("Settings Button");
@@ -297,7 +297,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job9_RewardedAdPaysAnalyticsReachBothServicesAndThePlaylistFollowsTheScreen()
+    public void RewardedAdPaysAnalyticsReachBothServicesAndThePlaylistFollowsTheScreen()
     {
         System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
         System.IO.StringWriter log = MenuKit.Log();

@@ -10,7 +10,7 @@ public class PathTests
     static readonly PackedCoordinate TeamB = MapKit.P(13, 1, 28);
 
     [Fact]
-    public void Job5_UnitsFindAndFollowPathsAcrossTheArena()
+    public void UnitsFindAndFollowPathsAcrossTheArena()
     {
         MapKit.Reset();
         UnifiedSimulationController controller = MapKit.Controller();
