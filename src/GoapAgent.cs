@@ -617,8 +617,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             currentOffsetVector = standingOffsets.headOffset;
         } else if (movementManager.FrontMovingVelocity() > 0) {
             head.extents = runOffsets.headSize;
-            Vector3 moveOffset = runOffsets.headOffset;
-            currentOffsetVector = moveOffset;
+            currentOffsetVector = runOffsets.headOffset;
         } else if (!isGrounded) {
             head.extents = jumpOffsets.headSize;
             currentOffsetVector = jumpOffsets.headOffset;
@@ -645,8 +644,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             currentOffsetVector = standingOffsets.bodyOffset;
         } else if (movementManager.FrontMovingVelocity() > 0) {
             body.extents = runOffsets.bodySize;
-            Vector3 moveOffset = runOffsets.bodyOffset;
-            currentOffsetVector = moveOffset;
+            currentOffsetVector = runOffsets.bodyOffset;
         } else if (!isGrounded) {
             body.extents = jumpOffsets.bodySize;
             currentOffsetVector = jumpOffsets.bodyOffset;

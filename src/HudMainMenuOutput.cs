@@ -863,16 +863,13 @@ public class HudMainMenuOutput : HudMainMenuComponent
     if (model.playerCoins < tempCard.NextLevelCoins) coinCostText.color = new Color32(255, 0, 0, 255);
     else coinCostText.color = new Color32(255, 255, 255, 255);
 
-    Image image = infoPanelIcon;
-    if (image != null)
-      image.sprite = tempCard.cardPicture;
+    if (infoPanelIcon != null)
+      infoPanelIcon.sprite = tempCard.cardPicture;
 
-    TextMeshProUGUI text = infoPanelType;
-    TextMeshProUGUI text2 = infoPanelTitle;
-    if (text != null && tempCard.name != null && text2 != null)
+    if (infoPanelType != null && tempCard.name != null && infoPanelTitle != null)
     {
-      text.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", tempCard.type, tempCard.currentLevel);
-      text2.text = string.Format("{0}", tempCard.name);
+      infoPanelType.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", tempCard.type, tempCard.currentLevel);
+      infoPanelTitle.text = string.Format("{0}", tempCard.name);
     }
 
     panelProgressBar.fillAmount = tempCard.progressToNextLvl;
@@ -935,10 +932,8 @@ public class HudMainMenuOutput : HudMainMenuComponent
 
     }
     
-    var card = tempCard;
-	var tmProUgui = infoPanelDescription;
-	if (tmProUgui != null && card.description != null)
-		tmProUgui.text = card.description;
+	if (infoPanelDescription != null && tempCard.description != null)
+		infoPanelDescription.text = tempCard.description;
   }
 
   /// <summary>
@@ -973,16 +968,13 @@ public class HudMainMenuOutput : HudMainMenuComponent
     else
       aiCoinCostText.color = new Color32(255, 255, 255, 255);
 
-    Image image = aiInfoPanelIcon;
-    if (image != null)
-      image.sprite = cardToInfo.cardPicture;
+    if (aiInfoPanelIcon != null)
+      aiInfoPanelIcon.sprite = cardToInfo.cardPicture;
 
-    TextMeshProUGUI text = aiInfoPanelName;
-    TextMeshProUGUI text2 = aiInfoPanelType;
-    if (text2 != null && cardToInfo.name != null && text != null)
+    if (aiInfoPanelType != null && cardToInfo.name != null && aiInfoPanelName != null)
     {
-      text.text = string.Format("{0}", cardToInfo.name);
-      text2.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", cardToInfo.type, cardToInfo.currentLevel);
+      aiInfoPanelName.text = string.Format("{0}", cardToInfo.name);
+      aiInfoPanelType.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", cardToInfo.type, cardToInfo.currentLevel);
     }
 
     aiPanelProgressBar.fillAmount = cardToInfo.progressToNextLvl;
@@ -1044,10 +1036,8 @@ public class HudMainMenuOutput : HudMainMenuComponent
 
     }
 
-    var card = cardToInfo;
-    var tmProUgui = aiInfoPanelDescription;
-    if (tmProUgui != null && card.description != null)
-      tmProUgui.text = card.description;
+    if (aiInfoPanelDescription != null && cardToInfo.description != null)
+      aiInfoPanelDescription.text = cardToInfo.description;
 
 	  //Update Border
     UpdateSelectedAiBorder(index);
