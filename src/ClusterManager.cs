@@ -422,7 +422,7 @@ public class ClusterManager
 					break;
 				}
 			}
-			BorderCrossing startCrossing = (BorderCrossing)crossingsBuffer [bufferIndex];
+			BorderCrossing startCrossing = crossingsBuffer [bufferIndex];
 			startCrossing.availableFlag = false;
 			totalCrossingsToCheck--;
 			// Workbuffer is being used to quickly determine when we have covered an entire 8fold area along the border

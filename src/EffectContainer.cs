@@ -49,7 +49,7 @@ public class EffectContainer {
     public void GetHitParticle() {
         GameObject activeHitParticle = CheckForActiveHitParticle();
         if (activeHitParticle == null) {
-            GameObject clone = (GameObject) GameObject.Instantiate(hitParticles);
+            GameObject clone = GameObject.Instantiate(hitParticles);
             clone.transform.parent = hitParticles.transform.parent;
             clone.transform.localPosition = hitParticles.transform.localPosition;
             hitParticlesPool.Add(clone);
@@ -86,7 +86,7 @@ public class EffectContainer {
     public void GetShootParticles(Transform _parent) {
         GameObject activeShootParticle = CheckForActiveShootParticle();
         if (activeShootParticle == null) {
-            GameObject clone = (GameObject) GameObject.Instantiate(shootParticles);
+            GameObject clone = GameObject.Instantiate(shootParticles);
             clone.transform.parent = _parent;
             shootParticlesPool.Add(clone);
         }
@@ -97,7 +97,7 @@ public class EffectContainer {
     public void GetMeleeParticles(Transform _parent) {
         GameObject activeMeleeParticle = CheckForActiveMeleeParticle();
         if (activeMeleeParticle == null) {
-            GameObject clone = (GameObject) GameObject.Instantiate(meleeParticles);
+            GameObject clone = GameObject.Instantiate(meleeParticles);
             clone.transform.parent = _parent;
             meleeParticlesPool.Add(clone);
         } else {
@@ -109,7 +109,7 @@ public class EffectContainer {
     public void GetShootParticles(Vector3 _position, Transform _parent) {
         GameObject activeShootParticle = CheckForActiveShootParticle();
         if (activeShootParticle == null) {
-            GameObject clone = (GameObject) GameObject.Instantiate(shootParticles);
+            GameObject clone = GameObject.Instantiate(shootParticles);
             clone.transform.parent = _parent;
             clone.transform.position = _position;
             shootParticlesPool.Add(clone);
@@ -124,7 +124,7 @@ public class EffectContainer {
     public void GetMeleeParticles(Vector3 _position, Transform _parent) {
         GameObject activeMeleeParticle = CheckForActiveMeleeParticle();
         if (activeMeleeParticle == null) {
-            GameObject clone = (GameObject) GameObject.Instantiate(meleeParticles);
+            GameObject clone = GameObject.Instantiate(meleeParticles);
             clone.transform.parent = _parent;
             clone.transform.position = _position;
             clone.transform.localRotation = Quaternion.identity;

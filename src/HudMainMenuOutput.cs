@@ -1144,7 +1144,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
     // The usable width is 70% of the screen (80% minus 10%). For example, a 1080 px screen with a
     // divisor of 4.5 gives cards of 168 px.
     var sizeX = Screen.width * 0.8f - (Screen.width * 0.1f);
-    float cardSize = (float)sizeX / (float)(AvailableAis_size);
+    float cardSize = sizeX / AvailableAis_size;
     // The level bar is 15% of the card's height, and the icon is shrunk from the top by that
     // height plus 10.
     Vector2 levelbarSize = new Vector2(cardSize, cardSize * 0.15f);

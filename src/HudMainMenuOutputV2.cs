@@ -1489,7 +1489,7 @@ public class HudMainMenuOutputV2 : HudMainMenuComponent
     {
         // This must be called before Start and Update run, because both read model without
         // checking for null.
-        this.model = (IHudMainMenu)hudMainMenuModel;
+        this.model = hudMainMenuModel;
     }
 
 

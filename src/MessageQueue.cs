@@ -72,7 +72,7 @@ public class MessageQueue {
         binForm.Binder  =  new MessageTypeBinder();
         memStream.Write(arrBytes, 0, arrBytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
-        object obj  =  (object)binForm.Deserialize(memStream);
+        object obj  =  binForm.Deserialize(memStream);
 
         return obj;
     }

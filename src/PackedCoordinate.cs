@@ -46,10 +46,10 @@ public struct PackedCoordinate : ManagedArrayElement<PackedCoordinate>
 
         set
         {
-            this.x =        (byte)((UInt32)value >> 24 & 0xFF);
-            this.y =        (byte)((UInt32)value >> 16 & 0xFF);
-            this.z =        (byte)((UInt32)value >>  8 & 0xFF);
-            this.extra =    (byte)((UInt32)value >>  0 & 0xFF);
+            this.x =        (byte)(value >> 24 & 0xFF);
+            this.y =        (byte)(value >> 16 & 0xFF);
+            this.z =        (byte)(value >>  8 & 0xFF);
+            this.extra =    (byte)(value >>  0 & 0xFF);
         }
     }
 
@@ -60,7 +60,7 @@ public struct PackedCoordinate : ManagedArrayElement<PackedCoordinate>
 
     public override bool Equals(System.Object obj)
     {
-        if ((object)obj == null || this.GetType() != obj.GetType()) return false;            
+        if (obj == null || this.GetType() != obj.GetType()) return false;            
         return Equals((PackedCoordinate)obj);
     }
 

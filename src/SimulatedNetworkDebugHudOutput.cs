@@ -14,7 +14,7 @@ public class SimulatedNetworkDebugHudOutput : UscxUpdater {
 	public override void ExtendedUpdate(UnifiedSimulationController controller) {
 		var side = controller.activeSide;
 		Text status = (side == 0) ? controller.editorReferences.status1 : controller.editorReferences.status2;
-		ChecksumVerifier cv = controller.clientGame.verifier as ChecksumVerifier;
+		ChecksumVerifier cv = controller.clientGame.verifier;
         Simulation sim = controller.sim;
 		StringBuilder sb = new StringBuilder();
 
