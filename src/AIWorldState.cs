@@ -21,7 +21,7 @@ public class AiWorldState: ProvidesChecksumDiagnostics {
         substate = new bool[maxSubstate];
 
         // The enemy and ally arrays are fixed at 6 slots; empty slots stay as default structs.
-        int maxEnemies = 6;
+        int maxEnemies = (int)EnemyUnitIndexes.MAX_ENEMIES;
         enemy = new EnemyState[maxEnemies];
         ally = new EnemyState[maxEnemies];
         // Only the first property starts true; every other one starts false.

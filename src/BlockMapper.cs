@@ -9,7 +9,7 @@ using System.Linq;
 /// </summary>
 public class BlockMapper
 {
-    public static SimpleBlockData InvalidBlock = new SimpleBlockData(-1, 0);
+    public static SimpleBlockData InvalidBlock = new SimpleBlockData(InvalidId, 0);
     public const int InvalidId = -1;
 
     private Dictionary<int, UnknownBlock> unknownBlockDict = new Dictionary<int, UnknownBlock>();

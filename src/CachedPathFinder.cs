@@ -10,7 +10,7 @@ public class CachedPathFinder : PathFinder
     /// Only DoSearchFromStartToGoal uses the cache; the other overrides go straight to the wrapped
     /// finder.
     /// </summary>
-    public CachedPathFinder(PathFinder _itsPathfinder) : base(5535)
+    public CachedPathFinder(PathFinder _itsPathfinder) : base(NodeBank.NODE_BANK_SIZE)
     {
         itsPathfinder = _itsPathfinder;
 

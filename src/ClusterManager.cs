@@ -38,7 +38,7 @@ public class ClusterManager
 		// the last one covering x 16..20.
 		numberOfClustersInX = (mapMaxX + voxelsPerClusterX) / voxelsPerClusterX; // as if using ceil() without having to type cast
 		numberOfClustersInZ = (mapMaxZ + voxelsPerClusterZ) / voxelsPerClusterZ; 
-		djikstraPathFinder = new VoxelDjikstraPathFinder (5535, _ledgeFinder);
+		djikstraPathFinder = new VoxelDjikstraPathFinder (NodeBank.NODE_BANK_SIZE, _ledgeFinder);
 		InitializeBorderStructures ();
 		
 		FindClustersBorders ();
@@ -54,7 +54,7 @@ public class ClusterManager
 		ledgeFinder = _ledgeFinder;
 		mapMaxX = _ledgeFinder.GetMaxXLedgeAvailable () - 1;
 		mapMaxZ = _ledgeFinder.GetMaxZLedgeAvailable () - 1;
-		djikstraPathFinder = new VoxelDjikstraPathFinder (5535, _ledgeFinder);
+		djikstraPathFinder = new VoxelDjikstraPathFinder (NodeBank.NODE_BANK_SIZE, _ledgeFinder);
 
 		// Data that passes this check supplies cluster size, grid, clusters and borders directly,
 		// so the border scratch arrays are not created on this path.

@@ -13,7 +13,7 @@ public class ClusterPathFinder : PathFinder
     private ClusterManager clusterManager;
 
     // Default constructor
-    public ClusterPathFinder(LedgeFinder _ledgeFinder, ClusterManager _clusterManager, ushort bufferCapacity = 5535)
+    public ClusterPathFinder(LedgeFinder _ledgeFinder, ClusterManager _clusterManager, ushort bufferCapacity = NodeBank.NODE_BANK_SIZE)
         : base(bufferCapacity)
     {
         ledgeFinder = _ledgeFinder;

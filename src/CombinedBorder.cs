@@ -16,7 +16,7 @@ public class CombinedBorder
     public float destinationToOriginCost;
     public Directionality directionality;
     public int numBorderNodes;
-    public BorderNode[] borderNodes = new BorderNode[3];
+    public BorderNode[] borderNodes = new BorderNode[CompactBorder.MAX_BORDER_NODES];
 
     /// <summary>
     /// Length counts whole cells: origin z 10 and start z 7 give 4 on East or West sides; other

@@ -291,12 +291,12 @@ public class EnemyAwarenessManager : Steppable, ProvidesChecksumDiagnostics, Sna
 
     /// <summary>
     /// Inverse of TeamIdToGameCharacterId. On player 2's client the Local and Remote results are
-    /// swapped, so id 21 gives Local, index 1. The literal 6 matches MaxCharactersPerTeam.
+    /// swapped, so id 21 gives Local, index 1.
     /// </summary>
     public void CharacterIdToTeamAndIndex(byte characterId, out Team team, out int indexWithinTeam)
     {
         var isLocalPlayer2 = !ServiceLocator.isPlayer1;
-        if (characterId >= FirstCharacterIdOnTeam1 && characterId < FirstCharacterIdOnTeam1 + 6)
+        if (characterId >= FirstCharacterIdOnTeam1 && characterId < FirstCharacterIdOnTeam1 + MaxCharactersPerTeam)
         {
             team = Team.Local;
             if (isLocalPlayer2)
@@ -308,7 +308,7 @@ public class EnemyAwarenessManager : Steppable, ProvidesChecksumDiagnostics, Sna
             return;
         }
 
-        if (characterId >= FirstCharacterIdOnTeam2 && characterId < FirstCharacterIdOnTeam2 + 6)
+        if (characterId >= FirstCharacterIdOnTeam2 && characterId < FirstCharacterIdOnTeam2 + MaxCharactersPerTeam)
         {
             team = Team.Remote;
             if (isLocalPlayer2)

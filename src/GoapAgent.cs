@@ -313,7 +313,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
         indexOfActionToExecuteThisStep = -1;
         // Starts at the ban cost, so an action must cost under 1000 to be picked; if none does,
         // the index stays -1 and Step skips execution this step.
-        float lowestCost = 1000;
+        float lowestCost = costToEngageWithBannedUnit;
         CostCalcInfo info = new CostCalcInfo {
             worldState = worldState,
             attackTriangleCosts = attackTriangle,

@@ -27,7 +27,7 @@ public class GoapMovementCM : IAiMovementManager, Steppable, ProvidesChecksumDia
 	PathTrackerResult lastPathResult;
 	PackedCoordinate nextLocation;
 
-	int countToAntiStuck = 10;
+	int countToAntiStuck = resetCountToAntiStuck;
 	const int resetCountToAntiStuck = 10;
 	int maximumClustersAwayForNewWanderPoint = 4;
 	int minimumClustersAwayForNewWanderPoint = 2;

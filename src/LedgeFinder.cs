@@ -67,7 +67,7 @@ public class LedgeFinder
         int currentHeight = -1;
         int empty = 0;
 
-        for (int chunkCount = 0; chunkCount < 4; ++chunkCount)
+        for (int chunkCount = 0; chunkCount < ChunkGrid.Y_SIZE; ++chunkCount)
         {
             // Bottom block height of this chunk within the column; chunks are stacked in fours
             // along y.

@@ -26,7 +26,7 @@ public static class MapImporter
             int chunkSY = reader.ReadInt32();
             int chunkSZ = reader.ReadInt32();
             //ensure the chunk size is the same
-            bool sameSize = chunkSX == 3 && chunkSY == 5 && 3 == chunkSZ;
+            bool sameSize = chunkSX == Chunk.X_BITS && chunkSY == Chunk.Y_BITS && Chunk.Z_BITS == chunkSZ;
             if (sameSize)
             {
                 int numberOfChunks = reader.ReadInt32();
@@ -99,7 +99,7 @@ public static class MapImporter
                     int blockX, blockY, blockZ;
                     BlockPosition.FromIndex(blockIndex, out blockX, out blockY, out blockZ);
                     blockY += 1;
-                    if (blockY <= 31) {
+                    if (blockY <= Chunk.Y_MAX) {
                         int indexOfBlockAbove = BlockPosition.ToIndex(blockX, blockY, blockZ);
                         blockAboveData = chunk.blocks[indexOfBlockAbove].data;
                     }

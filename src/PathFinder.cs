@@ -56,7 +56,7 @@ public abstract class PathFinder
     /// The node bank, its node array and its heap are shared, so nodes and openList always view the
     /// same storage as nodeBank.
     /// </summary>
-    public PathFinder(ushort bufferCapacity = 5535)
+    public PathFinder(ushort bufferCapacity = NodeBank.NODE_BANK_SIZE)
     {
         nodeBank = new NodeBank(bufferCapacity);
         nodes = nodeBank.nodes;

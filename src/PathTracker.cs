@@ -35,7 +35,7 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
     public PathTracker(LedgeFinder _ledgeFinder, ClusterManager _clusterManager)
     {
         lowLevelPathFinder = new CachedPathFinder(new VoxelPathFinder(_ledgeFinder));
-        highLevelPathFinder = new CachedPathFinder(new ClusterPathFinder(_ledgeFinder, _clusterManager, 5535));
+        highLevelPathFinder = new CachedPathFinder(new ClusterPathFinder(_ledgeFinder, _clusterManager, NodeBank.NODE_BANK_SIZE));
         currentHighLevelSegment = -1;
         currentLowLevelStep = -1;
     }

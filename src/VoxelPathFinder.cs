@@ -10,7 +10,7 @@ public class VoxelPathFinder : PathFinder
     /// </summary>
     /// <param name="_ledgeFinder">ledge finder</param>
     /// <param name="bufferCapacity">size of the buffer</param>
-    public VoxelPathFinder(LedgeFinder _ledgeFinder, ushort bufferCapacity = 5535)
+    public VoxelPathFinder(LedgeFinder _ledgeFinder, ushort bufferCapacity = NodeBank.NODE_BANK_SIZE)
         :base(bufferCapacity)
     {
         // The full map area and the neighbour function are taken from the ledge finder once, at
