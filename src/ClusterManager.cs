@@ -38,7 +38,7 @@ public class ClusterManager
 		// the last one covering x 16..20.
 		numberOfClustersInX = (mapMaxX + voxelsPerClusterX) / voxelsPerClusterX; // as if using ceil() without having to type cast
 		numberOfClustersInZ = (mapMaxZ + voxelsPerClusterZ) / voxelsPerClusterZ; 
-		djikstraPathFinder = new VoxelDjikstraPathFinder (5535, _ledgeFinder);
+		djikstraPathFinder = new VoxelDjikstraPathFinder (NodeBank.NODE_BANK_SIZE, _ledgeFinder);
 		InitializeBorderStructures ();
 		
 		FindClustersBorders ();
@@ -54,7 +54,7 @@ public class ClusterManager
 		ledgeFinder = _ledgeFinder;
 		mapMaxX = _ledgeFinder.GetMaxXLedgeAvailable () - 1;
 		mapMaxZ = _ledgeFinder.GetMaxZLedgeAvailable () - 1;
-		djikstraPathFinder = new VoxelDjikstraPathFinder (5535, _ledgeFinder);
+		djikstraPathFinder = new VoxelDjikstraPathFinder (NodeBank.NODE_BANK_SIZE, _ledgeFinder);
 
 		// Data that passes this check supplies cluster size, grid, clusters and borders directly,
 		// so the border scratch arrays are not created on this path.
@@ -422,7 +422,7 @@ public class ClusterManager
 					break;
 				}
 			}
-			BorderCrossing startCrossing = (BorderCrossing)crossingsBuffer [bufferIndex];
+			BorderCrossing startCrossing = crossingsBuffer [bufferIndex];
 			startCrossing.availableFlag = false;
 			totalCrossingsToCheck--;
 			// Workbuffer is being used to quickly determine when we have covered an entire 8fold area along the border
@@ -450,7 +450,7 @@ public class ClusterManager
 			}
 			if (startCrossing.directionality == Directionality.Bidirectional ||
 			   startCrossing.directionality == Directionality.Destination2Origin) {
-				combinedBorder.destinationToOriginCost = ledgeFinder.CostBetweenNeighbours (combinedBorder.workingOrigin.destination, combinedBorder.startOrigin);
+				combinedBorder.destinationToOriginCost = ledgeFinder.CostBetweenNeighbours (startCrossing.destination, combinedBorder.startOrigin);
 								
 			} else {
 				combinedBorder.destinationToOriginCost = float.PositiveInfinity;
@@ -916,14 +916,19 @@ public class ClusterManager
 		int stopZ = Mathf.Min(cz + maxClustersAway, numberOfClustersInZ);
 
 		Cluster cluster = null;
-		// Loops until it finds a cluster with border nodes, so it never returns if none in range
-		// has any.
+		// Loops until it finds a cluster with border nodes at least minClustersAway from the centre;
+		// returns an invalid coordinate if none in range qualifies.
+		if (!HasClusterWithBorderNodes(startX, stopX, startZ, stopZ, cx, cz, minClustersAway))
+		{
+			return PackedCoordinate.InvalidCoordinate;
+		}
 		while (cluster == null)
 		{
 			int randomClusterIndexX = UnityEngine.Random.Range(startX, stopX);
 			int randomClusterIndexZ = UnityEngine.Random.Range(startZ, stopZ);
 			cluster = GetCluster(randomClusterIndexX, randomClusterIndexZ);
-			if (cluster.NumberOfBorderNodes == 0) //Cannot know how many ledges it has, only info available
+			if (cluster.NumberOfBorderNodes == 0 || //Cannot know how many ledges it has, only info available
+			    Mathf.Max(Mathf.Abs(randomClusterIndexX - cx), Mathf.Abs(randomClusterIndexZ - cz)) < minClustersAway)
 			{
 				cluster = null;
 			}
@@ -935,6 +940,19 @@ public class ClusterManager
 		int north = NorthernmostVoxelForCluster(cluster.cz);
 		ConstrainedArea area = new ConstrainedArea(west, south, east, north);
 		return ledgeFinder.GetRandomLedgeInsideArea(area);
+	}
+
+	private bool HasClusterWithBorderNodes(int startX, int stopX, int startZ, int stopZ, int cx, int cz, int minClustersAway)
+	{
+		for (int x = startX; x <= Mathf.Max(startX, stopX - 1); x++) {
+			for (int z = startZ; z <= Mathf.Max(startZ, stopZ - 1); z++) {
+				if (GetCluster(x, z).NumberOfBorderNodes > 0 &&
+				    Mathf.Max(Mathf.Abs(x - cx), Mathf.Abs(z - cz)) >= minClustersAway) {
+					return true;
+				}
+			}
+		}
+		return false;
 	}
 
     public void OnDrawGizmos (bool _showOneCluster, bool showOnlyBorderNodes, int _clusterXToSolo, int _clusterZToSolo)

@@ -56,7 +56,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
     private AABB head = null;
     private AABB body = null;
 
-    private bool isJumping = false;
+    private bool isGrounded = false;
 
     [Header("Debug Visualizations")]
     public AIDebugVisualizations aiDebugViz;
@@ -313,7 +313,7 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
         indexOfActionToExecuteThisStep = -1;
         // Starts at the ban cost, so an action must cost under 1000 to be picked; if none does,
         // the index stays -1 and Step skips execution this step.
-        float lowestCost = 1000;
+        float lowestCost = costToEngageWithBannedUnit;
         CostCalcInfo info = new CostCalcInfo {
             worldState = worldState,
             attackTriangleCosts = attackTriangle,
@@ -374,12 +374,11 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
     }
 
     private void AnimationAndHitBoxUpdatingAfterExecutingAction() {
-        // The name reads oddly: this holds whether the agent is grounded, and the animator is
-        // given its negation.
-        isJumping = movementManager.IsGrounded();
+        // The animator is given the negation of the grounded state.
+        isGrounded = movementManager.IsGrounded();
 
         if(animationController.IsInitialized()) {
-            animationController.Jump(!isJumping);
+            animationController.Jump(!isGrounded);
         }
 
         // Rebuilds the cached boxes now, after movement, so later hit checks this step use the new
@@ -618,9 +617,8 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             currentOffsetVector = standingOffsets.headOffset;
         } else if (movementManager.FrontMovingVelocity() > 0) {
             head.extents = runOffsets.headSize;
-            Vector3 moveOffset = runOffsets.headOffset;
-            currentOffsetVector = moveOffset;
-        } else if (isJumping) {
+            currentOffsetVector = runOffsets.headOffset;
+        } else if (!isGrounded) {
             head.extents = jumpOffsets.headSize;
             currentOffsetVector = jumpOffsets.headOffset;
         } else {
@@ -646,9 +644,8 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
             currentOffsetVector = standingOffsets.bodyOffset;
         } else if (movementManager.FrontMovingVelocity() > 0) {
             body.extents = runOffsets.bodySize;
-            Vector3 moveOffset = runOffsets.bodyOffset;
-            currentOffsetVector = moveOffset;
-        } else if (isJumping) {
+            currentOffsetVector = runOffsets.bodyOffset;
+        } else if (!isGrounded) {
             body.extents = jumpOffsets.bodySize;
             currentOffsetVector = jumpOffsets.bodyOffset;
         } else {
@@ -750,9 +747,9 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
 
     private int QuickChecksum()
     {
-        // Reads the action chosen this step, so it must be called after a step picked one.
+        // Reads the action chosen this step; a step that picked none adds nothing for it.
         int checksum = stats.GetUltraQuickChecksum() + position.GetHashCode() + awarenessSensor.GetHashCode()
-        + possibleActions[indexOfActionToExecuteThisStep].CreateChecksum();
+        + (indexOfActionToExecuteThisStep >= 0 ? possibleActions[indexOfActionToExecuteThisStep].CreateChecksum() : 0);
         return checksum;
     }
 
@@ -768,7 +765,8 @@ public class GoapAgent:MonoBehaviour, IGameCharacter, Steppable, ProvidesChecksu
         sb.AppendFormat("{0}WorldState: (#{1})\n{2}", indent, worldState.GetHashCode(), worldState.ProvideChecksumDiagnostics(indentationLevel+1));
         sb.AppendFormat("{0}Stats: (#{1})\n{2}", indent, stats.GetChecksum(), stats.ProvideChecksumDiagnostics(indentationLevel+1));
         sb.AppendFormat("{0}Position: <{1}, {2}, {3}> (#{4})\n", indent, position.x, position.y, position.z, position.GetHashCode());
-        sb.AppendFormat("{0}Action to exec this step: {1} (#{2})\n{3}", indent, possibleActions[indexOfActionToExecuteThisStep].GetType(),
+        if (indexOfActionToExecuteThisStep >= 0)
+            sb.AppendFormat("{0}Action to exec this step: {1} (#{2})\n{3}", indent, possibleActions[indexOfActionToExecuteThisStep].GetType(),
             possibleActions[indexOfActionToExecuteThisStep].CreateChecksum(),
             possibleActions[indexOfActionToExecuteThisStep].ProvideChecksumDiagnostics(indentationLevel+1));
         sb.AppendFormat("{0}Banned Enemies Array: {1}\n", indent, bannedEnemiesSteps.ArrayToString());

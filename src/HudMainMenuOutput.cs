@@ -304,19 +304,19 @@ public class HudMainMenuOutput : HudMainMenuComponent
   {
     RefreshDifferenceInTime();
 
-    // Only the Hours and Minutes parts of the elapsed TimeSpan are used, not its total, so whole
-    // days do not count. For example, with a 4h 30min interval and 1h 10min elapsed, the timer
-    // shows 3h 20min.
-    int hours = hoursToChangeShop - difference.Hours;
-    // This minute difference can go negative. For example, with a 4h 0min interval and 1h 15min
-    // elapsed, the timer shows 3h -15min.
-    int minutes = minutesToChangeShop - difference.Minutes;
+    // The whole elapsed TimeSpan is compared against the interval, so whole days count. For
+    // example, with a 4h 30min interval and 1h 10min elapsed, the timer shows 3h 20min.
+    TimeSpan interval = new TimeSpan(hoursToChangeShop, minutesToChangeShop, 0);
+    TimeSpan remaining = interval - difference;
+    if (remaining < TimeSpan.Zero) remaining = TimeSpan.Zero;
+    int hours = (int)remaining.TotalHours;
+    // The minute part stays between 0 and 59 because the remaining time is never negative.
+    int minutes = remaining.Minutes;
 
     cardTimer.text = string.Format("Next cards in {0}h {1}min", hours, minutes);
 
-    // Both parts are compared on their own. With a 2h 30min interval, 3h 10min elapsed does not
-    // refresh because 10 is less than 30; only 3h 30min or more, within the same hour count, does.
-    if (difference.Hours >= hoursToChangeShop && difference.Minutes >= minutesToChangeShop)
+    // The shop refreshes once the total elapsed time reaches the interval.
+    if (difference >= interval)
       GenerateCardsForShop();
     
   }
@@ -351,7 +351,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
     if (temp != null)
     {
       RefreshDifferenceInTime();
-      if (difference.Hours >= hoursToChangeShop && difference.Minutes >= minutesToChangeShop)
+      if (difference >= new TimeSpan(hoursToChangeShop, minutesToChangeShop, 0))
       {
         // A new timestamp is saved before the purchase limits are reset, so the next comparison
         // measures from this refresh.
@@ -863,16 +863,13 @@ public class HudMainMenuOutput : HudMainMenuComponent
     if (model.playerCoins < tempCard.NextLevelCoins) coinCostText.color = new Color32(255, 0, 0, 255);
     else coinCostText.color = new Color32(255, 255, 255, 255);
 
-    Image image = infoPanelIcon;
-    if (image != null)
-      image.sprite = tempCard.cardPicture;
+    if (infoPanelIcon != null)
+      infoPanelIcon.sprite = tempCard.cardPicture;
 
-    TextMeshProUGUI text = infoPanelType;
-    TextMeshProUGUI text2 = infoPanelTitle;
-    if (text != null && tempCard.name != null && text2 != null)
+    if (infoPanelType != null && tempCard.name != null && infoPanelTitle != null)
     {
-      text.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", tempCard.type, tempCard.currentLevel);
-      text2.text = string.Format("{0}", tempCard.name);
+      infoPanelType.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", tempCard.type, tempCard.currentLevel);
+      infoPanelTitle.text = string.Format("{0}", tempCard.name);
     }
 
     panelProgressBar.fillAmount = tempCard.progressToNextLvl;
@@ -935,10 +932,8 @@ public class HudMainMenuOutput : HudMainMenuComponent
 
     }
     
-    var card = tempCard;
-	var tmProUgui = infoPanelDescription;
-	if (tmProUgui != null && card.description != null)
-		tmProUgui.text = card.description;
+	if (infoPanelDescription != null && tempCard.description != null)
+		infoPanelDescription.text = tempCard.description;
   }
 
   /// <summary>
@@ -973,16 +968,13 @@ public class HudMainMenuOutput : HudMainMenuComponent
     else
       aiCoinCostText.color = new Color32(255, 255, 255, 255);
 
-    Image image = aiInfoPanelIcon;
-    if (image != null)
-      image.sprite = cardToInfo.cardPicture;
+    if (aiInfoPanelIcon != null)
+      aiInfoPanelIcon.sprite = cardToInfo.cardPicture;
 
-    TextMeshProUGUI text = aiInfoPanelName;
-    TextMeshProUGUI text2 = aiInfoPanelType;
-    if (text2 != null && cardToInfo.name != null && text != null)
+    if (aiInfoPanelType != null && cardToInfo.name != null && aiInfoPanelName != null)
     {
-      text.text = string.Format("{0}", cardToInfo.name);
-      text2.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", cardToInfo.type, cardToInfo.currentLevel);
+      aiInfoPanelName.text = string.Format("{0}", cardToInfo.name);
+      aiInfoPanelType.text = string.Format("<color=#ffff00ff>Type: </color>{0} <color=#ffff00ff>Lvl:</color> {1}", cardToInfo.type, cardToInfo.currentLevel);
     }
 
     aiPanelProgressBar.fillAmount = cardToInfo.progressToNextLvl;
@@ -1020,12 +1012,13 @@ public class HudMainMenuOutput : HudMainMenuComponent
     else
     {
       SpellCardData tempCasting = cardToInfo as SpellCardData;
+      int statIndex = Mathf.Max(cardToInfo.currentLevel - 1, 0);
       aiLeftSideText.text = "Duration\nCoolDown\nPower";
       aiRightSideText.text = string.Empty;
       aiLeftSideStats.text = string.Format("{0}\n{1}\n{2}",
-        tempCasting.stepsOfDuration[cardToInfo.currentLevel - 1],
-        tempCasting.stepsOfCoolDown[cardToInfo.currentLevel - 1],
-        tempCasting.power[cardToInfo.currentLevel - 1]
+        tempCasting.stepsOfDuration[statIndex],
+        tempCasting.stepsOfCoolDown[statIndex],
+        tempCasting.power[statIndex]
         );
       aiRightSideStats.text = string.Empty;
 
@@ -1043,10 +1036,8 @@ public class HudMainMenuOutput : HudMainMenuComponent
 
     }
 
-    var card = cardToInfo;
-    var tmProUgui = aiInfoPanelDescription;
-    if (tmProUgui != null && card.description != null)
-      tmProUgui.text = card.description;
+    if (aiInfoPanelDescription != null && cardToInfo.description != null)
+      aiInfoPanelDescription.text = cardToInfo.description;
 
 	  //Update Border
     UpdateSelectedAiBorder(index);
@@ -1153,7 +1144,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
     // The usable width is 70% of the screen (80% minus 10%). For example, a 1080 px screen with a
     // divisor of 4.5 gives cards of 168 px.
     var sizeX = Screen.width * 0.8f - (Screen.width * 0.1f);
-    float cardSize = (float)sizeX / (float)(AvailableAis_size);
+    float cardSize = sizeX / AvailableAis_size;
     // The level bar is 15% of the card's height, and the icon is shrunk from the top by that
     // height plus 10.
     Vector2 levelbarSize = new Vector2(cardSize, cardSize * 0.15f);

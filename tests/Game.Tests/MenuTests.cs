@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 9: the main menu's jobs, through the "MainMenu" scene as the player opens it.
+// The main menu's jobs, through the "MainMenu" scene as the player opens it.
 public class MenuTests : System.IDisposable
 {
     public void Dispose()
@@ -11,7 +11,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job1_MenuShowsThePlayerAndMovesBetweenItsPages()
+    public void MenuShowsThePlayerAndMovesBetweenItsPages()
     {
         MenuKit.Play(coins: 120, medals: 7);
         ServiceLocator.SaveSystem.SaveEtherBlocksGained(35);
@@ -31,7 +31,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job2_PickingAHeroTakesItsDeckAndSavesTheChoice()
+    public void PickingAHeroTakesItsDeckAndSavesTheChoice()
     {
         MenuKit.Play();
         MenuKit.Click("Hero Selection Page");
@@ -47,7 +47,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job3_CardInfoThenSwapIntoTheDeckAndASwapPastTheHeroLimitIsRefused()
+    public void CardInfoThenSwapIntoTheDeckAndASwapPastTheHeroLimitIsRefused()
     {
         MenuKit.Play();
         MenuKit.Click("Inventory Page");
@@ -69,7 +69,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job4_UpgradeWithEnoughCopiesAndCoinsElseTheButtonStaysOff()
+    public void UpgradeWithEnoughCopiesAndCoinsElseTheButtonStaysOff()
     {
         MenuKit.Play(coins: 4);
         CardData card = ServiceLocator.cardDatabase[0];
@@ -90,7 +90,20 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job6_WonChestUnlocksOnItsTimerOrNowForMedalsAndTheOpeningScreenCreditsItOneTapAtATime()
+    public void ACardTheDeckGainedAfterTheLastSaveKeepsItsUpgrade()
+    {
+        MenuKit.Play(coins: 100);
+        int[] ones = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Repeat(1, 23));
+        ServiceLocator.SaveSystem.SavePlayerCardData(new PlayerAllCardsData { cardsLevel = ones, cardsCollected = (int[])ones.Clone() });
+        ServiceLocator.cardDatabase[23].collectables = 3;
+        MenuKit.Click("Inventory Page");
+        MenuKit.Click("Available UI Card (" + System.Array.IndexOf(ServiceLocator.cardDatabase.GetAllUnassignedItems(), 23) + ")");
+        MenuKit.Click("Upgrade");
+        Assert.Equal(2, ServiceLocator.SaveSystem.GetSavedPlayerCardData().cardsLevel[23]);
+    }
+
+    [Fact]
+    public void WonChestUnlocksOnItsTimerOrNowForMedalsAndTheOpeningScreenCreditsItOneTapAtATime()
     {
         MenuKit.Play(medals: 20);
         ChestManager chests = ServiceLocator.chestManager;
@@ -141,7 +154,7 @@ public class MenuTests : System.IDisposable
         Assert.True(MenuKit.Shown("Free Chest Not Ready"));
     }
 
-    // Issue 14: each load of the menu gets its timers validated, as the first start does.
+    // Each load of the menu gets its timers validated, as the first start does.
     [Fact]
     public void BackInTheMenuFromTheMatchSearchTheTimersCountAndOpenNowOpensTheUnlockingChest()
     {
@@ -167,7 +180,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job7_DailyQuestShowsItsProgressCompletesAfterItsMatchesAndItsChestIsClaimed()
+    public void DailyQuestShowsItsProgressCompletesAfterItsMatchesAndItsChestIsClaimed()
     {
         MenuKit.Play();
         MenuKit.Click("Daily Quest");
@@ -190,7 +203,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job5_ShopSellsCopiesUntilSoldOutRenewsOnItsTimerAndSellsCoinsAndChestsForMedals()
+    public void ShopSellsCopiesUntilSoldOutRenewsOnItsTimerAndSellsCoinsAndChestsForMedals()
     {
         MenuKit.Play(coins: 3000, medals: 15);
         MenuKit.Click("Shop Page");
@@ -224,9 +237,9 @@ public class MenuTests : System.IDisposable
         Assert.Equal(5 + 1, ServiceLocator.SaveSystem.GetMedals());
     }
 
-    // Issue 14: the offline profile (prefs) reads the cards it holds back at the start, so the next purchase adds to them.
+    // The offline profile (prefs) reads the cards it holds back at the start, so the next purchase adds to them.
     [Fact]
-    public void Job5_OfflineProfileShowsItsSavedCardsAtTheStartAndTheNextPurchaseAddsToThem()
+    public void OfflineProfileShowsItsSavedCardsAtTheStartAndTheNextPurchaseAddsToThem()
     {
         MenuKit.Play(coins: 3000, saved: () =>
         {
@@ -246,7 +259,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job8_SettingsKeepTheirValuesResetRateUsOnceAndAWebPage()
+    public void SettingsKeepTheirValuesResetRateUsOnceAndAWebPage()
     {
         MenuKit.Play();
         MenuKit.Click("Settings Button");
@@ -268,7 +281,7 @@ public class MenuTests : System.IDisposable
         Assert.DoesNotContain("mailto:", log.ToString());
         MenuKit.Wait(4);
         Assert.Contains("Application.OpenURL: http://", log.ToString());
-        Assert.Contains("Application.OpenURL: mailto:contact@gamestudio.example?subject=Customer Feedback", log.ToString());
+        Assert.Contains("Application.OpenURL: mailto:contact@gamestudio.example?subject=Customer%20Feedback&body=", log.ToString());
         Assert.False(MenuKit.Shown("Rate Us PopUp"));
         MenuKit.Click("Rate Us");
         Assert.False(MenuKit.Shown("Rate Us PopUp"));
@@ -284,7 +297,7 @@ public class MenuTests : System.IDisposable
     }
 
     [Fact]
-    public void Job9_RewardedAdPaysAnalyticsReachBothServicesAndThePlaylistFollowsTheScreen()
+    public void RewardedAdPaysAnalyticsReachBothServicesAndThePlaylistFollowsTheScreen()
     {
         System.Environment.SetEnvironmentVariable("DELTADNA_ENGAGEMENT_login_screen", "hasSkipButton=true");
         System.IO.StringWriter log = MenuKit.Log();
@@ -302,6 +315,8 @@ public class MenuTests : System.IDisposable
         MenuKit.Click("Watch Ad");
         Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
         Assert.Contains("[Analytics] watchedRewardedAd", log.ToString());
+        MenuKit.Click("Watch Ad");
+        Assert.Equal(50, ServiceLocator.SaveSystem.GetCoins());
         ServiceLocator.SaveSystem.SaveMedals(50);
         MenuKit.Click("Buy Chest 1");
         Assert.Equal("ChestOpening Playlist", playlist.GetValue(ServiceLocator.audioManager));
