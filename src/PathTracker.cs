@@ -26,6 +26,8 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
     /// </summary>
     private int currentHighLevelSegment = -1;
     private int currentLowLevelStep = -1;
+    // A route is usable while both its segment and the step within it are set.
+    private bool HasUsableRoute { get { return currentHighLevelSegment >= 0 && currentLowLevelStep >= 0; } }
 
     /// <summary>
     /// constructor for the tracker
@@ -87,7 +89,7 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
             return false;
         }
         //If I am being asked to go to the same place again.  Return whether the route is usable.
-        return currentHighLevelSegment >= 0 && currentLowLevelStep >= 0;
+        return HasUsableRoute;
     }
 
     /// <summary>
@@ -98,7 +100,7 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
     /// <returns>Whether we found a path or not</returns>
     public PathTrackerResult WhereDoIGoNext(PackedCoordinate currentLocation, out PackedCoordinate nextCoordinate)
     {
-        if (currentHighLevelSegment < 0 || currentLowLevelStep < 0)
+        if (!HasUsableRoute)
         {
             nextCoordinate = PackedCoordinate.InvalidCoordinate;
             return PathTrackerResult.Impossible;
@@ -148,7 +150,7 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
     public float TotalCost()
     {
         // A failed or missing route has no finite cost.
-        if (currentHighLevelSegment == -1 || currentLowLevelStep == -1 || currentHighPath == null)
+        if (!HasUsableRoute || currentHighPath == null)
         {
             return float.PositiveInfinity;
         }
@@ -162,7 +164,7 @@ public class PathTracker : Snapshotable, ProvidesChecksumDiagnostics
     public float TraversedCost()
     {
         //This may not be accurate when we are down inside a High-Low level path (and not on the High path).
-        if (currentHighLevelSegment == -1 || currentLowLevelStep == -1)
+        if (!HasUsableRoute)
         {
             return 0f;
         }
