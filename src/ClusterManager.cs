@@ -927,8 +927,7 @@ public class ClusterManager
 			int randomClusterIndexX = UnityEngine.Random.Range(startX, stopX);
 			int randomClusterIndexZ = UnityEngine.Random.Range(startZ, stopZ);
 			cluster = GetCluster(randomClusterIndexX, randomClusterIndexZ);
-			if (cluster.NumberOfBorderNodes == 0 || //Cannot know how many ledges it has, only info available
-			    Mathf.Max(Mathf.Abs(randomClusterIndexX - cx), Mathf.Abs(randomClusterIndexZ - cz)) < minClustersAway)
+			if (!IsWanderCluster(randomClusterIndexX, randomClusterIndexZ, cx, cz, minClustersAway))
 			{
 				cluster = null;
 			}
@@ -946,13 +945,19 @@ public class ClusterManager
 	{
 		for (int x = startX; x <= Mathf.Max(startX, stopX - 1); x++) {
 			for (int z = startZ; z <= Mathf.Max(startZ, stopZ - 1); z++) {
-				if (GetCluster(x, z).NumberOfBorderNodes > 0 &&
-				    Mathf.Max(Mathf.Abs(x - cx), Mathf.Abs(z - cz)) >= minClustersAway) {
+				if (IsWanderCluster(x, z, cx, cz, minClustersAway)) {
 					return true;
 				}
 			}
 		}
 		return false;
+	}
+
+	// A cluster with border nodes (the number of ledges is not known, only this) at least minClustersAway from the centre.
+	private bool IsWanderCluster(int x, int z, int cx, int cz, int minClustersAway)
+	{
+		return GetCluster(x, z).NumberOfBorderNodes > 0 &&
+		       Mathf.Max(Mathf.Abs(x - cx), Mathf.Abs(z - cz)) >= minClustersAway;
 	}
 
     public void OnDrawGizmos (bool _showOneCluster, bool showOnlyBorderNodes, int _clusterXToSolo, int _clusterZToSolo)
