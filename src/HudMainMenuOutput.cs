@@ -135,6 +135,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
   private PlayerAllCardsData cardsFromPlayerPrefs;
   [Range(0, 24)] public int hoursToChangeShop;
   [Range(0,60)] public int minutesToChangeShop;
+  private TimeSpan ShopInterval { get { return new TimeSpan(hoursToChangeShop, minutesToChangeShop, 0); } }
   private DateTime oldDate;
   private DateTime currentDate;
   private TimeSpan difference;
@@ -306,8 +307,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
 
     // The whole elapsed TimeSpan is compared against the interval, so whole days count. For
     // example, with a 4h 30min interval and 1h 10min elapsed, the timer shows 3h 20min.
-    TimeSpan interval = new TimeSpan(hoursToChangeShop, minutesToChangeShop, 0);
-    TimeSpan remaining = interval - difference;
+    TimeSpan remaining = ShopInterval - difference;
     if (remaining < TimeSpan.Zero) remaining = TimeSpan.Zero;
     int hours = (int)remaining.TotalHours;
     // The minute part stays between 0 and 59 because the remaining time is never negative.
@@ -316,7 +316,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
     cardTimer.text = string.Format("Next cards in {0}h {1}min", hours, minutes);
 
     // The shop refreshes once the total elapsed time reaches the interval.
-    if (difference >= interval)
+    if (difference >= ShopInterval)
       GenerateCardsForShop();
     
   }
@@ -351,7 +351,7 @@ public class HudMainMenuOutput : HudMainMenuComponent
     if (temp != null)
     {
       RefreshDifferenceInTime();
-      if (difference >= new TimeSpan(hoursToChangeShop, minutesToChangeShop, 0))
+      if (difference >= ShopInterval)
       {
         // A new timestamp is saved before the purchase limits are reset, so the next comparison
         // measures from this refresh.
