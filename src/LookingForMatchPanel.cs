@@ -145,10 +145,10 @@ public class LookingForMatchPanel : MonoBehaviour
                 // matchmaking.
                 if (tutorialCompleted)
                 {
+                    // CancelButton sets the flag itself only when it really cancels, so Update
+                    // stops polling while the cancel runs and goes on when there is nothing to
+                    // cancel yet.
                     CancelMatchMaking();
-                    // The flag is set after CancelMatchMaking, which clears it first, so Update
-                    // stops polling while the cancel runs.
-                    makingCancelCorrutine = true;
                 }
             }
         }

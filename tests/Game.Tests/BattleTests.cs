@@ -77,7 +77,11 @@ public class BattleTests
         Play("MainMenu");
         ServiceLocator.SaveSystem.SetTutorialAsCompleted();
         Commands.Run("click BTN_GoToBattle");
+        // Escape before the client game exists has nothing to cancel: the panel goes on showing the status.
+        RunUntil(() => ServiceLocator.connectionManager != null, 2f);
+        Commands.Run("button Escape");
         EngineHost.RunSeconds(1.5f);
+        Assert.Equal("Room created,\nwaiting for opponent", Status());
         Commands.Run("click Cancel");
         EngineHost.RunSeconds(1.5f);
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
