@@ -470,8 +470,9 @@ public class TutorialPlaceUnitsSystemUIManager : MonoBehaviour
     {
         Vector3 spawnPoint;
 
-        // Fills only pointers that are still hidden, using the same index for the spawn slot.
-        for (int i = 0; i < numberOfUnits; i++)
+        // Fills only pointers that are still hidden, using the same index for the spawn slot: the
+        // hero and troops 1 to numberOfUnits inclusive.
+        for (int i = 0; i <= numberOfUnits; i++)
         {
             if (!pointers[i].gameObject.activeInHierarchy)
             {
@@ -490,7 +491,7 @@ public class TutorialPlaceUnitsSystemUIManager : MonoBehaviour
     {
         Vector3 spawnPoint;
 
-        for (int i = 0; i < numberOfUnits; i++)
+        for (int i = 0; i <= numberOfUnits; i++)
         {
             spawnPoint = placeSystem.GetRandomSpawnPoint(i);
             pointers[i].gameObject.SetActive(true);
@@ -593,9 +594,8 @@ public class TutorialPlaceUnitsSystemUIManager : MonoBehaviour
 
             if(cardIndex <= -1)
             {
-                // Hero entries store the negative, one-based current character (for example
-                // character 4 gives -4) and use the player's level as the card level.
-                unitData[i].cardIndex = -cardDB.GetCurrentCharacter;
+                // Hero entries keep the pointer's negative, one-based hero (the one the tutorial
+                // shows: hero card 3 gives -4) and use the player's level as the card level.
                 unitData[i].cardLevel = ServiceLocator.SaveSystem.GetPlayerLevel();
             }
             else

@@ -270,6 +270,20 @@ public class TutorialTests : System.IDisposable
     }
 
     [Fact]
+    public void TheTutorialPlacementSpawnsTheHeroItShowsAndRandomPlacesReachTheLastUnit()
+    {
+        Open("GameTutorial_2");
+        TutorialPlaceUnitsSystemUIManager ui = Object.FindObjectOfType<TutorialPlaceUnitsSystemUIManager>();
+        // The component's default hero (card 1), not the player's current one (card 0), set up again.
+        ui.tutorialPlayerUnitIndex = 1;
+        ui.StartCoroutine("SetupTutorialFaces");
+        EngineHost.RunSeconds(1f);
+        ui.RandomizeUnits();
+        Assert.All(ui.pointers, pointer => Assert.True(pointer.gameObject.activeSelf));
+        Assert.Equal(-2, ui.GetLocalUnitsData()[0].cardIndex);
+    }
+
+    [Fact]
     public void QuittingInATutorialMatchResumesAtTheBattleThatLeadsBackIntoIt()
     {
         TutorialManager manager = Open("MainMenu", "Tutorial2.CAST_SPELL");
