@@ -99,9 +99,9 @@ public class Builder : MonoBehaviour
 		{
 			var prevBlock = map.GetBlock(prevPos);
 
-			// A solid block may only go where no character touches the cell. Non-solid blocks can
-			// go anywhere.
-			bool expr1 = !selectedBlock.IsSolid() || BoxCollision.GetContactBlockCharacter(prevPos, null) == null;
+			// A solid block may only go where this editor's character does not touch the cell.
+			// Non-solid blocks can go anywhere.
+			bool expr1 = !selectedBlock.IsSolid() || BoxCollision.GetContactBlockCharacter(prevPos, GetComponent<CharacterCollider>()) == null;
 			bool expr2 = !prevBlock.IsSolid();
 
 			if (expr1 && expr2)

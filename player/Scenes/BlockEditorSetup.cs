@@ -23,6 +23,10 @@ namespace Player
             Builder builder = editor.AddComponent<Builder>();
             builder.cursor = cursor;
             builder.monitorCursor = true;
+            // The editor's character capsule, which a solid block may not be placed into.
+            CharacterCollider body = editor.AddComponent<CharacterCollider>();
+            body._radius = 0.4f;
+            body._height = 1.8f;
 
             GameObject camera = new GameObject("Camera");
             camera.transform.SetParent(editor.transform, false);

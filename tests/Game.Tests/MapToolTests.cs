@@ -82,7 +82,7 @@ public class MapToolTests
     }
 
     [Fact]
-    public void BlockEditorDeletesTheBlockUnderItsCursorAndTheCameraFlies()
+    public void BlockEditorDeletesTheBlockUnderItsCursorPlacesOneOutsideItsCharacterAndTheCameraFlies()
     {
         MapKit.Reset();
         EngineHost.RegisterScene("Block Editor", BlockEditorSetup.Build);
@@ -90,11 +90,28 @@ public class MapToolTests
         EngineHost.RunFrames(2);
         Builder builder = UnityEngine.Object.FindObjectOfType<Builder>();
         Vector3 aimed = builder.cursorPosition;
-        Assert.False(ServiceLocator.mapModel.GetBlock((int)aimed.x, (int)aimed.y, (int)aimed.z).IsEmpty());
+        Block solid = ServiceLocator.mapModel.GetBlock((int)aimed.x, (int)aimed.y, (int)aimed.z).block;
+        Assert.True(solid.IsSolid());
 
         Input.PressMouseButton(0);
         EngineHost.RunFrames(1);
         Assert.True(ServiceLocator.mapModel.GetBlock((int)aimed.x, (int)aimed.y, (int)aimed.z).IsEmpty());
+
+        // A right click with a solid block selected (no file here picks one, so the test sets it) places it in the free
+        // cell in front of the one aimed at.
+        typeof(Builder).GetField("selectedBlock", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(builder, solid);
+        Transform eye = builder.GetComponentInChildren<Camera>().transform;
+        Vector3i hit, free;
+        MapRayIntersection.Raycast(ServiceLocator.mapModel, new Ray(eye.position, eye.forward), 10f, out hit, out free);
+        Input.PressMouseButton(1);
+        EngineHost.RunFrames(1);
+        Assert.Same(solid, ServiceLocator.mapModel.GetBlock(free.x, free.y, free.z).block);
+        // Not into the cell where the editor's character stands: looking down from inside the ground cell (8, 1, 3).
+        builder.transform.position = new Vector3(8.5f, 1.2f, 3.5f);
+        eye.eulerAngles = new Vector3(90f, 0f, 0f);
+        Input.PressMouseButton(1);
+        EngineHost.RunFrames(1);
+        Assert.True(ServiceLocator.mapModel.GetBlock(8, 1, 3).IsEmpty());
 
         Transform camera = UnityEngine.Object.FindObjectOfType<EditorLikeCameraMovement>().transform;
         Vector3 before = camera.position;
